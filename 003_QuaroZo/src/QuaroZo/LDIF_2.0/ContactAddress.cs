@@ -1,0 +1,8 @@
+using
+    TORTEZA;
+namespace PrinoVex.Read.LDIF
+{
+    internal class LDIFContactAddressCollection
+    {
+    }
+}

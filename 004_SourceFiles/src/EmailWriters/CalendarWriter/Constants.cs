@@ -1,0 +1,6 @@
+namespace PDFWriter
+{
+    class Constants
+    {
+    }
+}

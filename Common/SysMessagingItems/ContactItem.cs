@@ -7,12 +7,12 @@ namespace TORTEZA.SysMessagingItems
     /// <summary>
     /// Base of every item a reader hands to a writer.
     /// </summary>
-    public class GenericMessageItem
+    public partial class GenericMessageItem
     {
         public IPMClassType m_objIPMClassType;
     }
 
-    public class ContactItem : GenericMessageItem
+    public partial class ContactItem : GenericMessageItem
     {
         public ContactID Contact_ID;
 
@@ -61,7 +61,7 @@ namespace TORTEZA.SysMessagingItems
         public string EmailID { get; set; }
     }
 
-    public class DistListItem : GenericMessageItem
+    public partial class DistListItem : GenericMessageItem
     {
         public DistributionListID DistList_ID;
 

@@ -1,16 +1,16 @@
 namespace TORTEZA.SysMessagingItems
 {
-    public class Mail : GenericMessageItem { }
+    public partial class Mail : GenericMessageItem { }
 
-    public class Attachment : GenericMessageItem { }
+    public partial class Attachment : GenericMessageItem { }
 
-    public class AppointmentItem : GenericMessageItem { }
+    public partial class AppointmentItem : GenericMessageItem { }
 
-    public class TaskItem : GenericMessageItem { }
+    public partial class TaskItem : GenericMessageItem { }
 
-    public class JournalItem : GenericMessageItem { }
+    public partial class JournalItem : GenericMessageItem { }
 
-    public class NoteItem : GenericMessageItem { }
+    public partial class NoteItem : GenericMessageItem { }
 
     public enum ItemType { Mail, Calendar, Contact, Task, Journal, StickyNote }
 }

@@ -49,7 +49,7 @@ namespace TORTEZA.Writer
     /// <summary>
     /// One item to export and where it goes.
     /// </summary>
-    public class CreateParams
+    public partial class CreateParams
     {
         public GenericMessageItem objGenericMsgItem;
         public string DestinationFolderPath;
@@ -61,7 +61,7 @@ namespace TORTEZA.Writer
     /// <summary>
     /// What the writer reports of one exported item.
     /// </summary>
-    public class ItemInfo
+    public partial class ItemInfo
     {
         public string Subject;
         public ItemType Type;

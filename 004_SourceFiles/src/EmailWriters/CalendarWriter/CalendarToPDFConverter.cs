@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using TORTEZA.Writer;
-using MessagingHelpers;
 using TORTEZA.SysMessagingItems;
 using System.IO;
 
@@ -20,7 +19,7 @@ namespace PDFWriter
         public event ExportFileNameChanged onExportFileNameChanged;
         public Boolean m_diskFullInfo = true;
         Methods objMethods;
-        Dictionary<string, TORTEZA.Methods.PropertyDetails> m_dictPropertyDetails;
+        Dictionary<string, Methods.PropertyDetails> m_dictPropertyDetails;
         #endregion
 
         #region Constructor
@@ -32,8 +31,8 @@ namespace PDFWriter
                 objMethods = new Methods();
                 objMethods.eDriveFullInfo += new Methods.ExportDriveFullInfo(objMethods_eDriveFullInfo);
                 objMethods.onExportFileNameChanged += new Methods.ExportFileNameChanged(objMethods_onExportFileNameChanged);
-                m_dictPropertyDetails = new Dictionary<string, TORTEZA.Methods.PropertyDetails>();
-                m_dictPropertyDetails = objMethods.GetPropertyDetailsFromXMLFile(objMethods.getApplicationPath() + "\\XML\\" + TORTEZA.SysMessagingItems.MessageClass.CalendarPropertiesXmlFileName);
+                m_dictPropertyDetails = new Dictionary<string, Methods.PropertyDetails>();
+                m_dictPropertyDetails = objMethods.GetPropertyDetailsFromXMLFile(objMethods.getApplicationPath() + "\\XML\\" + MessageClass.CalendarPropertiesXmlFileName);
             }
             catch (Exception exp)
             {
@@ -182,7 +181,7 @@ namespace PDFWriter
                 sb.Append("<table border=1 align=" + "center" + ">");
                 if (m_dictPropertyDetails != null && m_dictPropertyDetails.Count > 0)
                 {
-                    foreach (KeyValuePair<string, TORTEZA.Methods.PropertyDetails> kvp in m_dictPropertyDetails)
+                    foreach (KeyValuePair<string, Methods.PropertyDetails> kvp in m_dictPropertyDetails)
                     {
                         if (kvp.Value.ShowInPDF == true)
                         {
@@ -234,7 +233,7 @@ namespace PDFWriter
                 pdfTable = new PdfPTable(2);
                 if (m_dictPropertyDetails != null && m_dictPropertyDetails.Count > 0)
                 {
-                    foreach (KeyValuePair<string, TORTEZA.Methods.PropertyDetails> kvp in m_dictPropertyDetails)
+                    foreach (KeyValuePair<string, Methods.PropertyDetails> kvp in m_dictPropertyDetails)
                     {
                         if (kvp.Value.ShowInPDF == true)
                         {
@@ -260,7 +259,7 @@ namespace PDFWriter
             return bResult;
         }
 
-        private void AddPropertyNameAndValueToPdfPTable(AppointmentItem objAppointmentItem, TORTEZA.Methods.PropertyDetails objPropDetails, ref PdfPTable objPdfPTable)
+        private void AddPropertyNameAndValueToPdfPTable(AppointmentItem objAppointmentItem, Methods.PropertyDetails objPropDetails, ref PdfPTable objPdfPTable)
         {
             string strFinalPropertyValue = null;
             Boolean htmlValue = false;
@@ -343,7 +342,7 @@ namespace PDFWriter
             }
         }
 
-        private void GeneratePropertyNameAndValueInHtmlFormat(AppointmentItem objAppointmentItem, TORTEZA.Methods.PropertyDetails objPropDetails, ref StringBuilder sb)
+        private void GeneratePropertyNameAndValueInHtmlFormat(AppointmentItem objAppointmentItem, Methods.PropertyDetails objPropDetails, ref StringBuilder sb)
         {
             string strFinalPropertyValue = null;
             Boolean htmlValue = false;

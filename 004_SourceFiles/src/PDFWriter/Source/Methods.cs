@@ -9,6 +9,7 @@ using iTextSharp.text.pdf;
 using log4net;
 using TORTEZA.Writer;
 using TORTEZA.Writer.SysWriterCommon;
+using CreateParams = TORTEZA.Writer.CreateParams;
 
 namespace PDFWriter
 {

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 
 using TORTEZA.SysMessagingItems;
-using TORTEZA.SysWriterCommon;
-using TORTEZA.SysWriterCommon.SysConstants;
 
 using Itenso.Rtf.Converter.Html;
 

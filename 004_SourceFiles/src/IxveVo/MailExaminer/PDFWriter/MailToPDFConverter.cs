@@ -6,9 +6,6 @@ using MailBee.Mime;
 using MailBee.SmtpMail;
 
 using TORTEZA.SysMessagingItems;
-using TORTEZA.SysWriterCommon;
-using TORTEZA.SysWriterCommon.SysConstants;
-using TORTEZA.MsgHelper;
 
 namespace PDFWriter
 {

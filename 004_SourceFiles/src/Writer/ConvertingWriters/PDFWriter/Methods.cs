@@ -1,9 +1,6 @@
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.MessagingHelper;
-using TORTEZA.MessagingHelper.TnefParser;
-using TORTEZA.Processing;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.SysWriterCommon;
 using TORTEZA.Writer;
 using iTextSharp.text.html.simpleparser;
 using log4net;

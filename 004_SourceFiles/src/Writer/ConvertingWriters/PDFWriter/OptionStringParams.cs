@@ -1,5 +1,4 @@
 using TORTEZA.SysMessagingItems;
-using TORTEZA.SysWriterCommon;
 using TORTEZA.Writer;
 using System.Runtime.CompilerServices;
 

@@ -1,13 +1,11 @@
 namespace PDFWriter
 {
     using TORTEZA;
-    using TORTEZA.ExceptionManeger;
     using TORTEZA.MessagingHelper;
     using TORTEZA.SysMessagingItems;
     using TORTEZA.Writer;
     using iTextSharp.text;
     using iTextSharp.text.pdf;
-    using MessagingHelper.SysWriterCommon;
     using System;
     using System.Collections;
     using System.Collections.Generic;
@@ -15,8 +13,6 @@ namespace PDFWriter
 
     internal partial class Methods
     {
-        private ExportFileNameChanged FileNameChangedCallback;
-        private ExportDriveFullInfo driveFullInfoCallback;
 
         private string AppendAttach(bool p_blIsEmbeded, string p_strPDFPath, CreateParams p_objParams)
         {

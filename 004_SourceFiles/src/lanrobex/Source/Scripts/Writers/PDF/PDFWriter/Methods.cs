@@ -10,7 +10,6 @@ using System.Threading;
 using NReco.PdfGenerator;
 using log4net;
 using TORTEZA.SysMessagingItems;
-using TORTEZA.SysMessagingHelper.TrackingHelper;
 namespace PDFWriter
 {
     internal partial class Methods
@@ -21,8 +20,6 @@ namespace PDFWriter
         private MailBee.Mime.MailMessage oMail;
         public AutoResetEvent m_objAutoReset = null;
 
-        public delegate void ExportFileNameChanged(object obj, EventArgs e);
-        public delegate void ExportDriveFullInfo(object obj, EventArgs e);
 
         private ExportFileNameChanged FileNameChangedCallback;
         private ExportDriveFullInfo driveFullInfoCallback;

@@ -1,5 +1,4 @@
 using Aspose.Email;
-using CBTn;
 using TORTEZA;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.MessagingHelper;
@@ -12,18 +11,13 @@ using System.Collections;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
-using TORTEZA.MailYouLikeIt.ADLookup;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Runtime.CompilerServices;
-using DirectorySearcher = TORTEZA.MailYouLikeIt.ADLookup.DirectorySearcher;
-using SearchResult = TORTEZA.MailYouLikeIt.ADLookup.SearchResult;
 using Itenso.Rtf;
 using Itenso.Rtf.Interpreter;
-using Itenso.Rtf.Parser;
 using Itenso.Rtf.Support;
 using System.Diagnostics;
-using ArchApp = Microsoft.Office.Interop.Outlook.Application;
 
 
 namespace TORTEZA.MessagingHelper
@@ -62,7 +56,7 @@ namespace TORTEZA.MessagingHelper
             {
                 //Getting Hash Value
                 var nVar = new HashCodeCalculator();
-                gettingSha256Value = nVar.getHash(pObj, psha256HashPropertiesList, enum_hash.SHA256);
+                gettingSha256Value = nVar.getHash(pObj, psha256HashPropertiesList, enum_hash.HASH_SHA256);
             }
             catch (Exception ex)
             {
@@ -103,7 +97,7 @@ namespace TORTEZA.MessagingHelper
             string strMethodName = "GetSHA1ValueGeneric";
             string sha1StrHash = string.Empty;
             HashCodeCalculator nVar = null;
-            switch (p_obj.GetType().ToString())
+            switch (p_obj.GetType().Name)
             {
                 case "AppointmentItem":
                     try

@@ -125,7 +125,7 @@ namespace TORTEZA.MessagingHelper
                         string actualFilePath = string.Empty;
                         string strGeneratedFileName = string.Empty;
                         bool blnFileCreated = false;
-                        foreach (var attachment in p_emailItem.Attachments)
+                        foreach (TORTEZA.SysMessagingItems.Attachment attachment in p_emailItem.Attachments)
                         {
                             if (attachment != null)
                             {

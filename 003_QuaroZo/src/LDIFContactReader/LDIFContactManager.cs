@@ -118,7 +118,8 @@ namespace PrinoVex.Read.LDIF
                 {
                     throw new Exception();
                 }
-                this.m_ReaderID = Guid.NewGuid().ToString();
+                m_ReaderGuid = Guid.NewGuid();
+                this.m_ReaderID = m_ReaderGuid.ToString();
                 m_ContactDic = new Dictionary<string, ContactItem>();
                 m_DistListDic = new Dictionary<string, DistListItem>();
                 m_FolderList = new Dictionary<string, Folder>();

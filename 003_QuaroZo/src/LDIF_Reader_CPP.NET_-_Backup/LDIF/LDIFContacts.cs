@@ -1,6 +1,5 @@
 namespace PrinoVex.Read.LDIF
 {
-    using global::PrinoVex.Reader;
     using System;
     using System.IO;
     using global::PrinoVex.ErrorHandling2;

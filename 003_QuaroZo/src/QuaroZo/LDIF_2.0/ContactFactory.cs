@@ -9,7 +9,7 @@ namespace PrinoVex.Read.LDIF
     {
         public override IReader CreateInstance(DeSerialiseParams p_objDeSerialiseParams, string p_strKey)
         {
-            return new LDIFContactStandardReader();
+            return new LDIFContactManager(p_objDeSerialiseParams, p_strKey);
         }
 
         public override IReader2 CreateInstance(CreateParam p_objCreateInstanceParams, string p_strkey)
@@ -19,7 +19,7 @@ namespace PrinoVex.Read.LDIF
 
         public override IReader CreateInstance(string p_strSourcePath, string p_strDestFolderPath, string p_strKey)
         {
-            return new LDIFContactStandardReader();
+            return new LDIFContactManager(new CreateParam { m_strSourcePath = p_strSourcePath, m_strDestinationPath = p_strDestFolderPath }, p_strKey);
         }
 
         public override IReader CreateInstance(string p_strSourcePath, string p_strDestFolderPath, string p_strFileType, string p_strKey)

@@ -134,7 +134,7 @@ namespace PrinoVex.Read.LDIF
                     objContactItem = null;
                     objDistListItem = null;
                     property = ReadProperty(reader);
-                    if (property == null) break;
+                    if (property == null) { if (reader.Peek() == -1) break; continue; }
                     while (property != null)
                     {
                         if (property.Name == "dn")
@@ -219,7 +219,7 @@ namespace PrinoVex.Read.LDIF
                     LDIFContacts objLDIfcontacts = new LDIFContacts();
                     ContactItem objContactItem = null;
                     property = ReadProperty(reader);
-                    if (property == null) break;
+                    if (property == null) { if (reader.Peek() == -1) break; continue; }
                     while (property != null)
                     {
                         if (property.Name == "dn")
@@ -264,19 +264,7 @@ namespace PrinoVex.Read.LDIF
         {
             try
             {
-                DateTime VcardDate;
-                if (p_LDIFContact.BirthYear == 0 && p_LDIFContact.BirthMonth == 0 && p_LDIFContact.BirthDate == 0)
-                {
-                    VcardDate = DateTime.MinValue;
-                }
-                else
-                {
-                    int year = Convert.ToInt32(p_LDIFContact.BirthYear);
-                    int month = Convert.ToInt32(p_LDIFContact.BirthMonth);
-                    int day = Convert.ToInt32(p_LDIFContact.BirthDate);
-
-                    VcardDate = new DateTime(year, month, day);
-                }
+                DateTime VcardDate = DateTime.MinValue;
                 p_ObjContactItem.FirstName = p_LDIFContact.GivenName;
                 p_ObjContactItem.LastName = p_LDIFContact.LastName;
                 p_ObjContactItem.FullName = p_LDIFContact.CommonName;
@@ -310,6 +298,11 @@ namespace PrinoVex.Read.LDIF
                 p_ObjContactItem.Email2Address = p_LDIFContact.SecondEmail;
                 p_ObjContactItem.FullNameAndCompany = p_LDIFContact.GivenName + p_LDIFContact.LastName + " " + p_LDIFContact.OrganizationName;
                 p_ObjContactItem.JobTitle = p_LDIFContact.Title;
+                int year = Convert.ToInt32(p_LDIFContact.BirthYear);
+                int month = Convert.ToInt32(p_LDIFContact.BirthMonth);
+                int day = Convert.ToInt32(p_LDIFContact.BirthDate);
+                if (year >= 1 && month >= 1 && month <= 12 && day >= 1 && day <= DateTime.DaysInMonth(year, month))
+                    VcardDate = new DateTime(year, month, day);
                 p_ObjContactItem.Birthday = VcardDate;
             }
             catch (Exception ex)
@@ -460,7 +453,11 @@ namespace PrinoVex.Read.LDIF
         [MethodImpl(MethodImplOptions.NoInlining)]
         #region ADD TO GENERIC CONTACT
         public override void ReadInto(LDIFContacts p_lidfContact, TextReader reader)
-        { }
+        {
+            LDIFProperty property;
+            while ((property = ReadProperty(reader)) != null)
+                ReadInto(p_lidfContact, property);
+        }
 
 
         /// <summary>

@@ -5,7 +5,7 @@ using TORTEZA.Writer.SysWriterCommon;
 
 namespace TORTEZA.VcardWriter
 {
-    internal class vCardWriterFactory : IWriterFactory
+    public class vCardWriterFactory : IWriterFactory
     {
         public override IWriter CreateInstance(CreateWriterParams p_objCreateParam)
         {

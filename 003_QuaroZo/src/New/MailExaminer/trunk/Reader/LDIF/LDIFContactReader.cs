@@ -22,7 +22,7 @@ namespace PrinoVex.Read.LDIF {
         public LDIFContacts Read(TextReader reader)
         {
             LDIFContacts p_lidfContact = new LDIFContacts();
-            ReadInto(reader); return p_lidfContact;
+            ReadInto(p_lidfContact, reader); return p_lidfContact;
         }
 
         // Abstract method to read LDIF contacts data from a stream.

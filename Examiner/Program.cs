@@ -1,0 +1,158 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using PrinoVex.Read.LDIF;
+using TORTEZA.MailExaminerCommon;
+using TORTEZA.Reader;
+using TORTEZA.Reader.Reader2;
+using TORTEZA.SysMessagingItems;
+using TORTEZA.VcardWriter;
+using TORTEZA.Writer;
+
+namespace Examiner
+{
+    /// <summary>
+    /// The examiner's host part: reads the sources through the reader plug-ins and hands their items to a writer plug-in.
+    /// </summary>
+    public static class Program
+    {
+        /// <summary>The key the LDIF reader plug-in checks.</summary>
+        internal const string LDIFReaderKey = "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}";
+
+        private const string Usage = "usage: Examiner export <TYPE> <destination folder> <source>...\n  TYPE: VCARD\n  source: .ldif, .ldf";
+
+        public static int Main(string[] args)
+        {
+            log4net.GlobalContext.Properties["LogFolder"] = AppDomain.CurrentDomain.BaseDirectory;
+            log4net.Config.XmlConfigurator.Configure();
+            try
+            {
+                if (args.Length >= 4 && args[0] == "export")
+                    return Export(args[1].ToUpperInvariant(), args[2], args, 3);
+                Console.Error.WriteLine(Usage);
+                return 2;
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine("error: " + ex.Message);
+                return 1;
+            }
+        }
+
+        /// <summary>
+        /// Exports every item of the sources with the writer of the type; prints a line per item, then the counts.
+        /// </summary>
+        public static int Export(string p_strType, string p_strDestination, string[] p_strSources, int p_iFirstSource)
+        {
+            Directory.CreateDirectory(p_strDestination);
+            IWriter objWriter = CreateWriter(p_strType, p_strDestination);
+            int iExported = 0, iFailed = 0;
+            objWriter.OnExportSuccess += info => { iExported++; Console.WriteLine("exported: " + info.Subject + " -> " + info.SavedFilePath); };
+            objWriter.OnExportFailure += info => { iFailed++; Console.WriteLine("failed: " + info.Subject + ": " + info.ErrorMsg); };
+            objWriter.onExportFileNameChanged += info => Console.WriteLine("renamed: " + info.OriginalFileName + " -> " + info.ChangedFileName);
+            objWriter.OnExportDriveFull += () => Console.WriteLine("drive full: " + p_strDestination);
+
+            for (int i = p_iFirstSource; i < p_strSources.Length; i++)
+            {
+                Folder objCurrentFolder = null;
+                foreach (KeyValuePair<Folder, GenericMessageItem> objItem in ReadSource(Path.GetFullPath(p_strSources[i]), p_strDestination))
+                {
+                    if (objItem.Key != objCurrentFolder)
+                    {
+                        objCurrentFolder = objItem.Key;
+                        objWriter.AddFolder(objCurrentFolder);
+                    }
+                    objWriter.AddItem(objCurrentFolder, CreateItemParams(objItem.Value, objCurrentFolder, p_strDestination));
+                }
+            }
+            objWriter.Release();
+            Console.WriteLine(iExported + " exported, " + iFailed + " failed");
+            return iFailed == 0 ? 0 : 1;
+        }
+
+        internal static IWriter CreateWriter(string p_strType, string p_strDestination)
+        {
+            CreateWriterParams objParams = new CreateWriterParams { p_strPath = p_strDestination };
+            switch (p_strType)
+            {
+                case "VCARD":
+                    return new vCardWriterFactory().CreateInstance(objParams);
+                default:
+                    throw new ArgumentException("unknown export type " + p_strType);
+            }
+        }
+
+        /// <summary>
+        /// The items of a source file, each with the folder it was found in.
+        /// </summary>
+        internal static List<KeyValuePair<Folder, GenericMessageItem>> ReadSource(string p_strSource, string p_strDestination)
+        {
+            switch (Path.GetExtension(p_strSource).ToLowerInvariant())
+            {
+                case ".ldif":
+                case ".ldf":
+                    return ReadLDIF(p_strSource, p_strDestination);
+                default:
+                    throw new ArgumentException("unknown source type " + p_strSource);
+            }
+        }
+
+        private static List<KeyValuePair<Folder, GenericMessageItem>> ReadLDIF(string p_strSource, string p_strDestination)
+        {
+            List<KeyValuePair<Folder, GenericMessageItem>> objItems = new List<KeyValuePair<Folder, GenericMessageItem>>();
+            IReader2 objReader = new LDIFContactFactory().CreateInstance(new CreateParam { m_strSourcePath = p_strSource, m_strDestinationPath = p_strDestination }, LDIFReaderKey);
+            Folder objFolder = null;
+            FolderFound objFolderFound = folder => objFolder = folder;
+            ContactFound objContactFound = contact => objItems.Add(new KeyValuePair<Folder, GenericMessageItem>(objFolder, contact));
+            DistributionListFound objDistListFound = list => objItems.Add(new KeyValuePair<Folder, GenericMessageItem>(objFolder, list));
+            ((IReader)objReader).eGetFolder += objFolderFound;
+            objReader.eventContactFound += objContactFound;
+            objReader.eventDistListFound += objDistListFound;
+            try
+            {
+                objReader.Scan(new ScanParams { m_objGetParams = new GetParams { m_NamesFilePath = p_strSource } });
+            }
+            finally
+            {
+                ((IReader)objReader).eGetFolder -= objFolderFound;
+                objReader.eventContactFound -= objContactFound;
+                objReader.eventDistListFound -= objDistListFound;
+            }
+            return objItems;
+        }
+
+        /// <summary>
+        /// The parameters a writer reads for one item: the item, the folder AddFolder made for it, and its file name.
+        /// </summary>
+        internal static CreateParams CreateItemParams(GenericMessageItem p_objItem, Folder p_objFolder, string p_strDestination)
+        {
+            string strFolderPath = p_strDestination;
+            if (p_objFolder != null && !string.IsNullOrEmpty(p_objFolder.m_folderPath))
+            {
+                foreach (string strName in p_objFolder.m_folderPath.Split(new char[] { '\\', Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries))
+                    strFolderPath = Path.Combine(strFolderPath, strName);
+            }
+            return new CreateParams
+            {
+                objGenericMsgItem = p_objItem,
+                DestinationFolderPath = strFolderPath,
+                DestinationFileNameWithoutExtension = ItemName(p_objItem),
+            };
+        }
+
+        /// <summary>
+        /// The name of an item, as the examiner names its files: subject, else what the item is filed as.
+        /// </summary>
+        private static string ItemName(GenericMessageItem p_objItem)
+        {
+            foreach (string strProperty in new string[] { "Subject", "FileAs", "FullName", "DLName" })
+            {
+                System.Reflection.PropertyInfo objProperty = p_objItem.GetType().GetProperty(strProperty);
+                string strValue = objProperty == null ? null : objProperty.GetValue(p_objItem, null) as string;
+                if (!string.IsNullOrEmpty(strValue))
+                    return strValue;
+            }
+            return p_objItem.GetType().Name;
+        }
+    }
+}

@@ -17,7 +17,7 @@ namespace Examiner
     public static class Program
     {
         /// <summary>The key the LDIF reader plug-in checks.</summary>
-        internal const string LDIFReaderKey = "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}";
+        public const string LDIFReaderKey = "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}";
 
         private const string Usage = "usage: Examiner export <TYPE> <destination folder> <source>...\n  TYPE: VCARD\n  source: .ldif, .ldf";
 

@@ -38,8 +38,6 @@ namespace TORTEZA.SysMessagingItems
         public int Importance { get; set; } = (int)OlImportance.olImportanceNormal;
         public int Sensitivity { get; set; }
         public string Categories { get; set; }
-        /// <summary>Attachment items.</summary>
-        public ArrayList Attachments { get; set; }
         public int AttachmentCount { get; set; }
     }
 
@@ -71,7 +69,6 @@ namespace TORTEZA.SysMessagingItems
         public string Body { get; set; }
         public string HTMLBody { get; set; }
         public string RTFBody { get; set; }
-        public ArrayList Attachments { get; set; }
         public int AttachmentCount { get; set; }
         public Recurrence RecurrenceObject { get; set; }
         /// <summary>Outlook-style text of RecurrenceObject; set by MailManipulator.SetRecurrenceString.</summary>

@@ -24,6 +24,7 @@ namespace MailBee.Mime
         internal List<Header> m_objHeaders = new List<Header>();
 
         public IEnumerator GetEnumerator() { return m_objHeaders.GetEnumerator(); }
+        public void Clear() { m_objHeaders.Clear(); }
     }
 
     public class MailMessage : IDisposable

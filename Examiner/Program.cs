@@ -19,7 +19,7 @@ namespace Examiner
         /// <summary>The key the LDIF reader plug-in checks.</summary>
         public const string LDIFReaderKey = "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}";
 
-        private const string Usage = "usage: Examiner export <TYPE> <destination folder> <source>...\n  TYPE: VCARD\n  source: .ldif, .ldf";
+        private const string Usage = "usage: Examiner export <TYPE> <destination folder> <source>...\n  TYPE: VCARD, EML, MSG\n  source: .ldif, .ldf, .eml, .xml\n       Examiner hash <source>...";
 
         public static int Main(string[] args)
         {
@@ -29,6 +29,8 @@ namespace Examiner
             {
                 if (args.Length >= 4 && args[0] == "export")
                     return Export(args[1].ToUpperInvariant(), args[2], args, 3);
+                if (args.Length >= 2 && args[0] == "hash")
+                    return MailSources.Hash(args, 1);
                 Console.Error.WriteLine(Usage);
                 return 2;
             }
@@ -77,6 +79,9 @@ namespace Examiner
             {
                 case "VCARD":
                     return new vCardWriterFactory().CreateInstance(objParams);
+                case "EML":
+                case "MSG":
+                    return new MessageFileWriter(p_strType);
                 default:
                     throw new ArgumentException("unknown export type " + p_strType);
             }
@@ -92,6 +97,10 @@ namespace Examiner
                 case ".ldif":
                 case ".ldf":
                     return ReadLDIF(p_strSource, p_strDestination);
+                case ".eml":
+                    return MailSources.ReadEml(p_strSource);
+                case ".xml":
+                    return MailSources.ReadXml(p_strSource);
                 default:
                     throw new ArgumentException("unknown source type " + p_strSource);
             }
@@ -143,7 +152,7 @@ namespace Examiner
         /// <summary>
         /// The name of an item, as the examiner names its files: subject, else what the item is filed as.
         /// </summary>
-        private static string ItemName(GenericMessageItem p_objItem)
+        internal static string ItemName(GenericMessageItem p_objItem)
         {
             foreach (string strProperty in new string[] { "Subject", "FileAs", "FullName", "DLName" })
             {

@@ -27,6 +27,7 @@ namespace Aspose.Email
 
         public MailAddress(string address, bool ignoreSmtpCheck)
         {
+            address = (address ?? "").Trim();
             MailboxAddress mailbox;
             if (MailboxAddress.TryParse(address, out mailbox))
             {
@@ -48,7 +49,7 @@ namespace Aspose.Email
 
         public MailAddress(string address, string displayName, bool ignoreSmtpCheck) : this(address, ignoreSmtpCheck)
         {
-            DisplayName = displayName ?? "";
+            DisplayName = (displayName ?? "").Trim();
         }
 
         internal MailboxAddress ToMailbox()

@@ -120,7 +120,7 @@ namespace Chilkat
         private static InternetAddressList Parse(string addresses)
         {
             InternetAddressList list;
-            if (InternetAddressList.TryParse(addresses, out list))
+            if (InternetAddressList.TryParse(addresses.Replace(';', ','), out list))
                 return list;
             list = new InternetAddressList();
             foreach (string address in addresses.Split(';', ','))

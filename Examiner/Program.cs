@@ -19,7 +19,7 @@ namespace Examiner
         /// <summary>The key the LDIF reader plug-in checks.</summary>
         public const string LDIFReaderKey = "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}";
 
-        private const string Usage = "usage: Examiner export <TYPE> <destination folder> <source>...\n  TYPE: VCARD, EML, MSG\n  source: .ldif, .ldf, .eml, .xml\n       Examiner hash <source>...";
+        private const string Usage = "usage: Examiner export <TYPE> <destination folder> <source>...\n  TYPE: VCARD, EML, MSG, PDF\n  source: .ldif, .ldf, .eml, .xml\n       Examiner hash <source>...";
 
         public static int Main(string[] args)
         {
@@ -46,6 +46,7 @@ namespace Examiner
         /// </summary>
         public static int Export(string p_strType, string p_strDestination, string[] p_strSources, int p_iFirstSource)
         {
+            p_strDestination = Path.GetFullPath(p_strDestination);
             Directory.CreateDirectory(p_strDestination);
             IWriter objWriter = CreateWriter(p_strType, p_strDestination);
             int iExported = 0, iFailed = 0;
@@ -82,6 +83,8 @@ namespace Examiner
                 case "EML":
                 case "MSG":
                     return new MessageFileWriter(p_strType);
+                case "PDF":
+                    return PDFExport.CreateWriter(objParams);
                 default:
                     throw new ArgumentException("unknown export type " + p_strType);
             }
@@ -146,6 +149,8 @@ namespace Examiner
                 objGenericMsgItem = p_objItem,
                 DestinationFolderPath = strFolderPath,
                 DestinationFileNameWithoutExtension = ItemName(p_objItem),
+                TempStorageFolderPath = PDFExport.TempFolder(),
+                pdfPageDetails = PDFExport.SavedPDFSettings(),
             };
         }
 

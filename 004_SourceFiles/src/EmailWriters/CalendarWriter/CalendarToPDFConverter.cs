@@ -140,7 +140,8 @@ namespace PDFWriter
                     strBateFile = objMethods.GeneratePdfBates(File, ObjParams);
                     if (!string.IsNullOrEmpty(strBateFile))
                     {
-                        File = strBateFile;
+                        System.IO.File.Copy(strBateFile, File, true);
+                        System.IO.File.Delete(strBateFile);
                     }
                     strBateFile = null;
                 }

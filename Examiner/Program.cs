@@ -19,7 +19,7 @@ namespace Examiner
         /// <summary>The key the LDIF reader plug-in checks.</summary>
         public const string LDIFReaderKey = "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}";
 
-        private const string Usage = "usage: Examiner export <TYPE> <destination folder> <source>...\n  TYPE: VCARD\n  source: .ldif, .ldf";
+        private const string Usage = "usage: Examiner export <TYPE> <destination folder> <source>...\n       Examiner settings <TYPE>\n  TYPE: VCARD\n  source: .ldif, .ldf";
 
         public static int Main(string[] args)
         {
@@ -29,6 +29,8 @@ namespace Examiner
             {
                 if (args.Length >= 4 && args[0] == "export")
                     return Export(args[1].ToUpperInvariant(), args[2], args, 3);
+                if (args.Length == 2 && args[0] == "settings")
+                    return SettingsCommand.Run(args[1]);
                 Console.Error.WriteLine(Usage);
                 return 2;
             }
@@ -46,6 +48,7 @@ namespace Examiner
         {
             Directory.CreateDirectory(p_strDestination);
             IWriter objWriter = CreateWriter(p_strType, p_strDestination);
+            SettingsCommand.ReadSaved(p_strType);
             int iExported = 0, iFailed = 0;
             objWriter.OnExportSuccess += info => { iExported++; Console.WriteLine("exported: " + info.Subject + " -> " + info.SavedFilePath); };
             objWriter.OnExportFailure += info => { iFailed++; Console.WriteLine("failed: " + info.Subject + ": " + info.ErrorMsg); };
@@ -137,6 +140,7 @@ namespace Examiner
                 objGenericMsgItem = p_objItem,
                 DestinationFolderPath = strFolderPath,
                 DestinationFileNameWithoutExtension = ItemName(p_objItem),
+                VCardVersion = SettingsCommand.SavedVCardVersion(),
             };
         }
 

@@ -19,9 +19,10 @@ namespace ExportModule.UserControls
             Height = 30;
             sysCheckBoxDateFilter = ControlXml.Place(this, new CheckBox(), "Date filter", 5, 5, 90);
             ControlXml.Place(this, new Label(), "From", 100, 8, 40);
-            dateTimePickerFromDate = ControlXml.Place(this, new DateTimePicker(), "", 145, 5, 200);
-            ControlXml.Place(this, new Label(), "To", 360, 8, 30);
-            dateTimePickerToDate = ControlXml.Place(this, new DateTimePicker(), "", 395, 5, 200);
+            dateTimePickerFromDate = ControlXml.Place(this, new DateTimePicker(), "", 145, 5, 130);
+            ControlXml.Place(this, new Label(), "To", 290, 8, 30);
+            dateTimePickerToDate = ControlXml.Place(this, new DateTimePicker(), "", 325, 5, 130);
+            dateTimePickerFromDate.Format = dateTimePickerToDate.Format = DateTimePickerFormat.Short;
             sysCheckBoxDateFilter.Checked = ControlXml.IsTrue(p_xmlNode);
             dateTimePickerFromDate.Value = ParseDate(ControlXml.Value(p_xmlNode.ChildNodes[0]));
             dateTimePickerToDate.Value = ParseDate(ControlXml.Value(p_xmlNode.ChildNodes[1]));

@@ -16,7 +16,7 @@ namespace ExportModule.UserControls
         public O365ImpersonationControl(XmlNode p_xmlNode)
         {
             Height = 30;
-            sysChkUseImpersonation = ControlXml.Place(this, new CheckBox(), "Sign in as admin", 5, 5, 120);
+            sysChkUseImpersonation = ControlXml.Place(this, new CheckBox(), p_xmlNode.Name == "UserImpersonationControl" ? "Impersonate users" : "Sign in as admin", 5, 5, 120);
             sysChkUseImpersonation.Checked = ControlXml.IsTrue(p_xmlNode);
             ControlXml.Place(this, new Label(), "Address", 130, 8, 55);
             sysTxtAdminName = ControlXml.Place(this, new TextBox(), ControlXml.Value(p_xmlNode.ChildNodes[0]), 190, 5, 180);

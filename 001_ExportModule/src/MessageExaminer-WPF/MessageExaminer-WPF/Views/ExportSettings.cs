@@ -752,12 +752,12 @@ namespace ExportModule
                     {
                         try
                         {
-                            string f_Path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" +
+                            string f_Path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + System.IO.Path.DirectorySeparatorChar +
                                                  item.Attributes["Background"].Value.ToString();
                             Image f_Background = Image.FromFile(f_Path);
                             sysPanel_Title.BackgroundImage = f_Background;
 
-                            f_Path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" +
+                            f_Path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + System.IO.Path.DirectorySeparatorChar +
                                                  item.Attributes["Icon"].Value.ToString();
 
                             var f_MyIcon = Image.FromFile(f_Path);
@@ -822,7 +822,7 @@ namespace ExportModule
                     {
                         try
                         {
-                            string f_Path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" +
+                            string f_Path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + System.IO.Path.DirectorySeparatorChar +
                                      item.ChildNodes[0].Attributes["Background"].Value.ToString();
                             Image f_Background = Image.FromFile(f_Path);
                             sysPanel_Bottom.BackgroundImage = f_Background;
@@ -2970,7 +2970,7 @@ namespace ExportModule
         {
             long f_sizeinBytes = 0;
             decimal f_SizeInInt = decimal.Round(int.Parse(p_strSize));
-            if (f_SizeInInt >= 100)
+            if (p_strSizeType.Equals("MB", StringComparison.OrdinalIgnoreCase))
             {
                 long f_strOverHead = 102400;
                 f_sizeinBytes = ((long)f_SizeInInt * 1024 * 1024) - f_strOverHead;
@@ -2981,9 +2981,13 @@ namespace ExportModule
                 f_sizeinBytes = ((long)f_SizeInInt * 1024 * 1024 * 1024) - f_strOverHead;
             }
 
-            if (f_SizeInInt > 0 && f_SizeInInt <= Settings.Constant.MAX_SPLIT_LIMIT)
+            if (f_SizeInInt > 0 && f_sizeinBytes <= Settings.Constant.MAX_SPLIT_LIMIT)
             {
                 Settings.GeneralSettings.m_lngPSTSplitLimit = f_sizeinBytes;
+            }
+            else
+            {
+                Settings.GeneralSettings.m_bApplySplitLimit = false;
             }
         }
         #endregion Function

@@ -20,12 +20,21 @@ namespace Examiner
                 objDialog.ShowDialog();
             }
             ReadSaved(objType.ToString());
+            if (objType == Settings.ExportAs.VCARD)
+            {
+                Console.WriteLine("vcard version: " + SavedVCardVersion());
+                return 0;
+            }
             Console.WriteLine("naming convention: " + Settings.GeneralSettings.m_strNamingConvention);
             Console.WriteLine("split: " + Settings.GeneralSettings.m_bApplySplitLimit + ", " + Settings.GeneralSettings.m_lngPSTSplitLimit + " bytes");
             Console.WriteLine("date filter: " + Settings.GeneralSettings.m_FromDate.ToString("yyyy-MM-dd HH:mm") + " to " + Settings.GeneralSettings.m_ToDate.ToString("yyyy-MM-dd HH:mm"));
             Console.WriteLine("categories: " + Settings.GeneralSettings.m_bApplyCategories + ", mails " + Settings.GeneralSettings.ExportMails + ", contacts " + Settings.GeneralSettings.ExportContacts
                               + ", calendars " + Settings.GeneralSettings.ExportCalenders + ", tasks " + Settings.GeneralSettings.ExportTask + ", notes " + Settings.GeneralSettings.ExportNotes
                               + ", journals " + Settings.GeneralSettings.ExportJournals);
+            if (objType != Settings.ExportAs.PDF && objType != Settings.ExportAs.PRINT)
+            {
+                return 0;
+            }
             Console.WriteLine("page: " + Settings.DefalutPDFSettings.PaperSize + " " + Settings.DefalutPDFSettings.PaperOrientation + ", margins top " + Settings.DefalutPDFSettings.TopMargin
                               + " bottom " + Settings.DefalutPDFSettings.BottomMargin + " left " + Settings.DefalutPDFSettings.LeftMargin + " right " + Settings.DefalutPDFSettings.RightMargin);
             Console.WriteLine("internet message header: " + Settings.GeneralSettings.m_bInternetMessageHeader);
@@ -33,7 +42,6 @@ namespace Examiner
                               + " step " + Settings.DefalutPDFSettings.f_objPDFBatesNum.IncrementedBy + " at " + Settings.DefalutPDFSettings.f_objPDFBatesNum._BatesNumberPosition
                               + "; date stamp " + Settings.DefalutPDFSettings.f_objPDFBatesNum.ChkDateTime + " at " + Settings.DefalutPDFSettings.f_objPDFBatesNum._DateStampPosition
                               + " as " + Settings.DefalutPDFSettings.f_objPDFBatesNum._DateTimeFormat);
-            Console.WriteLine("vcard version: " + SavedVCardVersion());
             return 0;
         }
 

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using MimeKit;
 
@@ -113,7 +114,7 @@ namespace Aspose.Email
 
         public override string ToString()
         {
-            return m_objHeaders.ToString();
+            return string.Join("\r\n", m_objHeaders.Select(h => h.ToString()));
         }
     }
 

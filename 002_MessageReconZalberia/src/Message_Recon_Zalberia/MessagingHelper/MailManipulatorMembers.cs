@@ -149,7 +149,7 @@ namespace TORTEZA.MessagingHelper
             objMail.BodyFormat = (int)(objMail.HTMLBody != null ? OlBodyFormat.olFormatHTML : OlBodyFormat.olFormatPlain);
             objMail.Importance = (int)p_objMessage.Importance;
             objMail.InternetMessageID = string.IsNullOrEmpty(p_objMessage.MessageId) ? null : "<" + p_objMessage.MessageId + ">";
-            objMail.TransportMessageHeader = p_objMessage.Headers.ToString();
+            objMail.TransportMessageHeader = string.Join("\r\n", p_objMessage.Headers.Select(h => h.ToString()));
             objMail.m_dictInternetHeaderProps = new Dictionary<string, ArrayList>(StringComparer.OrdinalIgnoreCase);
             foreach (Header objHeader in p_objMessage.Headers)
             {

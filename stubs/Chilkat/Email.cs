@@ -131,14 +131,21 @@ namespace Chilkat
             return list;
         }
 
-        /// <summary>A mailbox; an address that is no mail address (an X.500 name) is kept as it is.</summary>
+        /// <summary>A mailbox; an address that is no mail address (an X.500 name) is kept as it is, or as the name when it has no address form.</summary>
         private static MailboxAddress Mailbox(string name, string address)
         {
             address = address ?? "";
             MailboxAddress mailbox;
             if (MailboxAddress.TryParse(address, out mailbox))
                 return new MailboxAddress(Encoding.UTF8, name ?? mailbox.Name, mailbox.Address);
-            return new MailboxAddress(Encoding.UTF8, name ?? "", new string(address.Where(c => c > ' ' && c != '<' && c != '>').ToArray()));
+            try
+            {
+                return new MailboxAddress(Encoding.UTF8, name ?? "", address.Trim());
+            }
+            catch (ParseException)
+            {
+                return new MailboxAddress(Encoding.UTF8, string.IsNullOrEmpty(name) ? address : name, "");
+            }
         }
     }
 }

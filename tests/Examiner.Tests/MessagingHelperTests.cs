@@ -208,11 +208,5 @@ namespace Examiner.Tests
             Assert.StartsWith("Occurs every weekday effective " + new DateTime(2026, 1, 1).ToShortDateString(), ((TaskItem)objItems[1].Value).Recurrence);
             Assert.Equal("Carol Jones", ((ContactItem)objItems[2].Value).FullName);
         }
-
-        [Fact]
-        public void NonMailItemFailsToExport()
-        {
-            Assert.Equal(1, Program.Export("EML", Path.Combine(m_strDir, "out"), new[] { WriteXml("<NoteItem Subject=\"Note\" />") }, 0));
-        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 using ExportModule;
 using TORTEZA.Writer;
 
@@ -15,6 +16,8 @@ namespace Examiner
         public static int Run(string p_strType)
         {
             Settings.ExportAs objType = (Settings.ExportAs)Enum.Parse(typeof(Settings.ExportAs), p_strType, true);
+            // A fault in one of the dialog's event handlers (dragging it calls user32, which Mono lacks) is logged, and the dialog goes on.
+            Application.ThreadException += (sender, e) => ExportSettings.m_objLogFile.LogError("SettingsCommand", "Run", e.Exception);
             using (ExportSettings objDialog = new ExportSettings(false, objType.ToString()))
             {
                 objDialog.ShowDialog();

@@ -1,4 +1,5 @@
 using System.IO;
+using ExportModule;
 using TORTEZA.Writer;
 using TORTEZA.Writer.SysWriterCommon;
 
@@ -27,10 +28,26 @@ namespace Examiner
             return strFolder;
         }
 
-        /// <summary>The PDF settings (A4 portrait, 10 mm margins, no Bates numbering).</summary>
+        /// <summary>
+        /// The PDF settings the Export Settings dialog saved (read by the export for its type): page size, orientation,
+        /// margins, Bates numbering and date stamp, MIME header page. What is not saved keeps its default.
+        /// </summary>
         public static PDFSettings SavedPDFSettings()
         {
-            return new PDFSettings();
+            PDFSettings objSettings = new PDFSettings();
+            if (!string.IsNullOrEmpty(Settings.DefalutPDFSettings.PaperSize))
+            {
+                objSettings.Paper_Size = Settings.DefalutPDFSettings.PaperSize;
+                objSettings.Paper_Orientation = Settings.DefalutPDFSettings.PaperOrientation;
+                objSettings.Top_Margin = Settings.DefalutPDFSettings.TopMargin;
+                objSettings.Bottom_Margin = Settings.DefalutPDFSettings.BottomMargin;
+                objSettings.Left_Margin = Settings.DefalutPDFSettings.LeftMargin;
+                objSettings.Right_Margin = Settings.DefalutPDFSettings.RightMargin;
+            }
+            objSettings.BatesNumbering = Settings.DefalutPDFSettings.f_usePDFBatesNumbering;
+            objSettings.PdfBatesNum = Settings.DefalutPDFSettings.f_objPDFBatesNum;
+            objSettings.MIMEView = Settings.GeneralSettings.m_bInternetMessageHeader;
+            return objSettings;
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Examiner
         /// <summary>The key the LDIF reader plug-in checks.</summary>
         public const string LDIFReaderKey = "{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}";
 
-        private const string Usage = "usage: Examiner export <TYPE> <destination folder> <source>...\n  TYPE: VCARD, EML, MSG, PDF\n  source: .ldif, .ldf, .eml, .xml\n       Examiner hash <source>...";
+        private const string Usage = "usage: Examiner export <TYPE> <destination folder> <source>...\n  TYPE: VCARD, EML, MSG, PDF\n  source: .ldif, .ldf, .eml, .xml\n       Examiner hash <source>...\n       Examiner settings <TYPE>";
 
         public static int Main(string[] args)
         {
@@ -31,6 +31,8 @@ namespace Examiner
                     return Export(args[1].ToUpperInvariant(), args[2], args, 3);
                 if (args.Length >= 2 && args[0] == "hash")
                     return MailSources.Hash(args, 1);
+                if (args.Length == 2 && args[0] == "settings")
+                    return SettingsCommand.Run(args[1]);
                 Console.Error.WriteLine(Usage);
                 return 2;
             }
@@ -49,6 +51,7 @@ namespace Examiner
             p_strDestination = Path.GetFullPath(p_strDestination);
             Directory.CreateDirectory(p_strDestination);
             IWriter objWriter = CreateWriter(p_strType, p_strDestination);
+            SettingsCommand.ReadSaved(p_strType);
             int iExported = 0, iFailed = 0;
             objWriter.OnExportSuccess += info => { iExported++; Console.WriteLine("exported: " + info.Subject + " -> " + info.SavedFilePath); };
             objWriter.OnExportFailure += info => { iFailed++; Console.WriteLine("failed: " + info.Subject + ": " + info.ErrorMsg); };
@@ -151,6 +154,7 @@ namespace Examiner
                 DestinationFileNameWithoutExtension = ItemName(p_objItem),
                 TempStorageFolderPath = PDFExport.TempFolder(),
                 pdfPageDetails = PDFExport.SavedPDFSettings(),
+                VCardVersion = SettingsCommand.SavedVCardVersion(),
             };
         }
 

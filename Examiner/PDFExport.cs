@@ -47,6 +47,8 @@ namespace Examiner
             objSettings.BatesNumbering = Settings.DefalutPDFSettings.f_usePDFBatesNumbering;
             objSettings.PdfBatesNum = Settings.DefalutPDFSettings.f_objPDFBatesNum;
             objSettings.MIMEView = Settings.GeneralSettings.m_bInternetMessageHeader;
+            // The dialog has no attachment option: a mail's attachments follow it as pages.
+            objSettings.AppendAttachtoPdf = true;
             return objSettings;
         }
     }

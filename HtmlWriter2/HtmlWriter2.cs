@@ -48,16 +48,24 @@ namespace HtmlWriter2
             AppendRow(sbHtml, p_objParams.ShowCC, "Cc", objMail.CC);
             AppendRow(sbHtml, p_objParams.ShowSubject, "Subject", objMail.Subject);
             AppendRow(sbHtml, p_objParams.ShowDate, "Date", objMail.SentOn == DateTime.MinValue ? null : objMail.SentOn.ToString("dddd, MMMM d, yyyy h:mm tt"));
+            string strBody = objMail.HTMLBody;
             if (objMail.Attachments != null)
             {
                 StringBuilder sbNames = new StringBuilder();
                 foreach (Attachment objAttachment in objMail.Attachments)
-                    sbNames.Append(sbNames.Length == 0 ? "" : "; ").Append(objAttachment.FileName);
+                {
+                    // An inline image of the body is shown in place (as the mail's data), not listed.
+                    if (!string.IsNullOrEmpty(objAttachment.ContentID) && strBody != null && strBody.Contains("cid:" + objAttachment.ContentID) && objAttachment.AsArray != null)
+                        strBody = strBody.Replace("cid:" + objAttachment.ContentID, p_objParams.ShowImages
+                            ? "data:image/" + (objAttachment.Extension ?? "").TrimStart('.') + ";base64," + Convert.ToBase64String(objAttachment.AsArray) : "");
+                    else
+                        sbNames.Append(sbNames.Length == 0 ? "" : "; ").Append(objAttachment.FileName);
+                }
                 AppendRow(sbHtml, p_objParams.ShowAttachment, "Attachments", sbNames.ToString());
             }
             sbHtml.Append("</table><hr>");
-            if (!string.IsNullOrEmpty(objMail.HTMLBody))
-                sbHtml.Append(objMail.HTMLBody);
+            if (!string.IsNullOrEmpty(strBody))
+                sbHtml.Append(strBody);
             else
                 sbHtml.Append("<pre style=\"white-space: pre-wrap\">").Append(WebUtility.HtmlEncode(objMail.Body ?? "")).Append("</pre>");
             sbHtml.Append("</body></html>");

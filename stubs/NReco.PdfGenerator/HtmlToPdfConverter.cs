@@ -43,7 +43,7 @@ namespace NReco.PdfGenerator
                 AppendMargin(sbArgs, "-B", Margins.Bottom);
                 AppendMargin(sbArgs, "-L", Margins.Left);
                 AppendMargin(sbArgs, "-R", Margins.Right);
-                sbArgs.Append(" \"" + strHtmlPath + "\" \"" + outputPdfFilePath + "\"");
+                sbArgs.Append(" \"" + strHtmlPath + "\" \"" + Path.GetFullPath(outputPdfFilePath) + "\"");
 
                 ProcessStartInfo objInfo = new ProcessStartInfo("wkhtmltopdf", sbArgs.ToString());
                 objInfo.UseShellExecute = false;

@@ -124,7 +124,7 @@ namespace PDFWriter
 
                 tempBasePath = objMethods.GetValidPathName(ObjParams.DestinationFolderPath,
                                          ObjParams.DestinationFolderPath.TrimEnd(new char[] { '\\' }) + "\\" + 
-                                         ObjParams.DestinationFileNameWithoutExtension, ObjParams.ShortFolderPath, 
+                                         ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension, ObjParams.ShortFolderPath, 
                                          saveAttachInNativeFormat, false, out FileNameChanged);
                 ObjParams.DestinationFileNameWithoutExtension = objMethods.GetFileNameWithoutExtension(tempBasePath);
                 ObjParams.DestinationFolderPath = tempBasePath.Substring(0, tempBasePath.LastIndexOf('\\'));
@@ -136,7 +136,7 @@ namespace PDFWriter
                 {
                     tempBasePath = objMethods.GetValidPathName(ObjParams.DestinationFolderPath,
                                                  ObjParams.DestinationFolderPath.TrimEnd(new char[] { '\\' }) + "\\" +
-                                                 ObjParams.DestinationFileNameWithoutExtension,
+                                                 ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension,
                                                  ObjParams.ShortFolderPath, saveAttachInNativeFormat, true,
                                                  out FileNameChanged);
                     ObjParams.DestinationFileNameWithoutExtension = objMethods.GetFileNameWithoutExtension(tempBasePath);

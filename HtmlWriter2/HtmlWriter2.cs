@@ -41,8 +41,8 @@ namespace HtmlWriter2
             if (objMail == null)
                 return false;
             StringBuilder sbHtml = new StringBuilder("<html><head><meta charset=\"utf-8\"></head><body style=\"font-family: sans-serif\"><table>");
-            string strSender = string.IsNullOrEmpty(objMail.SenderEmailAddress) || objMail.SenderEmailAddress == objMail.SenderName
-                ? objMail.SenderName : objMail.SenderName + " <" + objMail.SenderEmailAddress + ">";
+            string strSender = string.IsNullOrEmpty(objMail.SenderName) ? objMail.SenderEmailAddress
+                : string.IsNullOrEmpty(objMail.SenderEmailAddress) ? objMail.SenderName : objMail.SenderName + " <" + objMail.SenderEmailAddress + ">";
             AppendRow(sbHtml, p_objParams.ShowSender, "From", strSender);
             AppendRow(sbHtml, p_objParams.ShowReceiver, "To", objMail.To);
             AppendRow(sbHtml, p_objParams.ShowCC, "Cc", objMail.CC);
@@ -67,7 +67,7 @@ namespace HtmlWriter2
             if (!string.IsNullOrEmpty(strBody))
                 sbHtml.Append(strBody);
             else
-                sbHtml.Append("<pre style=\"white-space: pre-wrap\">").Append(WebUtility.HtmlEncode(objMail.Body ?? "")).Append("</pre>");
+                sbHtml.Append("<div style=\"white-space: pre-wrap\">").Append(WebUtility.HtmlEncode(objMail.Body ?? "")).Append("</div>");
             sbHtml.Append("</body></html>");
             p_objParams.HtmlContent = sbHtml.ToString();
             return true;

@@ -1008,12 +1008,13 @@ namespace PDFWriter
                     batesNumber = Convert.ToInt32(objParam.pdfPageDetails.PdfBatesNum.BatesStartNo);
                     batesNumberForFile = Convert.ToInt32(objParam.pdfPageDetails.PdfBatesNum.BatesStartNoForFile);
                     string updatedBatesNo = null;
-                    byte[] batesPdfContent = writeBatesNumber(OutPdfPath, batesNumber,
+                    byte[] batesPdfContent = writeBatesNumber(OutPdfPath, ref batesNumber,
                         batesNumberForFile, out updatedBatesNo, objParam);
                     if (!string.IsNullOrEmpty(objParam.pdfPageDetails.PdfBatesNum.BatesStartNo) && !string.IsNullOrEmpty(objParam.pdfPageDetails.PdfBatesNum.IncrementedBy))
                     {
                         long BatesStartNo = Convert.ToInt64(objParam.pdfPageDetails.PdfBatesNum.BatesStartNo);
                         long IncrementedBy = Convert.ToInt64(objParam.pdfPageDetails.PdfBatesNum.IncrementedBy);
+                        objParam.pdfPageDetails.PdfBatesNum.BatesStartNo = batesNumber.ToString();
                     }
                     randnum = new System.Random();
                     string batesFilePath = objParam.TempStorageFolderPath + @"\" + randnum.Next() + ".pdf";

@@ -32,7 +32,7 @@ namespace PDFWriter
     internal partial class Methods
     {
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private byte[] writeBatesNumber(string pdfFile, long seedForPage, long SeedForFile, out string batesNumber, CreateParams p_objParam)
+        private byte[] writeBatesNumber(string pdfFile, ref long seedForPage, long SeedForFile, out string batesNumber, CreateParams p_objParam)
         {
             byte[] modifiedPdfByte = null;
             string batesNumberSuffixText = null;
@@ -121,9 +121,10 @@ namespace PDFWriter
 
             switch (p_objParam.pdfPageDetails.PdfBatesNum._BatesNumberPosition)
             {
-                case TORTEZA.Writer.SysWriterCommon.Position.BottomLeft:
+                case TORTEZA.Writer.SysWriterCommon.Position.TopLeft:
                     pdfPageContents.SetTextMatrix(15, pageSize.Height - 15);
                     break;
+                case TORTEZA.Writer.SysWriterCommon.Position.TopMiddle:
                 case TORTEZA.Writer.SysWriterCommon.Position.BottomCenter:
 
                     if (p_objParam.pdfPageDetails.Paper_Orientation.ToLower() == "landscape")
@@ -142,16 +143,18 @@ namespace PDFWriter
                         pdfPageContents.SetTextMatrix((pageSize.Width / 2) - 60, pageSize.Height - 20);
                     }
                     break;
-                case TORTEZA.Writer.SysWriterCommon.Position.BottomRight:
+                case TORTEZA.Writer.SysWriterCommon.Position.TopRight:
                     int space_count = 0;
                     space_count = word_count_pixel_approximation(word);
                     pdfPageContents.SetTextMatrix(pageSize.Width - (space_count), pageSize.Height - 30);
                     break;
 
+                case TORTEZA.Writer.SysWriterCommon.Position.BottomLeft:
                 case TORTEZA.Writer.SysWriterCommon.Position.FooterLeft:
                     bottomYAxisGap = 7;
                     pdfPageContents.SetTextMatrix(10, bottomYAxisGap);
                     break;
+                case TORTEZA.Writer.SysWriterCommon.Position.BottomMiddle:
                 case TORTEZA.Writer.SysWriterCommon.Position.FooterCenter:
                     bottomYAxisGap = 7;
                     if (p_objParam.pdfPageDetails.Paper_Orientation.ToLower() == "landscape")
@@ -178,6 +181,7 @@ namespace PDFWriter
                     }
 
                     break;
+                case TORTEZA.Writer.SysWriterCommon.Position.BottomRight:
                 case TORTEZA.Writer.SysWriterCommon.Position.FooterRight:
                     int only_number_space_count = 0;
                     only_number_space_count = word_count_pixel_approximation(word);
@@ -301,9 +305,10 @@ namespace PDFWriter
             int bottomYAxisGap = 0;
             switch (p_objParam.pdfPageDetails.PdfBatesNum._DateStampPosition)
             {
-                case TORTEZA.Writer.SysWriterCommon.Position.BottomLeft:
+                case TORTEZA.Writer.SysWriterCommon.Position.TopLeft:
                     pdfPageContents.SetTextMatrix(15, pageSize.Height - 23);
                     break;
+                case TORTEZA.Writer.SysWriterCommon.Position.TopMiddle:
                 case TORTEZA.Writer.SysWriterCommon.Position.BottomCenter:
                     if (p_objParam.pdfPageDetails.Paper_Orientation.ToLower() == "landscape")
                     {
@@ -314,14 +319,16 @@ namespace PDFWriter
                         pdfPageContents.SetTextMatrix((pageSize.Width / 2) - 60, pageSize.Height - 22);
                     }
                     break;
-                case TORTEZA.Writer.SysWriterCommon.Position.BottomRight:
+                case TORTEZA.Writer.SysWriterCommon.Position.TopRight:
                     pdfPageContents.SetTextMatrix(pageSize.Width - 100, pageSize.Height - 22);
                     break;
 
+                case TORTEZA.Writer.SysWriterCommon.Position.BottomLeft:
                 case TORTEZA.Writer.SysWriterCommon.Position.FooterLeft:
                     bottomYAxisGap = 7;
                     pdfPageContents.SetTextMatrix(10, bottomYAxisGap);
                     break;
+                case TORTEZA.Writer.SysWriterCommon.Position.BottomMiddle:
                 case TORTEZA.Writer.SysWriterCommon.Position.FooterCenter:
                     bottomYAxisGap = 7;
                     if (p_objParam.pdfPageDetails.Paper_Orientation.ToLower() == "landscape")
@@ -333,6 +340,7 @@ namespace PDFWriter
                         pdfPageContents.SetTextMatrix((pageSize.Width / 2) - 60, bottomYAxisGap);
                     }
                     break;
+                case TORTEZA.Writer.SysWriterCommon.Position.BottomRight:
                 case TORTEZA.Writer.SysWriterCommon.Position.FooterRight:
                     int only_number_space_count = 0;
                     only_number_space_count = 101;

@@ -52,9 +52,11 @@ namespace iTextSharp.text
         public static readonly Rectangle LEGAL = new Rectangle(P.PageSize.Legal);
         public static readonly Rectangle EXECUTIVE = new Rectangle(P.PageSize.Executive);
 
+        /// <summary>The page size of a 5.x name ("A4", "Letter"; any case), else what the port makes of it.</summary>
         public static Rectangle GetRectangle(string p_strName)
         {
-            return new Rectangle(P.PageSize.GetRectangle(p_strName));
+            System.Reflection.FieldInfo objField = typeof(PageSize).GetField(p_strName.Trim().ToUpperInvariant());
+            return objField != null ? (Rectangle)objField.GetValue(null) : new Rectangle(P.PageSize.GetRectangle(p_strName));
         }
     }
 

@@ -10,23 +10,17 @@ namespace HtmlWriter2
     {
         public override IWriter CreateInstance(CreateWriterParams p_objCreateParam)
         {
-            return new HtmlWriter2(p_objCreateParam.objMode);
+            return new HtmlWriter2();
         }
     }
 
     /// <summary>
-    /// Renders a mail as HTML: the header block (each line as its Show* flag says), then the body.
-    /// In Mode.Native the HTML is handed back in CreateParams.HtmlContent.
+    /// Renders a mail as HTML, handed back in CreateParams.HtmlContent (the PDF writer creates it in Mode.Native):
+    /// the header block (each line as its Show* flag says), then the body.
     /// </summary>
     public class HtmlWriter2 : IWriter
     {
-        private readonly Mode m_objMode;
         private readonly Guid m_guid = Guid.NewGuid();
-
-        public HtmlWriter2(Mode p_objMode)
-        {
-            m_objMode = p_objMode;
-        }
 
         public event ExportSuccess OnExportSuccess;
         public event ExportFailure OnExportFailure;

@@ -180,7 +180,7 @@ namespace PDFWriter
                     {
                         if (false == string.IsNullOrEmpty(p_objFolder.m_folderPath))
                         {
-                            strFolderNames = p_objFolder.m_folderPath.Trim(new char[] { '\\' }).Split(new char[] { '\\' });
+                            strFolderNames = p_objFolder.m_folderPath.Trim(new char[] { '\\', Path.DirectorySeparatorChar }).Split(new char[] { '\\', Path.DirectorySeparatorChar });
 
                             //fOLDER PATH
                             string strFolderPath = this.m_DestinationFolderPath;

@@ -63,7 +63,7 @@ namespace SautinSoft
         {
             if (p_eDirection == eDirection.ACCESS_to_PDF)
                 return 1;
-            p_strSource = Path.GetFullPath(p_strSource); // the form the program outside reads (a path joined with '\' under MONO_IOMAP)
+            p_strSource = Path.GetFullPath(p_strSource);
             string strOutDir = Path.Combine(Path.GetTempPath(), "uo" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(strOutDir);
             try

@@ -88,9 +88,9 @@ namespace PDFWriter
             string strRemainingPath = null;
             try
             {
-                strDriveLetter = p_strFilePath.Substring(0, p_strFilePath.IndexOf("\\", 0));
+                strDriveLetter = p_strFilePath.Substring(0, p_strFilePath.IndexOf(Path.DirectorySeparatorChar, 0));
 
-                strRemainingPath = p_strFilePath.Substring(p_strFilePath.IndexOf("\\", 0));
+                strRemainingPath = p_strFilePath.Substring(p_strFilePath.IndexOf(Path.DirectorySeparatorChar, 0));
 
                 foreach (char c in System.IO.Path.GetInvalidPathChars())
                 {
@@ -100,7 +100,7 @@ namespace PDFWriter
                 strRemainingPath = strRemainingPath.Replace("*", "_");
                 strRemainingPath = strRemainingPath.Replace("\"", "_");
                 strRemainingPath = strRemainingPath.Replace("?", "_");
-                strRemainingPath = strRemainingPath.Replace("/", "_");
+                if (Path.DirectorySeparatorChar != '/') strRemainingPath = strRemainingPath.Replace("/", "_");
                 strRemainingPath = strRemainingPath.Replace(">", "_");
                 strRemainingPath = strRemainingPath.Replace("<", "_");
                 strRemainingPath = strRemainingPath.Replace(":", "_");
@@ -137,8 +137,8 @@ namespace PDFWriter
                 DestinationFilePath = RemoveInvalidCharsFromFilePath(DestinationFilePath);
 
                 Extension = DestinationFilePath.Substring(DestinationFilePath.LastIndexOf("."));
-                destinationFileName = DestinationFilePath.Substring(DestinationFilePath.LastIndexOf('\\') + 1);
-                tempParentDir = DestinationFilePath.Substring(0, DestinationFilePath.LastIndexOf("\\"));
+                destinationFileName = DestinationFilePath.Substring(DestinationFilePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
+                tempParentDir = DestinationFilePath.Substring(0, DestinationFilePath.LastIndexOf(Path.DirectorySeparatorChar));
 
                 //Eg:: Abc_.pdf. Name without xtension will be Abc_ without trimming
                 NameWithoutExtension = destinationFileName.Substring(0, destinationFileName.LastIndexOf('.')).Trim();
@@ -147,11 +147,11 @@ namespace PDFWriter
 
                 if (Extension.ToLower() == ".html" || Extension.ToLower() == ".htm")
                 {
-                    FolderPath = tempParentDir + "\\" + NameWithoutExtension + Extension;
+                    FolderPath = tempParentDir + Path.DirectorySeparatorChar + NameWithoutExtension + Extension;
                 }
                 else
                 {
-                    FolderPath = tempParentDir + "\\" + NameWithoutExtension + Extension;
+                    FolderPath = tempParentDir + Path.DirectorySeparatorChar + NameWithoutExtension + Extension;
                 }
 
                 string originalFilePath = FolderPath;
@@ -224,7 +224,7 @@ namespace PDFWriter
             try
             {
                 if (!string.IsNullOrEmpty(DestinationFilePath) &&
-                    Directory.Exists(DestinationFilePath.Substring(0, DestinationFilePath.LastIndexOf("\\"))))
+                    Directory.Exists(DestinationFilePath.Substring(0, DestinationFilePath.LastIndexOf(Path.DirectorySeparatorChar))))
                 {
                     flag = true;
                 }
@@ -260,15 +260,15 @@ namespace PDFWriter
                 }
 
                 //Get Actual File Name
-                actualFileName = originalFilePath.Substring(originalFilePath.LastIndexOf("\\") + 1).Trim();
+                actualFileName = originalFilePath.Substring(originalFilePath.LastIndexOf(Path.DirectorySeparatorChar) + 1).Trim();
 
-                MessageClass.IssueFilePath = ShortFolderPath + @"\" + actualFileName;
+                MessageClass.IssueFilePath = ShortFolderPath + Path.DirectorySeparatorChar + actualFileName;
 
                 //Get New File Name
                 string newFileName = GetNewFileName(MessageClass.IssueFilePath, saveAttachInNativeFormat);
 
                 //Set New File Name
-                MessageClass.IssueFilePath = ShortFolderPath + @"\" + newFileName;
+                MessageClass.IssueFilePath = ShortFolderPath + Path.DirectorySeparatorChar + newFileName;
 
                 //Get File Name without Extension
                 string newFileNameWithoutExt = GetFileNameWithoutExtension(newFileName);
@@ -296,7 +296,7 @@ namespace PDFWriter
             try
             {
                 int i = 0;
-                string basePath = DestinationDirectoryPath.TrimEnd('\\') + "\\" + DirectoryName;
+                string basePath = DestinationDirectoryPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + DirectoryName;
                 string DestFilePath = basePath;
 
                 // Means a directory with the name being attached has been found. In this case this loop will not end unless an unique
@@ -509,7 +509,7 @@ namespace PDFWriter
 
             try
             {
-                DestinationFilePath = objParams.DestinationFolderPath.TrimEnd('\\') + "\\" + objParams.DestinationFileNameWithoutExtension + ".pdf";
+                DestinationFilePath = objParams.DestinationFolderPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + objParams.DestinationFileNameWithoutExtension + ".pdf";
 
                 if (!File.Exists(SourceFilePath))
                 {
@@ -602,7 +602,7 @@ namespace PDFWriter
                     return false;
                 }
 
-                string destiDirPath = DestinationFilePath.Substring(0, DestinationFilePath.LastIndexOf("\\"));
+                string destiDirPath = DestinationFilePath.Substring(0, DestinationFilePath.LastIndexOf(Path.DirectorySeparatorChar));
 
                 try
                 {
@@ -624,7 +624,7 @@ namespace PDFWriter
                 {
                     destiDirPath = MessageClass.IssueFilePath; 
                     Directory.CreateDirectory(destiDirPath);
-                    destiDirPath = destiDirPath + @"\" + Path.GetFileName(DestinationFilePath);
+                    destiDirPath = destiDirPath + Path.DirectorySeparatorChar + Path.GetFileName(DestinationFilePath);
                     DestinationFilePath = destiDirPath;
                 }
 
@@ -817,7 +817,7 @@ namespace PDFWriter
                     }
                 }
 
-                TargetPDF = objParam.DestinationFolderPath.TrimEnd('\\') + "\\" + objParam.DestinationFileNameWithoutExtension + ".pdf";
+                TargetPDF = objParam.DestinationFolderPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + objParam.DestinationFileNameWithoutExtension + ".pdf";
 
 
                 objHtmlWriter.AddItem(objFolder, objParam);
@@ -859,7 +859,7 @@ namespace PDFWriter
                     return false;
                 }
 
-                string LongPath = TargetPDF.Substring(0, TargetPDF.LastIndexOf("\\"));
+                string LongPath = TargetPDF.Substring(0, TargetPDF.LastIndexOf(Path.DirectorySeparatorChar));
                 try
                 {
                     if (!Directory.Exists(LongPath))
@@ -882,7 +882,7 @@ namespace PDFWriter
                 {                    
                     LongPath = MessageClass.IssueFilePath;
                     Directory.CreateDirectory(LongPath);
-                    LongPath = LongPath + @"\" + Path.GetFileName(TargetPDF);
+                    LongPath = LongPath + Path.DirectorySeparatorChar + Path.GetFileName(TargetPDF);
                     TargetPDF = LongPath;
                 }
                 if (objParam.watermarkDetails == null)
@@ -944,8 +944,8 @@ namespace PDFWriter
                         }
                         if (Directory.Exists(TempStoragePath1))
                         {
-                            string parentDir = TempStoragePath1.Substring(0, TempStoragePath1.LastIndexOf(@"\"));
-                            string str1 = TempStoragePath1.Remove(0, TempStoragePath1.LastIndexOf("\\") + 1);
+                            string parentDir = TempStoragePath1.Substring(0, TempStoragePath1.LastIndexOf(Path.DirectorySeparatorChar));
+                            string str1 = TempStoragePath1.Remove(0, TempStoragePath1.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                             str1 = str1.Substring(0, str1.LastIndexOf("(")); 
                             str1 += "(";
                             string[] strArray = Directory.GetDirectories(parentDir);
@@ -1017,7 +1017,7 @@ namespace PDFWriter
                         objParam.pdfPageDetails.PdfBatesNum.BatesStartNo = batesNumber.ToString();
                     }
                     randnum = new System.Random();
-                    string batesFilePath = objParam.TempStorageFolderPath + @"\" + randnum.Next() + ".pdf";
+                    string batesFilePath = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + randnum.Next() + ".pdf";
                     sourceFileStream = new System.IO.FileStream(batesFilePath, System.IO.FileMode.CreateNew);
                     sourceFileStream.Write(batesPdfContent, 0, batesPdfContent.Length);
                     sourceFileStream.Close();

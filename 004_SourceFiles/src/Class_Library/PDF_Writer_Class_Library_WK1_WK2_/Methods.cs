@@ -316,8 +316,8 @@ namespace PDFWriter
                 lock (m_Lock)
                 {
                     string newFileFullName = GetNewFileName(DestinationFilePath, false);
-                    filePath = DestinationFilePath.Substring(0, DestinationFilePath.LastIndexOf('\\'));
-                    filePath = filePath + "\\" + newFileFullName;
+                    filePath = DestinationFilePath.Substring(0, DestinationFilePath.LastIndexOf(Path.DirectorySeparatorChar));
+                    filePath = filePath + Path.DirectorySeparatorChar + newFileFullName;
 
                     string[] FileArr = filePath.Split(DFileArr, StringSplitOptions.RemoveEmptyEntries);
 
@@ -500,8 +500,8 @@ namespace PDFWriter
             string DirPath = null;
             try
             {
-                DirPath = FilePath.Substring(0, FilePath.LastIndexOf('\\'));
-                DirPath = DirPath.TrimEnd(new char[] { '\\' });
+                DirPath = FilePath.Substring(0, FilePath.LastIndexOf(Path.DirectorySeparatorChar));
+                DirPath = DirPath.TrimEnd(new char[] { Path.DirectorySeparatorChar });
 
 
                 string[] FileArr = FilePath.Split(dirArray, StringSplitOptions.RemoveEmptyEntries);
@@ -546,7 +546,7 @@ namespace PDFWriter
                 string TargetFile = null;
                 if (!(filePath.Contains(TempFileName + ext)))
                 {
-                    TargetFile = DirPath.TrimEnd(new char[] { '\\' }) + "\\" + TempFileName + ext;
+                    TargetFile = DirPath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar + TempFileName + ext;
                 }
                 else
                 {
@@ -566,7 +566,7 @@ namespace PDFWriter
                         TempFileName = OriginalFileName + "(" + TempVersion + ")";
                     }
 
-                    TargetFile = DirPath.TrimEnd(new char[] { '\\' }) + "\\" + TempFileName + ext;
+                    TargetFile = DirPath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar + TempFileName + ext;
                 }
 
                 NewFileName = TempFileName + ext;
@@ -645,15 +645,15 @@ namespace PDFWriter
             {
                 if (string.IsNullOrEmpty(ShortFolderPath))
                 {
-                    ShortFolderPath = DestinationFilePath.Substring(0, DestinationFilePath.LastIndexOf('\\'));
+                    ShortFolderPath = DestinationFilePath.Substring(0, DestinationFilePath.LastIndexOf(Path.DirectorySeparatorChar));
                 }
                 else
                 {
-                    if (!Directory.Exists(ShortFolderPath.TrimEnd(new char[] { '\\' }) + "\\" + MessageClass.IssueFileFolderName))
+                    if (!Directory.Exists(ShortFolderPath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar + MessageClass.IssueFileFolderName))
                     {
                         try
                         {
-                            Directory.CreateDirectory(ShortFolderPath.TrimEnd(new char[] { '\\' }) + "\\" + MessageClass.IssueFileFolderName);
+                            Directory.CreateDirectory(ShortFolderPath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar + MessageClass.IssueFileFolderName);
                         }
                         catch (IOException ioex)
                         {
@@ -663,11 +663,11 @@ namespace PDFWriter
                                 raiseEvent();
                             }
                         }
-                        ShortFolderPath = ShortFolderPath.TrimEnd(new char[] { '\\' }) + "\\" + MessageClass.IssueFileFolderName;
+                        ShortFolderPath = ShortFolderPath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar + MessageClass.IssueFileFolderName;
                     }
                     else
                     {
-                        ShortFolderPath = ShortFolderPath.TrimEnd(new char[] { '\\' }) + "\\" + MessageClass.IssueFileFolderName;
+                        ShortFolderPath = ShortFolderPath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar + MessageClass.IssueFileFolderName;
                     }
                 }
 
@@ -691,7 +691,7 @@ namespace PDFWriter
             string returFilePath = null;
             try
             {
-                returFilePath = ShortFolderPath.TrimEnd(new char[] { '\\' }) + "\\" + FileNameWithoutExtension;
+                returFilePath = ShortFolderPath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar + FileNameWithoutExtension;
                 int lenFileName = FileNameWithoutExtension.Length;
 
                 if (returFilePath.Length > 242)
@@ -703,7 +703,7 @@ namespace PDFWriter
                             break;
                         }
 
-                        returFilePath = ShortFolderPath.TrimEnd(new char[] { '\\' }) + "\\" + FileNameWithoutExtension.Substring(0, lenFileName - 1);
+                        returFilePath = ShortFolderPath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar + FileNameWithoutExtension.Substring(0, lenFileName - 1);
                         lenFileName = lenFileName - 1;
                     }
                 }
@@ -712,7 +712,7 @@ namespace PDFWriter
                     return returFilePath + FileExtension;
                 }
 
-                string originalfilename = returFilePath.Substring(returFilePath.LastIndexOf("\\") + 1);
+                string originalfilename = returFilePath.Substring(returFilePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 
                 string newfilename = originalfilename;
 
@@ -726,12 +726,12 @@ namespace PDFWriter
                     fileWithDup = true;
                 }
 
-                string filepath = returFilePath.Substring(0, returFilePath.LastIndexOf("\\"));
+                string filepath = returFilePath.Substring(0, returFilePath.LastIndexOf(Path.DirectorySeparatorChar));
 
                 string afterPattern = filename.Substring(0, filename.LastIndexOf(FileExtension));
 
 
-                returFilePath = filepath.TrimEnd(new char[] { '\\' }) + "\\" + afterPattern;
+                returFilePath = filepath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar + afterPattern;
 
                 if (returFilePath.Length > 242)
                 {
@@ -744,7 +744,7 @@ namespace PDFWriter
                             updatedFileName = newfilename.Substring(0, newfilename.Length - dup.Length);
                             updatedFileName = updatedFileName + dup;
                         }
-                        returFilePath = filepath.TrimEnd(new char[] { '\\' }) + "\\" + updatedFileName;
+                        returFilePath = filepath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar + updatedFileName;
                     }
                     else
                     {

@@ -32,7 +32,7 @@ namespace PDFWriter
                 objMethods.eDriveFullInfo += new Methods.ExportDriveFullInfo(objMethods_eDriveFullInfo);
                 objMethods.onExportFileNameChanged += new Methods.ExportFileNameChanged(objMethods_onExportFileNameChanged);
                 m_dictPropertyDetails = new Dictionary<string, Methods.PropertyDetails>();
-                m_dictPropertyDetails = objMethods.GetPropertyDetailsFromXMLFile(objMethods.getApplicationPath() + "\\XML\\" + MessageClass.CalendarPropertiesXmlFileName);
+                m_dictPropertyDetails = objMethods.GetPropertyDetailsFromXMLFile(Path.Combine(objMethods.getApplicationPath(), "XML", MessageClass.CalendarPropertiesXmlFileName));
             }
             catch (Exception exp)
             {
@@ -122,7 +122,7 @@ namespace PDFWriter
                     return bResult;
                 }
                 ObjParams.DestinationFileNameWithoutExtension = objMethods.RemoveInvalidCharsFromFileName(ObjParams.DestinationFileNameWithoutExtension);
-                File = ObjParams.DestinationFolderPath.TrimEnd('\\') + "\\" + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension;
+                File = ObjParams.DestinationFolderPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension;
 
                 // Handle destination file paths that exceed the allowed path length
                 blongFilePath = objMethods.GetShortFilePathIfExceedsLongPath(ObjParams.ShortFolderPath, ref File);
@@ -130,7 +130,7 @@ namespace PDFWriter
                 // Retry with the short folder path when the long path could not be written
                 if (!bResult && objMethods.IsLongFilePath(File) && !string.IsNullOrEmpty(ObjParams.ShortFolderPath))
                 {
-                    File = objMethods.GetShortFilePathIfExceedsLongPath(ObjParams.ShortFolderPath, ObjParams.DestinationFolderPath.TrimEnd('\\') + "\\" + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension, true);
+                    File = objMethods.GetShortFilePathIfExceedsLongPath(ObjParams.ShortFolderPath, ObjParams.DestinationFolderPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension, true);
                     bResult = CreatePDF(((AppointmentItem)ObjParams.objGenericMsgItem), File, ObjParams.TempStorageFolderPath, out SavedFilePath);
                 }
 
@@ -149,7 +149,7 @@ namespace PDFWriter
                 if (blongFilePath & bResult)
                 {
                     ExportFileInfo objExportFileInfo = new ExportFileInfo();
-                    objExportFileInfo.OriginalFileName = ObjParams.DestinationFolderPath.TrimEnd('\\') + "\\" + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension;
+                    objExportFileInfo.OriginalFileName = ObjParams.DestinationFolderPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension;
                     objExportFileInfo.ChangedFileName = File;
                     if (onExportFileNameChanged != null)
                     {

@@ -83,20 +83,20 @@ namespace PDFWriter
 			{
 				string _elementOldpath = DestinationFilePath;
 			    string _strFileName = GetNewFileName(_elementOldpath, SaveAttachmentInNativeFormat);
-                _filePath = _elementOldpath.Substring(0, _elementOldpath.LastIndexOf('\\'));
-                _filePath = _filePath + "\\" + _strFileName;
+                _filePath = _elementOldpath.Substring(0, _elementOldpath.LastIndexOf(Path.DirectorySeparatorChar));
+                _filePath = _filePath + Path.DirectorySeparatorChar + _strFileName;
 
 				if (IsLongFilePath(_filePath))
 				{
 					_strFileName = TrimNCharsInFileName(_strFileName, (_filePath.Length - _elementOldpath.Length));
 
-					_filePath = _elementOldpath.Substring(0, _elementOldpath.LastIndexOf('\\'));
-					_filePath = _filePath + "\\" + _strFileName;
+					_filePath = _elementOldpath.Substring(0, _elementOldpath.LastIndexOf(Path.DirectorySeparatorChar));
+					_filePath = _filePath + Path.DirectorySeparatorChar + _strFileName;
 
 					_strFileName = GetNewFileName(_filePath, SaveAttachmentInNativeFormat);
 
-					_filePath = _elementOldpath.Substring(0, _elementOldpath.LastIndexOf('\\'));
-					_filePath = _filePath + "\\" + _strFileName;
+					_filePath = _elementOldpath.Substring(0, _elementOldpath.LastIndexOf(Path.DirectorySeparatorChar));
+					_filePath = _filePath + Path.DirectorySeparatorChar + _strFileName;
 				}
 			}
 			catch (System.Exception ex)
@@ -255,7 +255,7 @@ namespace PDFWriter
                                 if (!file.Equals(p_OutPdfPath, StringComparison.OrdinalIgnoreCase))
                                 {
                                     string filePath = file;
-                                    string attFileName = file.Remove(0, file.LastIndexOf("\\") + 1);
+                                    string attFileName = file.Remove(0, file.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                                     string destinationAttPath = getAttchDestPath(objParams, attFileName, false, _iAttCount);
                                     if (File.Exists(destinationAttPath))
                                         destinationAttPath = getAttchDestPath(objParams, attFileName, true, ++_iAttCount);
@@ -365,9 +365,9 @@ namespace PDFWriter
 
 				_resultAttachPath = RemoveInvalidCharsFromFileName(_resultAttachPath);
                 if (_resultAttachPath != null && !_resultAttachPath.Contains(_attFileExtension))
-					_resultAttachPath = objParams.DestinationFolderPath + "\\" + _resultAttachPath + _attFileExtension;
+					_resultAttachPath = objParams.DestinationFolderPath + Path.DirectorySeparatorChar + _resultAttachPath + _attFileExtension;
 				else
-				_resultAttachPath = objParams.DestinationFolderPath + "\\" + _resultAttachPath;
+				_resultAttachPath = objParams.DestinationFolderPath + Path.DirectorySeparatorChar + _resultAttachPath;
             }
             catch (System.Exception ex)
             {
@@ -475,11 +475,11 @@ namespace PDFWriter
                       
                         string strAttFileName = Path.GetFileName(RemoveInvalidCharsFromFileName(objAttachment.FileName));
 
-                        string strDestinationPath = objParams.DestinationFolderPath.TrimEnd('\\') + "\\" + strEmailFileNameWithoutExt + " ATT" + iAttCount + " " + strAttFileName;
+                        string strDestinationPath = objParams.DestinationFolderPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + strEmailFileNameWithoutExt + " ATT" + iAttCount + " " + strAttFileName;
 
                         while (File.Exists(strDestinationPath))
                         {
-                            strDestinationPath = objParams.DestinationFolderPath.TrimEnd('\\') + "\\" + strEmailFileNameWithoutExt + " ATT" + ++iAttCount + " " + strAttFileName;
+                            strDestinationPath = objParams.DestinationFolderPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + strEmailFileNameWithoutExt + " ATT" + ++iAttCount + " " + strAttFileName;
                         }
 
                         byte[] AttachementAsArray = GetAttachmentBytes(objAttachment, objParams.TempStorageFolderPath);
@@ -560,17 +560,17 @@ namespace PDFWriter
                             {
                                CanBeMerged = true;
                                 int filenumber = R.Next();
-                                string tempfilepath = string.Concat(TempStorageFolderPath, "\\", filenumber, extension);
+                                string tempfilepath = string.Concat(TempStorageFolderPath, Path.DirectorySeparatorChar, filenumber, extension);
 
                                 while (System.IO.File.Exists(tempfilepath))
                                 {
                                     filenumber = R.Next();
-                                    tempfilepath = string.Concat(TempStorageFolderPath, "\\", filenumber, extension);
+                                    tempfilepath = string.Concat(TempStorageFolderPath, Path.DirectorySeparatorChar, filenumber, extension);
                                 }
                                 
                                 System.IO.File.WriteAllBytes(tempfilepath, objAttachment.AsArray);
 
-                                string tempPDFFilePath = string.Concat(TempStorageFolderPath, "\\", filenumber, ".pdf");
+                                string tempPDFFilePath = string.Concat(TempStorageFolderPath, Path.DirectorySeparatorChar, filenumber, ".pdf");
 
                                 switch (extension.ToLower())
                                 {
@@ -680,9 +680,9 @@ namespace PDFWriter
                     for (int mindex = 0; mindex < FilesPath_Merge.Length; mindex++)
                         FilesPath_Merge[mindex] = FilesToBeMerged[mindex] as string;
 
-                    string appendPDFWithAttchmtFile = string.Concat(TempStorageFolderPath, "\\", R.Next(), ".pdf");
+                    string appendPDFWithAttchmtFile = string.Concat(TempStorageFolderPath, Path.DirectorySeparatorChar, R.Next(), ".pdf");
                     while (System.IO.File.Exists(appendPDFWithAttchmtFile))
-                        appendPDFWithAttchmtFile = string.Concat(TempStorageFolderPath, "\\", R.Next(), ".pdf");
+                        appendPDFWithAttchmtFile = string.Concat(TempStorageFolderPath, Path.DirectorySeparatorChar, R.Next(), ".pdf");
 
                     bool SaveFileResult = objConvertToPDF.MergePDFFiles(tempPDFPath, FilesPath_Merge, appendPDFWithAttchmtFile, objParams);
 
@@ -726,7 +726,7 @@ namespace PDFWriter
             {
                 if (!string.IsNullOrEmpty(FilePath))
                 {
-                    _resultFileName = FilePath.Substring(FilePath.LastIndexOf('\\') + 1);
+                    _resultFileName = FilePath.Substring(FilePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
 
                     if (_resultFileName.Contains("."))
                         _resultFileName = _resultFileName.Substring(0, _resultFileName.LastIndexOf('.'));
@@ -790,7 +790,7 @@ namespace PDFWriter
                 if (!bFolderCreated)
                 {
                     MessageClass.ObjLogger.Error("Methods->ConvertHtmlToPdf :: " + MessageClass.ErrMsg_UnableToCreateHtmlFolder
-                        + "Html Folder Path: '" + TempStorageFolderPath.TrimEnd('\\') + MessageClass.TempHtmlFolderName + "'");
+                        + "Html Folder Path: '" + TempStorageFolderPath.TrimEnd(Path.DirectorySeparatorChar) + MessageClass.TempHtmlFolderName + "'");
                     return bResult;
                 }
                 
@@ -803,9 +803,9 @@ namespace PDFWriter
                 }
                 
                 // Converts HTML file to PDF file.
-                bResult = HtmlToPDF(HTMLString, HtmlFolder.TrimEnd('\\') + "\\" + DestinationFileName + ".html", DestinationFolderPath, DestinationFileName);
+                bResult = HtmlToPDF(HTMLString, HtmlFolder.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + DestinationFileName + ".html", DestinationFolderPath, DestinationFileName);
 
-                DeleteFile(HtmlFolder.TrimEnd('\\') + "\\" + DestinationFileName + ".html");
+                DeleteFile(HtmlFolder.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + DestinationFileName + ".html");
             }
             catch (System.Exception ex)
             {

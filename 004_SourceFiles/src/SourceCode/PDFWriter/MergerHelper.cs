@@ -544,7 +544,7 @@ namespace PDFWriter
         [MethodImpl(MethodImplOptions.NoInlining)]
         string AppendAllProperties(string OutPdfPath, CreateParams objParam)
         {
-            string ResultPath = objParam.TempStorageFolderPath + "\\with_AllProp.pdf";
+            string ResultPath = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "with_AllProp.pdf";
             List<string> AttachList = new List<string>();
             string ReturnPath = null;
             ConvertToPDF objHtmlReader = null;
@@ -611,7 +611,7 @@ namespace PDFWriter
                     }
                 }
                 sb.Append("</Table>");
-                tempFileName = objParam.TempStorageFolderPath + "\\AllProp.html";
+                tempFileName = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "AllProp.html";
 
                 strTemp = sb.ToString();
                 string ResultTemppath = "";
@@ -662,7 +662,7 @@ namespace PDFWriter
         string ExportRTFScript(string OutPdfPath, CreateParams objParam)
         {
 
-            string ResultPath = objParam.TempStorageFolderPath + "\\With_RScript.pdf";
+            string ResultPath = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "With_RScript.pdf";
             string ResultTemppath = null;
             List<string> AttachList = new List<string>();
             string htmlstring = null;
@@ -691,7 +691,7 @@ namespace PDFWriter
                 strnew.Append("<html><font face=\"Courier New,Arial\" size=4>");
                 strnew.Append("<b>RTF Script:</b> <br>");
                 strnew.Append("<span style='max-width:700px;word-wrap:break-word;'><pre>" + System.Net.WebUtility.HtmlEncode(htmlstring) + "</pre></span></html>");
-                tempFileName = objParam.TempStorageFolderPath + "\\RScript.html";
+                tempFileName = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "RScript.html";
 
                 htmlstring = strnew.ToString();
                 if (HTMLToPDFromHtmlString(htmlstring, objParam, out ResultTemppath))
@@ -742,7 +742,7 @@ namespace PDFWriter
         [MethodImpl(MethodImplOptions.NoInlining)]
         string AddCustodianInfo(string OutPdfPath, CreateParams objParam)
         {
-            string ResultPath = objParam.TempStorageFolderPath + "\\Merge_Cust.pdf";
+            string ResultPath = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "Merge_Cust.pdf";
             string ResultTemppath = null;
             List<string> AttachList = new List<string>();
             StringBuilder strnew = new StringBuilder();
@@ -773,7 +773,7 @@ namespace PDFWriter
                 }
                 strnew.Append("</Table>");
                 strTemp = strnew.ToString();
-                string tempFileName = objParam.TempStorageFolderPath + "\\Cus.html";
+                string tempFileName = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "Cus.html";
 
                 if (HTMLToPDFromHtmlString(strTemp, objParam, out ResultTemppath))
                 {
@@ -818,7 +818,7 @@ namespace PDFWriter
         [MethodImpl(MethodImplOptions.NoInlining)]
         string ExportHTMLScript(string OutPdfPath, CreateParams objParam)
         {
-            string ResultPath = objParam.TempStorageFolderPath + "\\With_Script.pdf";
+            string ResultPath = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "With_Script.pdf";
             string strTemp = null;
             List<string> AttachList = new List<string>();
             string htmlstring = null;
@@ -849,7 +849,7 @@ namespace PDFWriter
                 strnew.Append("<html><font face=\"Courier New,Arial\" size=4>");
                 strnew.Append("<b>HTML Script:</b> ");
                 strnew.Append("<span style='max-width:700px;word-wrap:break-word;'><pre>" + System.Net.WebUtility.HtmlEncode(strTemp) + "</pre></span></html>");
-                tempFileName = objParam.TempStorageFolderPath + "\\HScript.html";
+                tempFileName = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "HScript.html";
                 strTemp = strnew.ToString();
                 string ResultTemppath = "";
                 if (HTMLToPDFromHtmlString(strTemp, objParam, out ResultTemppath))

@@ -184,8 +184,8 @@ namespace PDFWriter
 
                             //fOLDER PATH
                             string strFolderPath = this.m_DestinationFolderPath;
-                            strFolderPath = strFolderPath.TrimEnd(new char[] { '\\' });
-                            if (1 == m_DestinationFolderPath.Split(new char[] { '\\' }).Length)
+                            strFolderPath = strFolderPath.TrimEnd(new char[] { Path.DirectorySeparatorChar });
+                            if (1 == m_DestinationFolderPath.Split(new char[] { Path.DirectorySeparatorChar }).Length)
                             {
                                 strFolderPath += Path.DirectorySeparatorChar;
                             }
@@ -414,8 +414,8 @@ namespace PDFWriter
                         if (p_Params != null && !string.IsNullOrEmpty(p_Params.DestinationFolderPath)
                                 && !string.IsNullOrEmpty(p_Params.DestinationFileNameWithoutExtension))
                         {
-                            originalFilePath = p_Params.DestinationFolderPath.TrimEnd(new char[] { '\\' })
-                                + "\\" + p_Params.DestinationFileNameWithoutExtension + MessageClass.FileExtension;
+                            originalFilePath = p_Params.DestinationFolderPath.TrimEnd(new char[] { Path.DirectorySeparatorChar })
+                                + Path.DirectorySeparatorChar + p_Params.DestinationFileNameWithoutExtension + MessageClass.FileExtension;
                         }
 
                         bool isFileNameChanged;

@@ -52,7 +52,7 @@ namespace PDFWriter
                 objMethods.onExportFileNameChanged += new Methods.ExportFileNameChanged(objMethods_onExportFileNameChanged);
                 
                 m_dictPropertyDetails = new Dictionary<string, Methods.PropertyDetails>();
-                m_dictPropertyDetails = objMethods.GetPropertyDetailsFromXMLFile(objMethods.getApplicationPath() + @"\XML\" + MessageClass.TaskPropertiesXmlFileName);
+                m_dictPropertyDetails = objMethods.GetPropertyDetailsFromXMLFile(Path.Combine(objMethods.getApplicationPath(), "XML", MessageClass.TaskPropertiesXmlFileName));
             }
             catch (Exception ex)
             {
@@ -321,7 +321,7 @@ namespace PDFWriter
 
                 //While opening file, use short name folder path
                 strPDFPath = objMethods.GetValidPathName(ObjParams.DestinationFolderPath,
-                    ObjParams.DestinationFolderPath.TrimEnd(new char[] { '\\' }) + "\\" + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension,
+                    ObjParams.DestinationFolderPath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension,
                     ObjParams.ShortFolderPath, bShortPathName, false, out bTrunCated);
 
                 //While all other works, use a long filename
@@ -333,7 +333,7 @@ namespace PDFWriter
                 {
                     //truncated file, use shortfolder path, but long file name
                     strPDFPath = objMethods.GetShortFilePathIfExceedsLongPath(ObjParams.ShortFolderPath,
-                        ObjParams.DestinationFolderPath.TrimEnd(new char[] { '\\' }) + "\\" + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension, true);
+                        ObjParams.DestinationFolderPath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension, true);
 
                     bCreated = CreatePDF((TaskItem)ObjParams.objGenericMsgItem, strPDFPath, ObjParams.TempStorageFolderPath, out SavedFilePath);
                 }

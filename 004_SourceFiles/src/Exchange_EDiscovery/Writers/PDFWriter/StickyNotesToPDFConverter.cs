@@ -47,7 +47,7 @@ namespace PDFWriter
                 objMethods.eDriveFullInfo += new Methods.ExportDriveFullInfo(objMethods_eDriveFullInfo);
                 objMethods.onExportFileNameChanged += new Methods.ExportFileNameChanged(objMethods_onExportFileNameChanged);
                 m_dictPropertyDetails = new Dictionary<string, Methods.PropertyDetails>();
-                m_dictPropertyDetails = objMethods.GetPropertyDetailsFromXMLFile(objMethods.getApplicationPath() + "\\XML\\" + MessageClass.StickyNotePropertiesXmlFileName);
+                m_dictPropertyDetails = objMethods.GetPropertyDetailsFromXMLFile(Path.Combine(objMethods.getApplicationPath(), "XML", MessageClass.StickyNotePropertiesXmlFileName));
             }
             catch (Exception ex)
             {
@@ -140,12 +140,12 @@ namespace PDFWriter
                 }
                 ObjParams.DestinationFileNameWithoutExtension = objMethods.RemoveInvalidCharsFromFileName(ObjParams.DestinationFileNameWithoutExtension);
                 strDestinationFilePath = objMethods.GetShortFilePathIfExceedsLongPath(ObjParams.ShortFolderPath,
-                ObjParams.DestinationFolderPath.TrimEnd('\\') + "\\" + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension, false);
+                ObjParams.DestinationFolderPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension, false);
                 blnIsSuccess = CreatePDF((NoteItem)ObjParams.objGenericMsgItem, strDestinationFilePath, ObjParams.TempStorageFolderPath, out SavedFilePath);
                 if (!blnIsSuccess && objMethods.IsLongFilePath(strDestinationFilePath) && !string.IsNullOrEmpty(ObjParams.ShortFolderPath))
                 {
                     strDestinationFilePath = objMethods.GetShortFilePathIfExceedsLongPath(ObjParams.ShortFolderPath,
-                    ObjParams.DestinationFolderPath.TrimEnd('\\') + "\\" + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension, true);
+                    ObjParams.DestinationFolderPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension, true);
                     blnIsSuccess = CreatePDF((NoteItem)ObjParams.objGenericMsgItem, strDestinationFilePath, ObjParams.TempStorageFolderPath, out SavedFilePath);
                 }
             }

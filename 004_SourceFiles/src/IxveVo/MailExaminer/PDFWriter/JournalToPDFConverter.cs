@@ -34,7 +34,7 @@ namespace PDFWriter
                 objMethods.eDriveFullInfo += new Methods.ExportDriveFullInfo(objMethods_eDriveFullInfo);
                 m_dictPropertyDetails = new Dictionary<string, Methods.PropertyDetails>();
                 objMethods.onExportFileNameChanged += new Methods.ExportFileNameChanged(objMethods_onExportFileNameChanged);
-                m_dictPropertyDetails = objMethods.GetPropertyDetailsFromXMLFile(objMethods.getApplicationPath() + @"\XML\" + MessageClass.JournalPropertiesXmlFileName);
+                m_dictPropertyDetails = objMethods.GetPropertyDetailsFromXMLFile(Path.Combine(objMethods.getApplicationPath(), "XML", MessageClass.JournalPropertiesXmlFileName));
             }
             catch (Exception error)
             {
@@ -268,7 +268,7 @@ namespace PDFWriter
 
                 ObjParams.DestinationFileNameWithoutExtension = objMethods.RemoveInvalidCharsFromFileName(
                                                                     ObjParams.DestinationFileNameWithoutExtension);
-                tempBasePath = objMethods.GetShortFilePathIfExceedsLongPath(ObjParams.ShortFolderPath, ObjParams.DestinationFolderPath.TrimEnd(new char[] { '\\' }) + "\\" + 
+                tempBasePath = objMethods.GetShortFilePathIfExceedsLongPath(ObjParams.ShortFolderPath, ObjParams.DestinationFolderPath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar + 
                                             ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension, 
                                             false);
                 retValue = CreatePDF((JournalItem)ObjParams.objGenericMsgItem, 
@@ -276,7 +276,7 @@ namespace PDFWriter
 
                 if (!retValue && objMethods.IsLongFilePath(tempBasePath) && !string.IsNullOrEmpty(ObjParams.ShortFolderPath))
                 {
-                    tempBasePath = objMethods.GetShortFilePathIfExceedsLongPath(ObjParams.ShortFolderPath, ObjParams.DestinationFolderPath.TrimEnd(new char[] { '\\' }) + "\\" +
+                    tempBasePath = objMethods.GetShortFilePathIfExceedsLongPath(ObjParams.ShortFolderPath, ObjParams.DestinationFolderPath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar +
                                     ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension,
                                     true);
                     retValue = CreatePDF((JournalItem)ObjParams.objGenericMsgItem, tempBasePath, ObjParams.TempStorageFolderPath, out SavedFilePath);

@@ -123,11 +123,11 @@ namespace PDFWriter
                 }
 
                 tempBasePath = objMethods.GetValidPathName(ObjParams.DestinationFolderPath,
-                                         ObjParams.DestinationFolderPath.TrimEnd(new char[] { '\\' }) + "\\" + 
+                                         ObjParams.DestinationFolderPath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar + 
                                          ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension, ObjParams.ShortFolderPath, 
                                          saveAttachInNativeFormat, false, out FileNameChanged);
                 ObjParams.DestinationFileNameWithoutExtension = objMethods.GetFileNameWithoutExtension(tempBasePath);
-                ObjParams.DestinationFolderPath = tempBasePath.Substring(0, tempBasePath.LastIndexOf('\\'));
+                ObjParams.DestinationFolderPath = tempBasePath.Substring(0, tempBasePath.LastIndexOf(Path.DirectorySeparatorChar));
 
                 retValue = objMethods.ConvertEmailToPDF(((Mail)ObjParams.objGenericMsgItem).m_strEMLFilePath,
                                                                     ObjParams,
@@ -135,12 +135,12 @@ namespace PDFWriter
                 if (!retValue && objMethods.IsLongFilePath(tempBasePath) && !string.IsNullOrEmpty(ObjParams.ShortFolderPath))
                 {
                     tempBasePath = objMethods.GetValidPathName(ObjParams.DestinationFolderPath,
-                                                 ObjParams.DestinationFolderPath.TrimEnd(new char[] { '\\' }) + "\\" +
+                                                 ObjParams.DestinationFolderPath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar +
                                                  ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension,
                                                  ObjParams.ShortFolderPath, saveAttachInNativeFormat, true,
                                                  out FileNameChanged);
                     ObjParams.DestinationFileNameWithoutExtension = objMethods.GetFileNameWithoutExtension(tempBasePath);
-                    ObjParams.DestinationFolderPath = tempBasePath.Substring(0, tempBasePath.LastIndexOf('\\'));
+                    ObjParams.DestinationFolderPath = tempBasePath.Substring(0, tempBasePath.LastIndexOf(Path.DirectorySeparatorChar));
                     retValue = objMethods.ConvertEmailToPDF(((Mail)ObjParams.objGenericMsgItem).m_strEMLFilePath,
                                                                 ObjParams,
                                                                 out SavedFilePath, m_diskFullInfo);

@@ -241,11 +241,11 @@ namespace PDFWriter
                             Guid objGuid = Guid.NewGuid();
                             if (!string.IsNullOrEmpty(objAttachment.Extension))
                             {
-                                outputFilePath = TempStorageFolderPath + "\\" + objGuid + objAttachment.Extension;
+                                outputFilePath = TempStorageFolderPath + Path.DirectorySeparatorChar + objGuid + objAttachment.Extension;
                             }
                             else
                             {
-                                outputFilePath = TempStorageFolderPath + "\\" + objGuid + ".eml";
+                                outputFilePath = TempStorageFolderPath + Path.DirectorySeparatorChar + objGuid + ".eml";
                             }
 
                             bool b = false;

@@ -66,7 +66,7 @@ namespace PDFWriter
                                 if (AttachName.LastIndexOf('.') == -1)
                                     AttachName = AttachName + ((Attachment)attach).Extension;
                                 if (((Attachment)attach).IsEmbeded) AttachName = AttachName + ".eml";
-                                string filename = ((CreateParams)p_objParams).TempStorageFolderPath + "\\" + AttachName;
+                                string filename = ((CreateParams)p_objParams).TempStorageFolderPath + Path.DirectorySeparatorChar + AttachName;
                                 f_strAttachs[i] = filename;
                                 if (File.Exists(filename))
                                 { continue; }
@@ -98,7 +98,7 @@ namespace PDFWriter
                                 if (AttachName.LastIndexOf('.') == -1)
                                     AttachName = AttachName + ((Attachment)attach).Extension;
                                 if (((Attachment)attach).IsEmbeded) AttachName = AttachName + ".eml";
-                                string filename = ((CreateParams)p_objParams).TempStorageFolderPath + "\\" + AttachName;
+                                string filename = ((CreateParams)p_objParams).TempStorageFolderPath + Path.DirectorySeparatorChar + AttachName;
                                 f_strAttachs[i] = filename;
                                 if (File.Exists(filename))
                                 { continue; }
@@ -415,7 +415,7 @@ namespace PDFWriter
             FileStream objFileStream = null;
 
             Random objRand = new Random();
-            string f_strFinalPDFPath = p_objParam.TempStorageFolderPath + "\\"
+            string f_strFinalPDFPath = p_objParam.TempStorageFolderPath + Path.DirectorySeparatorChar
                 + objRand.Next() + ".pdf";
             PdfStamper objStamper = null;
             FileInfo oFInfo = null;

@@ -317,7 +317,7 @@ namespace PDFWriter
                     {
                         if (CheckIfFolderIsPresent(DestinationFilePath) == true)
                         {
-                            strFileNameWithoutExtension = DestinationFilePath.Substring(DestinationFilePath.LastIndexOf('\\') + 1);
+                            strFileNameWithoutExtension = DestinationFilePath.Substring(DestinationFilePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                             strFileNameWithoutExtension = strFileNameWithoutExtension.Substring(0, strFileNameWithoutExtension.LastIndexOf('.'));
 
                             DestinationFilePath.Substring(DestinationFilePath.LastIndexOf('.'));
@@ -379,7 +379,7 @@ namespace PDFWriter
                         DestinationFilePath = CreateNewFileIsFileExistAlready(strDestinationFilePath);
                         strDestinationFilePath = DestinationFilePath;
                     }
-                    strFileNameWithoutExtension = DestinationFilePath.Substring(DestinationFilePath.LastIndexOf('\\') + 1);
+                    strFileNameWithoutExtension = DestinationFilePath.Substring(DestinationFilePath.LastIndexOf(Path.DirectorySeparatorChar) + 1);
                     strFileNameWithoutExtension = strFileNameWithoutExtension.Substring(0, strFileNameWithoutExtension.LastIndexOf('.'));
                     FileExtension = DestinationFilePath.Substring(DestinationFilePath.LastIndexOf('.'));
                     if (DestinationFilePath.Length > 242)
@@ -391,13 +391,13 @@ namespace PDFWriter
                         // Creating SM issue folder path
                         if (string.IsNullOrEmpty(ShortFolderPath))
                         {
-                            ShortFolderPath = DestinationFilePath.Substring(0, DestinationFilePath.LastIndexOf('\\'));
+                            ShortFolderPath = DestinationFilePath.Substring(0, DestinationFilePath.LastIndexOf(Path.DirectorySeparatorChar));
                         }
-                        else if (!Directory.Exists((ShortFolderPath.TrimEnd('\\')) + "\\" + MessageClass.IssueFileFolderName))
+                        else if (!Directory.Exists((ShortFolderPath.TrimEnd(Path.DirectorySeparatorChar)) + Path.DirectorySeparatorChar + MessageClass.IssueFileFolderName))
                         {
                             try
                             {
-                                Directory.CreateDirectory((ShortFolderPath.TrimEnd('\\')) + "\\" + MessageClass.IssueFileFolderName);
+                                Directory.CreateDirectory((ShortFolderPath.TrimEnd(Path.DirectorySeparatorChar)) + Path.DirectorySeparatorChar + MessageClass.IssueFileFolderName);
                             }
                             catch (IOException ex)
                             {
@@ -411,13 +411,13 @@ namespace PDFWriter
                                     raiseEvent();
                                 }
                             }
-                            ShortFolderPath = (ShortFolderPath.TrimEnd('\\')) + "\\" + MessageClass.IssueFileFolderName;
+                            ShortFolderPath = (ShortFolderPath.TrimEnd(Path.DirectorySeparatorChar)) + Path.DirectorySeparatorChar + MessageClass.IssueFileFolderName;
                         }
                         else
                         {
-                            ShortFolderPath = (ShortFolderPath.TrimEnd('\\')) + "\\" + MessageClass.IssueFileFolderName;
+                            ShortFolderPath = (ShortFolderPath.TrimEnd(Path.DirectorySeparatorChar)) + Path.DirectorySeparatorChar + MessageClass.IssueFileFolderName;
                         }
-                        strDestinationFilePath = (ShortFolderPath.TrimEnd('\\')) + "\\" + strFileNameWithoutExtension;
+                        strDestinationFilePath = (ShortFolderPath.TrimEnd(Path.DirectorySeparatorChar)) + Path.DirectorySeparatorChar + strFileNameWithoutExtension;
                         int iEachAttachmentFileLength = strFileNameWithoutExtension.Length;
 
                         if (strDestinationFilePath.Length > 242)
@@ -428,7 +428,7 @@ namespace PDFWriter
                                 {
                                     break;
                                 }
-                                strDestinationFilePath = (ShortFolderPath.TrimEnd('\\')) + "\\" + strFileNameWithoutExtension.Substring(0, iEachAttachmentFileLength - 1);
+                                strDestinationFilePath = (ShortFolderPath.TrimEnd(Path.DirectorySeparatorChar)) + Path.DirectorySeparatorChar + strFileNameWithoutExtension.Substring(0, iEachAttachmentFileLength - 1);
                                 iEachAttachmentFileLength--;
                             }
                         }
@@ -466,7 +466,7 @@ namespace PDFWriter
                 p_strExtension = Path.GetExtension(p_strFilePath);
                 while (File.Exists(p_strFilePath))
                 {
-                    p_strFilePath = p_strDirectoryName + "\\" + p_strFileName + "(" + iRn++ + ")" + p_strExtension;
+                    p_strFilePath = p_strDirectoryName + Path.DirectorySeparatorChar + p_strFileName + "(" + iRn++ + ")" + p_strExtension;
                 }
 
             }
@@ -556,7 +556,7 @@ namespace PDFWriter
             try
             {
                 FileNameWithoutExtension = FileNameWithoutExtension + ".html";
-                str = new StreamWriter((HtmlFolderPath.TrimEnd('\\')) + "\\" + FileNameWithoutExtension, false);
+                str = new StreamWriter((HtmlFolderPath.TrimEnd(Path.DirectorySeparatorChar)) + Path.DirectorySeparatorChar + FileNameWithoutExtension, false);
                 str.WriteLine(HtmlFormat);
                 str.Close();
                 bRetVal = true;

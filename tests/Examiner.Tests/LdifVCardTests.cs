@@ -209,6 +209,16 @@ namespace Examiner.Tests
         }
 
         [Fact]
+        public void ExportIntoTheFolderTheHostNamesWhenTheSourceFolderHasAWindowsOnlyCharacter()
+        {
+            Directory.CreateDirectory(Path.Combine(m_strDir, "a:b"));
+            string strSource = WriteSource(Path.Combine("a:b", "book.ldif"), Thunderbird);
+
+            Assert.Equal(0, Program.Export("VCARD", Path.Combine(m_strDir, "out"), new[] { strSource }, 0));
+            Assert.Equal(3, Directory.GetFiles(Path.Combine(m_strDir, "out"), "*.vcf", SearchOption.AllDirectories).Length);
+        }
+
+        [Fact]
         public void ExportCommandWritesAVCardPerContactAndList()
         {
             string strSource = WriteSource("book.ldif", Thunderbird);

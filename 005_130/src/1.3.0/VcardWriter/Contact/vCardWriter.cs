@@ -56,7 +56,8 @@ namespace TORTEZA.VcardWriter
                 string strFolderPath = m_DestinationFolderPath;
                 foreach (string strFolderName in p_objFolder.m_folderPath.Split(new char[] { '\\', Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries))
                 {
-                    strFolderPath = Path.Combine(strFolderPath, RemoveInvalidChars(strFolderName));
+                    // As the PDF writer does: only the characters this system refuses, so the folder is the one the host names.
+                    strFolderPath = Path.Combine(strFolderPath, string.Join("_", strFolderName.Split(Path.GetInvalidFileNameChars())));
                 }
                 Directory.CreateDirectory(strFolderPath);
                 boolRetVal = true;

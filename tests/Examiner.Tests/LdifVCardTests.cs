@@ -106,6 +106,21 @@ namespace Examiner.Tests
         }
 
         [Fact]
+        public void FoldedLinesAreJoinedBeforeTheValueIsRead()
+        {
+            string strPath = WriteSource("folded.ldif",
+                "dn: cn=Folded Person\nobjectclass: person\ncn:: Rm9sZGVk\n IFBlcnNvbg==\n" +
+                "description: a very long description that the exporter folded over\n  two lines\ntitle: Call back at\n  10:30 tomorrow\nmail: f@example.com\n");
+            IReader2 objReader = new LDIFContactFactory().CreateInstance(new CreateParam { m_strSourcePath = strPath }, Program.LDIFReaderKey);
+
+            ContactItem objContact = Scan(objReader, strPath).OfType<ContactItem>().Single();
+            Assert.Equal("Folded Person", objContact.FullName);
+            Assert.Equal("a very long description that the exporter folded over two lines", objContact.Notes);
+            Assert.Equal("Call back at 10:30 tomorrow", objContact.Title);
+            Assert.Equal("f@example.com", objContact.Email1Address);
+        }
+
+        [Fact]
         public void LdfFileGivesItsContactsAndUsers()
         {
             string strPath = WriteSource("ad.ldf",

@@ -412,6 +412,8 @@ namespace PrinoVex.Read.LDIF
                 if (line == null || line.Length == 0)
                     return null;
 
+                while (reader.Peek() == ' ')
+                    line += reader.ReadLine().Substring(1);
                 index = line.IndexOf(":");
             }
             while (index == -1 || line.StartsWith("#"));

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using ExportModule;
 using PrinoVex.Read.LDIF;
 using TORTEZA.MailExaminerCommon;
 using TORTEZA.Reader;
@@ -63,6 +64,11 @@ namespace Examiner
                 Folder objCurrentFolder = null;
                 foreach (KeyValuePair<Folder, GenericMessageItem> objItem in ReadSource(Path.GetFullPath(p_strSources[i]), p_strDestination))
                 {
+                    if (!IsExported(objItem.Value))
+                    {
+                        Console.WriteLine("skipped: " + ItemName(objItem.Value));
+                        continue;
+                    }
                     if (objItem.Key != objCurrentFolder)
                     {
                         objCurrentFolder = objItem.Key;
@@ -151,7 +157,7 @@ namespace Examiner
             {
                 objGenericMsgItem = p_objItem,
                 DestinationFolderPath = strFolderPath,
-                DestinationFileNameWithoutExtension = ItemName(p_objItem),
+                DestinationFileNameWithoutExtension = FileName(p_objItem),
                 TempStorageFolderPath = PDFExport.TempFolder(),
                 pdfPageDetails = PDFExport.SavedPDFSettings(),
                 VCardVersion = SettingsCommand.SavedVCardVersion(),
@@ -171,6 +177,55 @@ namespace Examiner
                     return strValue;
             }
             return p_objItem.GetType().Name;
+        }
+
+        /// <summary>
+        /// The date the export filters and names an item by: a mail's SentOn, an appointment's or journal entry's Start,
+        /// a task's StartDate, a note's ReceivedTime; DateTime.MinValue for an item with none.
+        /// </summary>
+        internal static DateTime ItemDate(GenericMessageItem p_objItem)
+        {
+            foreach (string strProperty in new string[] { "SentOn", "Start", "StartDate", "ReceivedTime" })
+            {
+                System.Reflection.PropertyInfo objProperty = p_objItem.GetType().GetProperty(strProperty);
+                if (objProperty != null)
+                    return (DateTime)objProperty.GetValue(p_objItem, null);
+            }
+            return DateTime.MinValue;
+        }
+
+        /// <summary>
+        /// Whether the saved settings of the export type let the item through: its kind ticked ("Only these items"),
+        /// its date within the date filter (read only when the filter is on).
+        /// </summary>
+        internal static bool IsExported(GenericMessageItem p_objItem)
+        {
+            if (Settings.GeneralSettings.m_bApplyCategories && !(p_objItem is Mail ? Settings.GeneralSettings.ExportMails
+                : p_objItem is ContactItem || p_objItem is DistListItem ? Settings.GeneralSettings.ExportContacts
+                : p_objItem is AppointmentItem ? Settings.GeneralSettings.ExportCalenders
+                : p_objItem is TaskItem ? Settings.GeneralSettings.ExportTask
+                : p_objItem is NoteItem ? Settings.GeneralSettings.ExportNotes
+                : p_objItem is JournalItem && Settings.GeneralSettings.ExportJournals))
+                return false;
+            DateTime objDate = ItemDate(p_objItem);
+            return objDate == DateTime.MinValue || Settings.GeneralSettings.m_ToDate == DateTime.MinValue
+                || (objDate.Date >= Settings.GeneralSettings.m_FromDate.Date && objDate.Date <= Settings.GeneralSettings.m_ToDate.Date);
+        }
+
+        /// <summary>
+        /// The file name of an item by the saved naming convention: its name, with its date after (Subject_Date) or before (Date_Subject) it.
+        /// </summary>
+        internal static string FileName(GenericMessageItem p_objItem)
+        {
+            DateTime objDate = ItemDate(p_objItem);
+            string strDate = objDate.ToString("yyyyMMddHHmmss");
+            if (objDate == DateTime.MinValue)
+                return ItemName(p_objItem);
+            if (Settings.GeneralSettings.m_strNamingConvention == "Subject_Date")
+                return ItemName(p_objItem) + "_" + strDate;
+            if (Settings.GeneralSettings.m_strNamingConvention == "Date_Subject")
+                return strDate + "_" + ItemName(p_objItem);
+            return ItemName(p_objItem);
         }
     }
 }

@@ -53,6 +53,10 @@ namespace Examiner
         /// </summary>
         public static void ReadSaved(string p_strType)
         {
+            // A row that is off or that the type lacks leaves its values unread: they start empty (the date filter is on when its dates are read).
+            Settings.GeneralSettings.m_FromDate = Settings.GeneralSettings.m_ToDate = DateTime.MinValue;
+            Settings.GeneralSettings.m_bApplyCategories = false;
+            Settings.GeneralSettings.m_strNamingConvention = null;
             using (ExportSettings objSettings = new ExportSettings(true, null))
             {
                 objSettings.GetAllExportSettings((Settings.ExportAs)Enum.Parse(typeof(Settings.ExportAs), p_strType, true));

@@ -156,6 +156,31 @@ namespace Examiner.Tests
         }
 
         [Fact]
+        public void ExportKeepsTheSavedKindsAndDatesAndNamesByTheSavedConvention()
+        {
+            using (ExportSettings objDialog = new ExportSettings(false, "PDF"))
+            {
+                Dictionary<string, object> objControls = TabControls(objDialog, "PDF");
+                ((NamingConvention)objControls["NamingConvention"]).cmbNamingConvention.SelectedItem = "Subject_Date";
+                DateFilterControl objDates = (DateFilterControl)objControls["DateFilterControl"];
+                objDates.sysCheckBoxDateFilter.Checked = true;
+                objDates.dateTimePickerFromDate.Value = new DateTime(2026, 1, 1);
+                objDates.dateTimePickerToDate.Value = new DateTime(2026, 1, 7);
+                CategoryControl objCategories = (CategoryControl)objControls["CategoriesFilterControl"];
+                objCategories.sysChkFilterCategories.Checked = true;
+                objCategories.sysChkBxCalenders.Checked = false;
+                ClickSave(objDialog);
+            }
+            string strSource = Path.Combine(m_strDir, "items.xml");
+            File.WriteAllText(strSource, "<Items><Mail Subject=\"Budget\" Body=\"b\" SentOn=\"2026-01-07T16:45:10\" /><Mail Subject=\"Old\" Body=\"o\" SentOn=\"2025-12-20T08:00:00\" />"
+                + "<AppointmentItem Subject=\"Sync\" Start=\"2026-01-06T09:00:00\" End=\"2026-01-06T10:00:00\" /></Items>");
+
+            Assert.Equal(0, Program.Export("PDF", Path.Combine(m_strDir, "out"), new[] { strSource }, 0));
+
+            Assert.Equal(new[] { "Budget_20260107164510.pdf" }, Directory.GetFiles(Path.Combine(m_strDir, "out"), "*", SearchOption.AllDirectories).Select(Path.GetFileName));
+        }
+
+        [Fact]
         public void DateFilterStartingAfterItsEndIsRefused()
         {
             using (ExportSettings objDialog = new ExportSettings(false, "PST"))

@@ -151,7 +151,8 @@ namespace Examiner
             if (p_objFolder != null && !string.IsNullOrEmpty(p_objFolder.m_folderPath))
             {
                 foreach (string strName in p_objFolder.m_folderPath.Split(new char[] { '\\', Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries))
-                    strFolderPath = Path.Combine(strFolderPath, strName);
+                    if (strName != "." && strName != "..")
+                        strFolderPath = Path.Combine(strFolderPath, string.Join("_", strName.Split(Path.GetInvalidFileNameChars())));
             }
             return new CreateParams
             {

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -35,11 +36,28 @@ namespace TORTEZA.MailExaminerCommon
     }
 
     /// <summary>
-    /// Protects the secrets the program keeps in its files (AES under the program's key).
+    /// Protects the secrets the program keeps in its files (AES under this install's key).
     /// </summary>
     public partial class FileProtection
     {
-        private static readonly byte[] m_Key = SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("TORTEZA.MailExaminer.FileProtection"));
+        private static readonly byte[] m_Key = InstallKey();
+
+        /// <summary>
+        /// A random key made on first use and kept in the user's application data, itself protected by the system for that user.
+        /// </summary>
+        private static byte[] InstallKey()
+        {
+            string f_strPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "TORTEZA", "FileProtection.key");
+            if (!File.Exists(f_strPath))
+            {
+                byte[] f_key = new byte[32];
+                using (RandomNumberGenerator f_random = RandomNumberGenerator.Create())
+                    f_random.GetBytes(f_key);
+                Directory.CreateDirectory(Path.GetDirectoryName(f_strPath));
+                File.WriteAllBytes(f_strPath, ProtectedData.Protect(f_key, null, DataProtectionScope.CurrentUser));
+            }
+            return ProtectedData.Unprotect(File.ReadAllBytes(f_strPath), null, DataProtectionScope.CurrentUser);
+        }
 
         public string EnryptTextWithKey(string p_strText)
         {

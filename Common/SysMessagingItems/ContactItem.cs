@@ -43,6 +43,7 @@ namespace TORTEZA.SysMessagingItems
         public string ISDNNumber { get; set; }
         public string HomeAddress { get; set; }
         public string HomeAddressStreet { get; set; }
+        public string HomeAddressCity { get; set; }
         public string HomeAddressState { get; set; }
         public string HomeAddressPostalCode { get; set; }
         public string HomeAddressCountry { get; set; }

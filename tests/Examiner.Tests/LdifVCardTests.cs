@@ -24,7 +24,7 @@ namespace Examiner.Tests
         private const string Thunderbird =
             "dn: cn=John Smith,mail=john@example.com\nobjectclass: top\nobjectclass: person\ngivenName: John\nsn: Smith\ncn: John Smith\n" +
             "mail: john@example.com\ntelephoneNumber: 555 0100\nhomePhone: 555 0101\nmobile: 555 0102\no: Acme\nou: R&D\ntitle: Engineer\n" +
-            "mozillaHomeStreet: 1 Main St\nmozillaHomePostalCode: 90210\nbirthyear: 1980\nbirthmonth: 04\nbirthday: 15\ndescription: Likes tea\n\n" +
+            "mozillaHomeStreet: 1 Main St\nmozillaHomeLocalityName: Springfield\nmozillaHomePostalCode: 90210\nbirthyear: 1980\nbirthmonth: 04\nbirthday: 15\ndescription: Likes tea\n\n" +
             "dn: cn=Zoe Muller,mail=zoe@example.com\nobjectclass: person\ngivenName: Zoe\nsn: Muller\ncn: Zoe Muller\nmail: zoe@example.com\n" +
             "birthmonth: 12\nbirthday: 24\n\n\n" +
             "dn: cn=Team\nobjectclass: groupOfNames\ncn: Team\nmember: cn=John Smith,mail=john@example.com\nmember: cn=Zoe Muller,mail=zoe@example.com\n";
@@ -186,6 +186,25 @@ namespace Examiner.Tests
         }
 
         [Fact]
+        public void DatesAreWrittenInTheGregorianCalendarWhateverTheCulture()
+        {
+            ContactItem objContact = Contact();
+            objContact.LastModificationTime = new DateTime(2026, 1, 5, 9, 30, 0, DateTimeKind.Utc);
+            System.Globalization.CultureInfo objCulture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+            try
+            {
+                List<string> objLines = ExportToVCard(objContact, VCardVersionType.V3_0, new List<ItemInfo>(), new List<ExportFileInfo>());
+                Assert.Contains("BDAY:1990-12-24", objLines);
+                Assert.Contains("REV:20260105T093000Z", objLines);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = objCulture;
+            }
+        }
+
+        [Fact]
         public void ListIsAGroupWithMembersInVersion4AndEmailsBefore()
         {
             DistListItem objList = new DistListItem
@@ -234,6 +253,20 @@ namespace Examiner.Tests
         }
 
         [Fact]
+        public void ParentFolderSegmentsOfTheSourceFolderStayInsideTheDestination()
+        {
+            string strDestination = Path.Combine(m_strDir, "out");
+            Folder objFolder = new Folder(new FolderID("reader", "mailbox", "folder", FolderType.Normal), "mailbox", "mailbox", "folder") { m_folderPath = "../../escaped/book.ldif" };
+            IWriter objWriter = new vCardWriterFactory().CreateInstance(new CreateWriterParams { p_strPath = strDestination });
+            CreateParams objParams = (CreateParams)typeof(Program).GetMethod("CreateItemParams", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).Invoke(null, new object[] { Contact(), objFolder, strDestination });
+
+            Assert.True(objWriter.AddFolder(objFolder));
+            Assert.True(objWriter.AddItem(objFolder, objParams));
+            Assert.Equal(Path.Combine(strDestination, "escaped", "book.ldif"), objParams.DestinationFolderPath);
+            Assert.Single(Directory.GetFiles(objParams.DestinationFolderPath, "*.vcf"));
+        }
+
+        [Fact]
         public void ExportCommandWritesAVCardPerContactAndList()
         {
             string strSource = WriteSource("book.ldif", Thunderbird);
@@ -244,6 +277,7 @@ namespace Examiner.Tests
             string[] strFiles = Directory.GetFiles(strDestination, "*.vcf", SearchOption.AllDirectories);
             Assert.Equal(new[] { "John Smith.vcf", "Team.vcf", "Zoe Muller.vcf" }, strFiles.Select(Path.GetFileName).OrderBy(n => n, StringComparer.Ordinal));
             Assert.Contains("FN:Team", File.ReadAllText(strFiles.Single(f => f.EndsWith("Team.vcf"))));
+            Assert.Contains(";1 Main St;Springfield;;90210;", File.ReadAllText(strFiles.Single(f => f.EndsWith("John Smith.vcf"))));
         }
     }
 }

@@ -284,6 +284,7 @@ namespace PrinoVex.Read.LDIF
                 p_ObjContactItem.Email1DisplayName = p_LDIFContact.GivenName;
                 p_ObjContactItem.HomeAddress = p_LDIFContact.HomeStreet;
                 p_ObjContactItem.HomeAddressStreet = p_LDIFContact.HomeStreet;
+                p_ObjContactItem.HomeAddressCity = p_LDIFContact.HomeCity;
                 p_ObjContactItem.HomeAddressState = p_LDIFContact.HomeState;
                 p_ObjContactItem.Location = p_LDIFContact.City;
                 p_ObjContactItem.OfficeLocation = p_LDIFContact.WorkStreet2;

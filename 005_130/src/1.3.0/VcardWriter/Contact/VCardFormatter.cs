@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.Writer;
@@ -38,13 +39,13 @@ namespace TORTEZA.VcardWriter
             Add("TEL", new[] { "FAX" }, false, p_objContact.OtherFaxNumber);
             Add("TEL", new[] { "PAGER" }, false, p_objContact.PagerNumber);
             Add("TEL", new[] { "ISDN" }, false, p_objContact.ISDNNumber);
-            Add("ADR", new[] { "HOME" }, false, "", "", p_objContact.HomeAddressStreet ?? p_objContact.HomeAddress, "", p_objContact.HomeAddressState, p_objContact.HomeAddressPostalCode, p_objContact.HomeAddressCountry);
+            Add("ADR", new[] { "HOME" }, false, "", "", p_objContact.HomeAddressStreet ?? p_objContact.HomeAddress, p_objContact.HomeAddressCity, p_objContact.HomeAddressState, p_objContact.HomeAddressPostalCode, p_objContact.HomeAddressCountry);
             if (p_objContact.Birthday != DateTime.MinValue)
-                Add("BDAY", null, false, p_objContact.Birthday.ToString(m_Version == VCardVersionType.V4_0 ? "yyyyMMdd" : "yyyy-MM-dd"));
+                Add("BDAY", null, false, p_objContact.Birthday.ToString(m_Version == VCardVersionType.V4_0 ? "yyyyMMdd" : "yyyy-MM-dd", CultureInfo.InvariantCulture));
             Add("NOTE", null, false, p_objContact.Notes);
             Add("UID", null, false, string.IsNullOrEmpty(p_objContact.UID) && p_objContact.Contact_ID != null ? p_objContact.Contact_ID.m_strUniqueGenericID : p_objContact.UID);
             if (p_objContact.LastModificationTime != DateTime.MinValue)
-                Add("REV", null, false, p_objContact.LastModificationTime.ToUniversalTime().ToString("yyyyMMdd'T'HHmmss'Z'"));
+                Add("REV", null, false, p_objContact.LastModificationTime.ToUniversalTime().ToString("yyyyMMdd'T'HHmmss'Z'", CultureInfo.InvariantCulture));
             return End();
         }
 

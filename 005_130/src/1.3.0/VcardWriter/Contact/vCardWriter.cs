@@ -57,7 +57,8 @@ namespace TORTEZA.VcardWriter
                 foreach (string strFolderName in p_objFolder.m_folderPath.Split(new char[] { '\\', Path.DirectorySeparatorChar }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     // As the PDF writer does: only the characters this system refuses, so the folder is the one the host names.
-                    strFolderPath = Path.Combine(strFolderPath, string.Join("_", strFolderName.Split(Path.GetInvalidFileNameChars())));
+                    if (strFolderName != "." && strFolderName != "..")
+                        strFolderPath = Path.Combine(strFolderPath, string.Join("_", strFolderName.Split(Path.GetInvalidFileNameChars())));
                 }
                 Directory.CreateDirectory(strFolderPath);
                 boolRetVal = true;
@@ -100,13 +101,13 @@ namespace TORTEZA.VcardWriter
                 if (objContact != null)
                 {
                     objItemInfo.Subject = GetContactFileName(objContact);
-                    objItemInfo.ReaderID = objContact.Contact_ID.m_objFolderID.m_objMailboxId.m_strReaderID;
+                    objItemInfo.ReaderID = objContact.Contact_ID?.m_objFolderID.m_objMailboxId.m_strReaderID;
                     strCard = new VCardFormatter(p_objParams.VCardVersion).Format(objContact);
                 }
                 else if (objDistList != null)
                 {
                     objItemInfo.Subject = objDistList.DLName;
-                    objItemInfo.ReaderID = objDistList.DistList_ID.m_objFolderID.m_objMailboxId.m_strReaderID;
+                    objItemInfo.ReaderID = objDistList.DistList_ID?.m_objFolderID.m_objMailboxId.m_strReaderID;
                     strCard = new VCardFormatter(p_objParams.VCardVersion).Format(objDistList);
                 }
                 else

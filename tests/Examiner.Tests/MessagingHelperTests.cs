@@ -137,6 +137,32 @@ namespace Examiner.Tests
         }
 
         [Fact]
+        public void SingleDirectoryStyleRecipientsAreKeptInEml()
+        {
+            string strSource = WriteXml("<Mail Subject=\"Directory\" SenderEmailAddress=\"bob@example.com\" To=\"/O=EXAMPLE/OU=EXCHANGE/CN=RECIPIENTS/CN=alice\" "
+                + "CC=\"/O=EXAMPLE/OU=EXCHANGE/CN=RECIPIENTS/CN=carol\" Body=\"Hello\" />");
+
+            MimeMessage objEml = MimeMessage.Load(Export("EML", strSource));
+            Assert.Contains("CN=RECIPIENTS/CN=alice", objEml.Headers["To"]);
+            Assert.Contains("CN=RECIPIENTS/CN=carol", objEml.Headers["Cc"]);
+        }
+
+        [Fact]
+        public void HtmlBytesDeclaringAnUnknownCharsetAreWrittenToEmlAndMsg()
+        {
+            Mail objMail = new Mail { Subject = "Odd charset", SenderEmailAddress = "bob@example.com", To = "alice@example.com",
+                ByteArrHtmlBody = System.Text.Encoding.UTF8.GetBytes("<html><head><meta charset=\"x-unknown\"></head><body><p>Hello there</p></body></html>") };
+            MailManipulator objMailManipulator = new MailManipulator();
+            string strEml = Path.Combine(m_strDir, "odd.eml"), strMsg = Path.Combine(m_strDir, "odd.msg");
+
+            Assert.True(objMailManipulator.convertEmailItemToEml(ref objMail, strEml, m_strDir));
+            Assert.Contains("Hello there", MimeMessage.Load(strEml).HtmlBody);
+            Assert.True(objMailManipulator.convertEmailItemToMsg(ref objMail, strMsg, m_strDir));
+            using (MsgMessage objMsg = new MsgMessage(strMsg))
+                Assert.Contains("Hello there", objMsg.BodyHtml);
+        }
+
+        [Fact]
         public void GetAttachmentFromEmlGivesFilesAndTheAttachedMessageAsMail()
         {
             ArrayList arlAttachments = new MailManipulator().GetAttachmentFromEml(WriteHtmlMail());
@@ -168,6 +194,15 @@ namespace Examiner.Tests
             Assert.Equal(strSHA1, objMailManipulator.GetSHA1ValueGeneric(HashedMail("Budget")));
             Assert.NotEqual(strSHA256, objMailManipulator.GetSHA256Value(HashedMail("Budget 2")));
             Assert.NotEqual(strSHA1, objMailManipulator.GetSHA1ValueGeneric(HashedMail("Budget 2")));
+        }
+
+        [Fact]
+        public void HashesDifferForTextDifferingOnlyInNonAsciiLetters()
+        {
+            MailManipulator objMailManipulator = new MailManipulator();
+
+            Assert.NotEqual(objMailManipulator.GetSHA256Value(HashedMail("Budget ä")), objMailManipulator.GetSHA256Value(HashedMail("Budget ö")));
+            Assert.NotEqual(objMailManipulator.GetSHA1ValueGeneric(HashedMail("Budget ä")), objMailManipulator.GetSHA1ValueGeneric(HashedMail("Budget ö")));
         }
 
         [Fact]

@@ -402,8 +402,15 @@ namespace TORTEZA.MessagingHelper
                     }
                     else
                     {
-                        enc = Encoding.GetEncoding(StrCharSet);
-                        email.Charset = StrCharSet;
+                        try
+                        {
+                            enc = Encoding.GetEncoding(StrCharSet);
+                            email.Charset = StrCharSet;
+                        }
+                        catch (ArgumentException)
+                        {
+                            StrCharSet = "utf-8";
+                        }
                     }
 
                     if (enc == null)
@@ -778,7 +785,7 @@ namespace TORTEZA.MessagingHelper
                                 }
                             }
                         }
-                        else if (p_emailItem.BCC.Contains(@";"))
+                        else
                         {
                             string[] sResult = p_emailItem.BCC.ToString().Split(new Char[] { ';' });
                             foreach (string stemp in sResult)
@@ -819,7 +826,7 @@ namespace TORTEZA.MessagingHelper
                                 }
                             }
                         }
-                        else if (p_emailItem.CC.Contains(@";"))
+                        else
                         {
                             string[] sresult = p_emailItem.CC.ToString().Split(new Char[] { ';' });
                             foreach (string stemp in sresult)
@@ -859,7 +866,7 @@ namespace TORTEZA.MessagingHelper
                                 }
                             }
                         }
-                        else if (p_emailItem.To.Contains(@";"))
+                        else
                         {
                             string[] ssResult = p_emailItem.To.ToString().Split(new Char[] { ';' });
                             foreach (string stemp in ssResult)
@@ -912,13 +919,13 @@ namespace TORTEZA.MessagingHelper
                     switch (Importance)
                     {
                         case (int)OlImportance.olImportanceLow:
-                            email.AddHeaderField("X-Priority", "Low");
+                            email.AddHeaderField("X-Priority", "5");
                             break;
                         case (int)OlImportance.olImportanceNormal:
-                            email.AddHeaderField("X-Priority", "Normal");
+                            email.AddHeaderField("X-Priority", "3");
                             break;
                         case (int)OlImportance.olImportanceHigh:
-                            email.AddHeaderField("X-Priority", "High");
+                            email.AddHeaderField("X-Priority", "1");
                             break;
                         default:
                             break;

@@ -99,8 +99,15 @@ namespace TORTEZA.MessagingHelper
                     }
                     else
                     {
-                        enc = Encoding.GetEncoding(charSet);
-                        amsg.BodyEncoding = enc;
+                        try
+                        {
+                            enc = Encoding.GetEncoding(charSet);
+                            amsg.BodyEncoding = enc;
+                        }
+                        catch (ArgumentException)
+                        {
+                            enc = Encoding.GetEncoding("utf-8");
+                        }
                     }
                     finalHtmlBody = enc.GetString(p_emailItem.ByteArrHtmlBody);
                 }
@@ -736,7 +743,7 @@ namespace TORTEZA.MessagingHelper
                 {
                     try
                     {
-                        charSet = Encoding.GetEncoding(p_emailItem.InternetCodepage).BodyName;
+                        amsg.BodyEncoding = Encoding.GetEncoding(p_emailItem.InternetCodepage);
                     }
                     catch (Exception)
                     { }
@@ -895,6 +902,10 @@ namespace TORTEZA.MessagingHelper
                             }
                         }
                     }
+                    else
+                    {
+                        throw;
+                    }
                 }
 
 
@@ -912,6 +923,13 @@ namespace TORTEZA.MessagingHelper
                 {
                     returnvalue = false;
                 }
+            }
+            catch (Exception ex)
+            {
+                m_objLogFile.Error(ex.Message + "\n" + ex.StackTrace);
+            }
+            finally
+            {
                 if (amsg != null)
                 {
                     amsg.Dispose();
@@ -927,13 +945,6 @@ namespace TORTEZA.MessagingHelper
                     attch.Dispose();
                     attch = null;
                 }
-            }
-            catch (Exception ex)
-            {
-                m_objLogFile.Error(ex.Message + "\n" + ex.StackTrace);
-            }
-            finally
-            {
                 if (isRecursive == 0)
                 {
                     //cleanup temporay attachments

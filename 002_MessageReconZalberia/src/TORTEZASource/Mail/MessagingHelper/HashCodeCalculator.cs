@@ -139,6 +139,7 @@ namespace TORTEZA.MessagingHelper
             byte[] bufferold = null;
             byte[] bufferToRead = null;
             byte[] byteHash = null;
+            Stream fileStream = null;
             try
             {
                 switch (pHash)
@@ -155,7 +156,7 @@ namespace TORTEZA.MessagingHelper
                 }
 
                 bufferToRead = new byte[ChunkSize];
-                Stream fileStream = new FileStream(pPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+                fileStream = new FileStream(pPath, FileMode.Open, FileAccess.Read, FileShare.Read);
 
                 resultBytes = fileStream.Read(bufferToRead, 0, bufferToRead.Length);
                 bytesTotal += resultBytes;
@@ -215,7 +216,12 @@ namespace TORTEZA.MessagingHelper
             }
             catch (Exception ex)
             {
-
+                m_objLogFile.LogError("HashCodeCalculator", " ==> ComputeHashForFile ", ex);
+            }
+            finally
+            {
+                if (fileStream != null)
+                    fileStream.Dispose();
             }
 
             return byteHash;
@@ -231,6 +237,7 @@ namespace TORTEZA.MessagingHelper
             byte[] bufferold = null;
             byte[] bufferToRead = null;
             Dictionary<CommonItems.enum_hash, string> Hashes = new Dictionary<CommonItems.enum_hash, string>();
+            Stream fileStream = null;
             try
             {
                 objmd5 = MD5.Create();
@@ -238,7 +245,7 @@ namespace TORTEZA.MessagingHelper
                 objsha256 = SHA256.Create();
 
                 bufferToRead = new byte[ChunkSize];
-                Stream fileStream = new FileStream(pPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+                fileStream = new FileStream(pPath, FileMode.Open, FileAccess.Read, FileShare.Read);
 
                 resultBytes = fileStream.Read(bufferToRead, 0, bufferToRead.Length);
                 bytesTotal += resultBytes;
@@ -293,7 +300,12 @@ namespace TORTEZA.MessagingHelper
             }
             catch (Exception ex)
             {
-
+                m_objLogFile.LogError("HashCodeCalculator", " ==> ComputeAllHashForFile ", ex);
+            }
+            finally
+            {
+                if (fileStream != null)
+                    fileStream.Dispose();
             }
 
             return Hashes;
@@ -351,7 +363,7 @@ namespace TORTEZA.MessagingHelper
                                     }
                                     else if (p_objMail.ByteArrHtmlBody != null && p_objMail.ByteArrHtmlBody.Length > 0)
                                     {
-                                        strFinalMD5Hash = strFinalMD5Hash + Encoding.ASCII.GetString(p_objMail.ByteArrHtmlBody);
+                                        strFinalMD5Hash = strFinalMD5Hash + Encoding.UTF8.GetString(p_objMail.ByteArrHtmlBody);
                                     }
                                     else if (!string.IsNullOrEmpty(p_objMail.RTFBody))
                                     {
@@ -1222,7 +1234,7 @@ namespace TORTEZA.MessagingHelper
                                     }
                                     else if (p_objMail.ByteArrHtmlBody != null && p_objMail.ByteArrHtmlBody.Length > 0)
                                     {
-                                        strFinalMD5Hash = strFinalMD5Hash + Encoding.ASCII.GetString(p_objMail.ByteArrHtmlBody);
+                                        strFinalMD5Hash = strFinalMD5Hash + Encoding.UTF8.GetString(p_objMail.ByteArrHtmlBody);
                                     }
                                     else if (!string.IsNullOrEmpty(p_objMail.RTFBody))
                                     {
@@ -1333,7 +1345,7 @@ namespace TORTEZA.MessagingHelper
                                     }
                                     else if (p_objMail.ByteArrHtmlBody != null && p_objMail.ByteArrHtmlBody.Length > 0)
                                     {
-                                        strFinalMD5Hash = strFinalMD5Hash + Encoding.ASCII.GetString(p_objMail.ByteArrHtmlBody);
+                                        strFinalMD5Hash = strFinalMD5Hash + Encoding.UTF8.GetString(p_objMail.ByteArrHtmlBody);
                                     }
                                     else if (!string.IsNullOrEmpty(p_objMail.RTFBody))
                                     {
@@ -1945,7 +1957,7 @@ namespace TORTEZA.MessagingHelper
                 else
                 {
                     finalSec = intSec;
-                    endSec = "0" + nextSec.ToString();
+                    endSec = intSec.ToString();
                 }
 
                 if (intDay < 10)
@@ -2085,7 +2097,7 @@ namespace TORTEZA.MessagingHelper
                     // Create a new instance of the MD5CryptoServiceProvider object.
                     MD5 md5Hasher = MD5.Create();
 
-                    byte[] data = System.Text.Encoding.ASCII.GetBytes(input);
+                    byte[] data = System.Text.Encoding.UTF8.GetBytes(input);
 
                     // Convert the input string to a byte array and compute the hash.
                     byte[] hashByte = md5Hasher.ComputeHash(data);
@@ -2117,7 +2129,7 @@ namespace TORTEZA.MessagingHelper
                 if (!string.IsNullOrEmpty(input))
                 {
                     SHA1 sha1Hasher = SHA1.Create();
-                    data = System.Text.Encoding.ASCII.GetBytes(input);
+                    data = System.Text.Encoding.UTF8.GetBytes(input);
 
                     // Convert the input string to a byte array and compute the hash.
                    hashByte = sha1Hasher.ComputeHash(data);
@@ -2147,7 +2159,7 @@ namespace TORTEZA.MessagingHelper
                 if (!string.IsNullOrEmpty(input))
                 {
                     SHA256 sha256Hasher = SHA256.Create();
-                    data = System.Text.Encoding.ASCII.GetBytes(input);
+                    data = System.Text.Encoding.UTF8.GetBytes(input);
 
                     // Convert the input string to a byte array and compute the hash.
                     hashByte = sha256Hasher.ComputeHash(data);

@@ -31,16 +31,20 @@ namespace TORTEZA.MessagingHelper
                 try
                 {
                     document = Itenso.Rtf.Support.RtfInterpreterTool.BuildDoc(p_rtfStructure, new Itenso.Rtf.IRtfInterpreterListener[] { listenerLogger, imageConverter });
-                    foreach (Itenso.Rtf.Converter.Image.IRtfConvertedImageInfo imageInfo in imageConverter.ConvertedImages)
+                    if (imageConverter != null)
                     {
-                        if (!string.IsNullOrEmpty(imageInfo.FileName) && File.Exists(imageInfo.FileName))
+                        foreach (Itenso.Rtf.Converter.Image.IRtfConvertedImageInfo imageInfo in imageConverter.ConvertedImages)
                         {
-                            File.Delete(imageInfo.FileName);
+                            if (!string.IsNullOrEmpty(imageInfo.FileName) && File.Exists(imageInfo.FileName))
+                            {
+                                File.Delete(imageInfo.FileName);
+                            }
                         }
                     }
                 }
                 catch (Exception err4)
                 {
+                    m_objLogFile.Error(err4.Message + "\n" + err4.StackTrace);
                 }
             }
             catch (Exception err)
@@ -114,9 +118,9 @@ namespace TORTEZA.MessagingHelper
                     strTimeString = objTaskItem.StartDate.ToShortTimeString() + " to " + objTaskItem.EndDate.ToShortTimeString();
                     objRecurrence = objTaskItem.ObjectRecurrence;
                 }
-                recur_start_date = objRecurrence.RecurrenceStartDate;
                 if (objRecurrence != null)
                 {
+                    recur_start_date = objRecurrence.RecurrenceStartDate;
                     string strRecPattern = objRecurrence.RecurrencePattern.ToString();
 
                     if (strRecPattern.ToLower().Equals("daily"))

@@ -144,6 +144,32 @@ namespace Examiner.Tests
         }
 
         [Fact]
+        public void TwoOpenReadersEachGiveOnlyTheirOwnFilesContacts()
+        {
+            LDIFContactFactory objFactory = new LDIFContactFactory();
+            string strFirst = WriteSource("first.ldif", "dn: cn=Ann\nobjectclass: person\ncn: Ann\n");
+            string strSecond = WriteSource("second.ldif", "dn: cn=Ben\nobjectclass: person\ncn: Ben\n");
+            IReader2 objFirst = objFactory.CreateInstance(new CreateParam { m_strSourcePath = strFirst }, Program.LDIFReaderKey);
+            IReader2 objSecond = objFactory.CreateInstance(new CreateParam { m_strSourcePath = strSecond }, Program.LDIFReaderKey);
+            List<string> objFirstNames = new List<string>();
+            objFirst.eventContactFound += c => objFirstNames.Add(c.FullName);
+
+            objFirst.Scan(new ScanParams { m_objGetParams = new GetParams { m_NamesFilePath = strFirst } });
+            Assert.Equal("Ben", Scan(objSecond, strSecond).OfType<ContactItem>().Single().FullName);
+
+            Assert.Equal(new[] { "Ann" }, objFirstNames);
+        }
+
+        [Fact]
+        public void ScanThatFailsPartwayIsNotReportedAsDone()
+        {
+            string strPath = WriteSource("bad.ldif", "dn: cn=Ann\nobjectclass: person\ncn: Ann\n\ndn: cn=Ben\nobjectclass:: ###\ncn: Ben\n\ndn: cn=Cy\nobjectclass: person\ncn: Cy\n");
+            IReader2 objReader = new LDIFContactFactory().CreateInstance(new CreateParam { m_strSourcePath = strPath }, Program.LDIFReaderKey);
+
+            Assert.False(objReader.Scan(new ScanParams { m_objGetParams = new GetParams { m_NamesFilePath = strPath } }));
+        }
+
+        [Fact]
         public void LDIFContactsFromATextReaderHoldTheRecord()
         {
             LDIFContacts objContact = new LDIFContacts(new StringReader("dn: cn=John Smith\ncn: John Smith\nsn: Smith\nmail: john@example.com\n"));

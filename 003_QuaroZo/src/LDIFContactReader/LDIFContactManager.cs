@@ -29,8 +29,8 @@ namespace PrinoVex.Read.LDIF
         internal string _strDestFolderPath = string.Empty;
         internal string _strSrcFilePath = string.Empty;
         public Dictionary<string, Folder> m_FolderList;
-        public static Dictionary<string, ContactItem> m_ContactDic = null;
-        public static Dictionary<string, DistListItem> m_DistListDic = null;
+        public Dictionary<string, ContactItem> m_ContactDic = null;
+        public Dictionary<string, DistListItem> m_DistListDic = null;
         public string m_strReaderID;
         public string m_strFolderID;
         public string m_strContactID;
@@ -129,9 +129,6 @@ namespace PrinoVex.Read.LDIF
                 m_strSrcFileName = Path.GetFileNameWithoutExtension(p_objDeSerialiseParams.m_strSourcePath);
                 m_strSrcFilePath = p_objDeSerialiseParams.m_strSourcePath;
 
-                LDIFContactStandardReader.eventContactFound += this.OnContactFoundEvent;
-                LDIFContactStandardReader.eventDistListFound += this.OnDistListFoundEvent;
-
             }
             catch (Exception e)
             {
@@ -167,10 +164,6 @@ namespace PrinoVex.Read.LDIF
                 m_strDestFolderPath = p_Params.m_strDestinationPath;
                 m_strSrcFilePath = p_Params.m_strSourcePath;
                 m_strSrcFileName = Path.GetFileNameWithoutExtension(p_Params.m_strSourcePath);
-
-                LDIFContactStandardReader.eventContactFound += this.OnContactFoundEvent;
-                LDIFContactStandardReader.eventDistListFound += this.OnDistListFoundEvent;
-
 
             }
             catch (Exception e)
@@ -224,6 +217,7 @@ namespace PrinoVex.Read.LDIF
                 p_ObjContactItem.Contact_ID.m_strUniqueGenericID = p_ObjContactItem.Contact_ID.GetUniqueID();
                 if (eventContactFound != null)
                     eventContactFound(p_ObjContactItem);
+                m_ContactDic.Add(p_ObjContactItem.Contact_ID.strContactID, p_ObjContactItem);
             }
             catch (Exception e)
             {
@@ -253,6 +247,7 @@ namespace PrinoVex.Read.LDIF
 
                 if (eventDistListFound != null)
                     eventDistListFound(p_DistListItem);
+                m_DistListDic.Add(p_DistListItem.DistList_ID.m_strGenericID, p_DistListItem);
             }
             catch (Exception e)
             {
@@ -489,14 +484,16 @@ namespace PrinoVex.Read.LDIF
 
             foreach (KeyValuePair<string, ContactItem> it in m_ContactDic)
             {
-                eventContactFound(it.Value);
+                if (eventContactFound != null)
+                    eventContactFound(it.Value);
                 m_uiFolderItemsCntContact++;
             }
 
             uint m_uiFolderItemsCntDist = 0;
             foreach (KeyValuePair<string, DistListItem> it in m_DistListDic)
             {
-                eventDistListFound(it.Value);
+                if (eventDistListFound != null)
+                    eventDistListFound(it.Value);
                 m_uiFolderItemsCntDist++;
             }
 
@@ -587,19 +584,30 @@ namespace PrinoVex.Read.LDIF
             this.OnMailBoxFoundEvent();
             this.OnFolderFoundEvent();
 
-            if ((Path.GetExtension(p_objScanParams.m_objGetParams.m_NamesFilePath)) == ".ldf")
+            // the reader's events are static: this manager handles them only while it scans, so other managers' contacts never reach it
+            LDIFContactStandardReader.eventContactFound += this.OnContactFoundEvent;
+            LDIFContactStandardReader.eventDistListFound += this.OnDistListFoundEvent;
+            try
             {
-                using (StreamReader reader = new StreamReader(p_objScanParams.m_objGetParams.m_NamesFilePath))
+                if ((Path.GetExtension(p_objScanParams.m_objGetParams.m_NamesFilePath)) == ".ldf")
                 {
-                    m_ContactItem = lDIFContactReader.ReadLDFInto(reader);
+                    using (StreamReader reader = new StreamReader(p_objScanParams.m_objGetParams.m_NamesFilePath))
+                    {
+                        m_ContactItem = lDIFContactReader.ReadLDFInto(reader);
+                    }
+                }
+                else
+                {
+                    using (StreamReader reader = new StreamReader(p_objScanParams.m_objGetParams.m_NamesFilePath))
+                    {
+                        m_ContactItem = lDIFContactReader.ReadInto(reader);
+                    }
                 }
             }
-            else
+            finally
             {
-                using (StreamReader reader = new StreamReader(p_objScanParams.m_objGetParams.m_NamesFilePath))
-                {
-                    m_ContactItem = lDIFContactReader.ReadInto(reader);
-                }
+                LDIFContactStandardReader.eventContactFound -= this.OnContactFoundEvent;
+                LDIFContactStandardReader.eventDistListFound -= this.OnDistListFoundEvent;
             }
 
             return (m_ContactItem != null) ? true : false;

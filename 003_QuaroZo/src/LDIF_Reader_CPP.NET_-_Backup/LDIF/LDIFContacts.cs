@@ -170,6 +170,7 @@ namespace PrinoVex.Read.LDIF
             domainComponent = new LDIFDomainComponentCollection();
             organizationalUnit = new LDIFOrganizationUnitCollection();
             commonNameComponent = new LDIFCommonNameCollection();
+            LogManager.MethodExit();
         }
 
         // constructor (2) //distinguishedName is the unique name, 'dn' can be left as NULL

@@ -29,7 +29,7 @@ namespace PrinoVex.Read.LDIF
         public bool Ism_ObjCnEmpty
         {
             get { return String.IsNullOrEmpty(this.m_ObjCn); }
-            set { m_ObjCn = string.Empty; }
+            set { if (value) m_ObjCn = string.Empty; }
         }
     }
 }

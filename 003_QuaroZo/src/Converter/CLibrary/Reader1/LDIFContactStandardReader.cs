@@ -156,7 +156,6 @@ namespace PrinoVex.Read.LDIF
                                 }
                                 mapLDIFContactToContactItem(objLDIfcontacts, objContactItem);
                                 eventContactFound(objContactItem);
-                                LDIFContactManager.m_ContactDic.Add(objContactItem.Contact_ID.strContactID, objContactItem);
                                 alstType2.Clear();
                                 continue;
 
@@ -172,7 +171,6 @@ namespace PrinoVex.Read.LDIF
                                 }
                                 mapLDIFContactDistListToContactItem(objLDIfcontacts, objDistListItem);
                                 eventDistListFound(objDistListItem);
-                                LDIFContactManager.m_DistListDic.Add(((GenericItemID)objDistListItem.DistList_ID).m_strGenericID, objDistListItem);
                                 alstType1.Clear();
                                 continue;
                             }
@@ -192,6 +190,7 @@ namespace PrinoVex.Read.LDIF
             }
             catch (Exception ex)
             {
+                return null;
             }
             return objLDIFcontact.m_ContactItem;
         }
@@ -239,7 +238,6 @@ namespace PrinoVex.Read.LDIF
                                 }
                                 mapLDIFContactToContactItem(objLDIfcontacts, objContactItem);
                                 eventContactFound(objContactItem);
-                                LDIFContactManager.m_ContactDic.Add(objContactItem.Contact_ID.strContactID, objContactItem);
                                 alstType2.Clear();
                                 continue;
                             }
@@ -251,6 +249,7 @@ namespace PrinoVex.Read.LDIF
             }
             catch (Exception ex)
             {
+                return null;
             }
             return objLDIFcontact.m_ContactItem;
         }

@@ -181,6 +181,24 @@ namespace Examiner.Tests
         }
 
         [Fact]
+        public void SavedPrintCategoriesComeBackForTheExport()
+        {
+            using (ExportSettings objDialog = new ExportSettings(false, "PRINT"))
+            {
+                CategoryControl objCategories = (CategoryControl)TabControls(objDialog, "PRINT")["CategoriesFilterControl"];
+                objCategories.sysChkFilterCategories.Checked = true;
+                objCategories.sysChkBxCalenders.Checked = false;
+                ClickSave(objDialog);
+            }
+
+            Assert.Equal("True", Saved("//PRINTAdvanceSettings/CategoriesFilterControl"));
+            SettingsCommand.ReadSaved("PRINT");
+            Assert.True(Settings.GeneralSettings.m_bApplyCategories);
+            Assert.True(Settings.GeneralSettings.ExportMails);
+            Assert.False(Settings.GeneralSettings.ExportCalenders);
+        }
+
+        [Fact]
         public void DateFilterStartingAfterItsEndIsRefused()
         {
             using (ExportSettings objDialog = new ExportSettings(false, "PST"))

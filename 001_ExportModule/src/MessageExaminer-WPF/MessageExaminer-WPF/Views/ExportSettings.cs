@@ -833,25 +833,25 @@ namespace ExportModule
                             switch (f_strImageStyle.ToLower())
                             {
                                 case "stretch":
-                                    sysPanel_Title.BackgroundImageLayout = ImageLayout.Stretch;
+                                    sysPanel_Bottom.BackgroundImageLayout = ImageLayout.Stretch;
                                     break;
                                 case "center":
-                                    sysPanel_Title.BackgroundImageLayout = ImageLayout.Center;
+                                    sysPanel_Bottom.BackgroundImageLayout = ImageLayout.Center;
                                     break;
 
                                 case "tile":
-                                    sysPanel_Title.BackgroundImageLayout = ImageLayout.Tile;
+                                    sysPanel_Bottom.BackgroundImageLayout = ImageLayout.Tile;
                                     break;
 
                                 case "zoom":
-                                    sysPanel_Title.BackgroundImageLayout = ImageLayout.Zoom;
+                                    sysPanel_Bottom.BackgroundImageLayout = ImageLayout.Zoom;
                                     break;
 
                                 case "none":
-                                    sysPanel_Title.BackgroundImageLayout = ImageLayout.None;
+                                    sysPanel_Bottom.BackgroundImageLayout = ImageLayout.None;
                                     break;
                                 default:
-                                    sysPanel_Title.BackgroundImageLayout = ImageLayout.Stretch;
+                                    sysPanel_Bottom.BackgroundImageLayout = ImageLayout.Stretch;
                                     break;
                             }
 
@@ -1137,6 +1137,16 @@ namespace ExportModule
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing)
+            {
+                // the header and footer images ReadHeaderPropertiesFromXml and ReadFooterPropertiesFromXml read from files
+                if (sysPanel_Title.BackgroundImage != null)
+                    sysPanel_Title.BackgroundImage.Dispose();
+                if (sysTitleIcon.BackgroundImage != null)
+                    sysTitleIcon.BackgroundImage.Dispose();
+                if (sysPanel_Bottom.BackgroundImage != null)
+                    sysPanel_Bottom.BackgroundImage.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -2117,7 +2127,7 @@ namespace ExportModule
                 if (myObject != null)
                 {
                     m_objCategoryControl = (CategoryControl)myObject;
-                    if (f_TempExportType == "PDF")
+                    if (f_TempExportType == "PDF" || f_TempExportType == "PRINT")
                     {
                         f_TempExportType = f_TempExportType + "Advance";
                     }

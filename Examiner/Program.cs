@@ -131,7 +131,8 @@ namespace Examiner
             objReader.eventDistListFound += objDistListFound;
             try
             {
-                objReader.Scan(new ScanParams { m_objGetParams = new GetParams { m_NamesFilePath = p_strSource } });
+                if (!objReader.Scan(new ScanParams { m_objGetParams = new GetParams { m_NamesFilePath = p_strSource } }))
+                    Console.Error.WriteLine("error: " + p_strSource + " was read only up to a record the reader could not read");
             }
             finally
             {

@@ -132,10 +132,11 @@ namespace PDFWriter
                 {
                     File = objMethods.GetShortFilePathIfExceedsLongPath(ObjParams.ShortFolderPath, ObjParams.DestinationFolderPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension, true);
                     bResult = CreatePDF(((AppointmentItem)ObjParams.objGenericMsgItem), File, ObjParams.TempStorageFolderPath, out SavedFilePath);
+                    blongFilePath = true;
                 }
 
                 // Apply Bates numbering
-                if (ObjParams.pdfPageDetails != null && ObjParams.pdfPageDetails.BatesNumbering)
+                if (bResult && ObjParams.pdfPageDetails != null && ObjParams.pdfPageDetails.BatesNumbering)
                 {
                     strBateFile = objMethods.GeneratePdfBates(File, ObjParams);
                     if (!string.IsNullOrEmpty(strBateFile))
@@ -156,7 +157,7 @@ namespace PDFWriter
                         this.onExportFileNameChanged(objExportFileInfo);
                     }
                 }
-                SavedFilePath = File;
+                SavedFilePath = bResult ? File : null;
             }
             catch (Exception exp)
             {
@@ -279,10 +280,11 @@ namespace PDFWriter
                         break;
                     case "busystatus":
                         strFinalPropertyValue = objMethods.GetBusyString(objAppointmentItem.BusyStatus);
-                        htmlValue = false;
+                        htmlValue = true;
                         break;
                     case "recurrencetype":
                         strFinalPropertyValue = GetRecurrenceTypeString(objAppointmentItem.RecurrenceType);
+                        htmlValue = true;
                         break;
                     case "importance":
                         strFinalPropertyValue = objMethods.GetImportanceString(objAppointmentItem.Importance);
@@ -362,10 +364,11 @@ namespace PDFWriter
                         break;
                     case "busystatus":
                         strFinalPropertyValue = objMethods.GetBusyString(objAppointmentItem.BusyStatus);
-                        htmlValue = false;
+                        htmlValue = true;
                         break;
                     case "recurrencetype":
                         strFinalPropertyValue = this.GetRecurrenceTypeString(objAppointmentItem.RecurrenceType);
+                        htmlValue = true;
                         break;
                     case "importance":
                         strFinalPropertyValue = objMethods.GetImportanceString(objAppointmentItem.Importance);

@@ -179,22 +179,19 @@ namespace PDFWriter
                                   if (_strAttName.LastIndexOf('.') == -1)
                                     _strAttName = _strAttName + objAttachment.Extension;
 
-                                  if (objAttachment.IsEmbeded)
+                                  if (objAttachment.IsEmbeded && !_strAttName.EndsWith(".eml", StringComparison.OrdinalIgnoreCase))
                                       _strAttName = _strAttName + ".eml";
 
-                                  string _destinationAttPath = getAttchDestPath(objParams, objAttachment.FileName, false, _iAttCount);
+                                  string _destinationAttPath = getAttchDestPath(objParams, _strAttName, false, _iAttCount);
 
                                   if (System.IO.File.Exists(_destinationAttPath))
-									_destinationAttPath = getAttchDestPath(objParams, objAttachment.FileName, true, _iAttCount);
+									_destinationAttPath = getAttchDestPath(objParams, _strAttName, true, _iAttCount);
 
                                     byte[] AttachementAsArray = GetAttachmentBytes(objAttachment, objParams.TempStorageFolderPath);
 
-                                  FileStream fileStream = new FileStream(_destinationAttPath, FileMode.Create, FileAccess.Write, FileShare.None);
+                                  using (FileStream fileStream = new FileStream(_destinationAttPath, FileMode.Create, FileAccess.Write, FileShare.None))
                                   if (AttachementAsArray != null)
                                   fileStream.Write(AttachementAsArray, 0, AttachementAsArray.Length);
-
-                                  fileStream.Close();
-                                  fileStream = null;
                               }
                             }
                               catch (System.Exception ex)
@@ -224,20 +221,17 @@ namespace PDFWriter
                                       if (_strAttName.LastIndexOf('.') == -1)
                                           _strAttName = _strAttName + objAttachment.Extension;
 
-                                      if (objAttachment.IsEmbeded)
+                                      if (objAttachment.IsEmbeded && !_strAttName.EndsWith(".eml", StringComparison.OrdinalIgnoreCase))
                                         _strAttName = _strAttName + ".eml";
 
-                                      string _destinationAttPath = getAttchDestPath(objParams, objAttachment.FileName, false, _iAttCount);
+                                      string _destinationAttPath = getAttchDestPath(objParams, _strAttName, false, _iAttCount);
 
                                       if (System.IO.File.Exists(_destinationAttPath))
-                                          _destinationAttPath = getAttchDestPath(objParams, objAttachment.FileName, true, ++_iAttCount);
+                                          _destinationAttPath = getAttchDestPath(objParams, _strAttName, true, ++_iAttCount);
 
-                                      FileStream fileStream = new FileStream(_destinationAttPath, FileMode.Create, FileAccess.Write, FileShare.None);
+                                      using (FileStream fileStream = new FileStream(_destinationAttPath, FileMode.Create, FileAccess.Write, FileShare.None))
                                       if (objAttachment.AsArray != null)
                                         fileStream.Write(objAttachment.AsArray, 0, objAttachment.AsArray.Length);
-
-                                      fileStream.Close();
-                                      fileStream = null;
                                   }
                               }
                               catch (System.Exception ex)
@@ -306,8 +300,8 @@ namespace PDFWriter
             {
                 if (p_AttFileName != null)
                 {
-                    _attFileExtension = p_AttFileName.Remove(0, p_AttFileName.LastIndexOf('.'));
-                    _attFileNameWithOutExtension = p_AttFileName.Remove(p_AttFileName.LastIndexOf('.'), _attFileExtension.Length);
+                    _attFileExtension = p_AttFileName.LastIndexOf('.') == -1 ? "" : p_AttFileName.Remove(0, p_AttFileName.LastIndexOf('.'));
+                    _attFileNameWithOutExtension = p_AttFileName.Substring(0, p_AttFileName.Length - _attFileExtension.Length);
                 }
 
                 objMail = (TORTEZA.SysMessagingItems.Mail)objParams.objGenericMsgItem;
@@ -354,10 +348,11 @@ namespace PDFWriter
 					}
                 }
 
+				string _resultAttachName = _resultAttachPath;
 				while (p_Exist)
 				{
-					_resultAttachPath = _resultAttachPath + "(" + p_Counter + ")";
-					if (System.IO.File.Exists(_resultAttachPath))
+					_resultAttachPath = _resultAttachName + "(" + p_Counter + ")";
+					if (System.IO.File.Exists(objParams.DestinationFolderPath + Path.DirectorySeparatorChar + RemoveInvalidCharsFromFileName(_resultAttachPath) + _attFileExtension))
 						p_Counter++;
 					else
 						p_Exist = false;
@@ -470,10 +465,10 @@ namespace PDFWriter
                         if (strAttName.LastIndexOf('.') == -1)
                             strAttName = strAttName + objAttachment.Extension;
 						
-                        if (objAttachment.IsEmbeded)
+                        if (objAttachment.IsEmbeded && !strAttName.EndsWith(".eml", StringComparison.OrdinalIgnoreCase))
                           strAttName = strAttName + ".eml";
                       
-                        string strAttFileName = Path.GetFileName(RemoveInvalidCharsFromFileName(objAttachment.FileName));
+                        string strAttFileName = Path.GetFileName(RemoveInvalidCharsFromFileName(strAttName));
 
                         string strDestinationPath = objParams.DestinationFolderPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar + strEmailFileNameWithoutExt + " ATT" + iAttCount + " " + strAttFileName;
 
@@ -668,7 +663,10 @@ namespace PDFWriter
                         if (objAttachment != null)
                             objAttachment = null;
                     }
-                    catch (Exception) { }
+                    catch (Exception ex)
+                    {
+                        MessageClass.ObjLogger.Error("PDFManager Class -> appendAttachmentsToPDF :: " + ex.Message);
+                    }
 
 
                 }

@@ -60,9 +60,9 @@ namespace PDFWriter
                         iTextSharp.text.pdf.PdfContentByte pdfPageContents = pdfStamper.GetOverContent(page);
                         pdfPageContents.BeginText();
 
-                        string FType = p_objParam.pdfPageDetails.PdfBatesNum._FontType = "";
+                        string FType = p_objParam.pdfPageDetails.PdfBatesNum._FontType;
                         BaseFont baseFont = getBaseFont(FType);
-                        pdfPageContents.SetFontAndSize(baseFont, Convert.ToInt32(p_objParam.pdfPageDetails.PdfBatesNum.FontSize = "10"));
+                        pdfPageContents.SetFontAndSize(baseFont, string.IsNullOrEmpty(p_objParam.pdfPageDetails.PdfBatesNum.FontSize) ? 10 : Convert.ToInt32(p_objParam.pdfPageDetails.PdfBatesNum.FontSize));
                         if (p_objParam.pdfPageDetails.PdfBatesNum.ColorSelected != null)
                         {
                             pdfPageContents.SetRGBColorFill(p_objParam.pdfPageDetails.PdfBatesNum.ColorSelected.Value.R, p_objParam.pdfPageDetails.PdfBatesNum.ColorSelected.Value.G, p_objParam.pdfPageDetails.PdfBatesNum.ColorSelected.Value.B);
@@ -472,7 +472,7 @@ namespace PDFWriter
                 {
                     if (!string.IsNullOrEmpty(p_objParam.pdfPageDetails.PdfBatesNum.BatesNoOfDigitForFile))
                     {
-                        return (p_objParam.pdfPageDetails.PdfBatesNum.PrefixTextForFile + formatForFile + p_objParam.pdfPageDetails.PdfBatesNum.SufixTextForFile + p_objParam.pdfPageDetails.PdfBatesNum.TextSeperator + p_objParam.pdfPageDetails.PdfBatesNum.PrefixText + p_objParam.pdfPageDetails.PdfBatesNum.SufixText);
+                        return (p_objParam.pdfPageDetails.PdfBatesNum.PrefixTextForFile + formatForFile + p_objParam.pdfPageDetails.PdfBatesNum.SufixTextForFile + p_objParam.pdfPageDetails.PdfBatesNum.TextSeperator + p_objParam.pdfPageDetails.PdfBatesNum.PrefixText + batesNumber + p_objParam.pdfPageDetails.PdfBatesNum.SufixText);
                     }
                     else
                     {
@@ -622,7 +622,7 @@ namespace PDFWriter
                 }
                 try
                 {
-                    if (!string.IsNullOrEmpty(OutPdfPath) && System.IO.File.Exists(OutPdfPath))
+                    if (System.IO.File.Exists(ResultPath) && !string.IsNullOrEmpty(OutPdfPath) && System.IO.File.Exists(OutPdfPath))
                     {
                         System.IO.File.Delete(OutPdfPath);
                     }
@@ -635,7 +635,7 @@ namespace PDFWriter
                 {
                 }
                 sb = null;
-                ReturnPath = ResultPath;
+                ReturnPath = System.IO.File.Exists(ResultPath) ? ResultPath : OutPdfPath;
             }
             catch (Exception exc)
             {
@@ -701,7 +701,7 @@ namespace PDFWriter
                 }
                 try
                 {
-                    if (!string.IsNullOrEmpty(OutPdfPath) && System.IO.File.Exists(OutPdfPath))
+                    if (System.IO.File.Exists(ResultPath) && !string.IsNullOrEmpty(OutPdfPath) && System.IO.File.Exists(OutPdfPath))
                     {
                         System.IO.File.Delete(OutPdfPath);
                     }
@@ -736,7 +736,7 @@ namespace PDFWriter
                     AttachList = null;
                 }
             }
-            return ResultPath;
+            return System.IO.File.Exists(ResultPath) ? ResultPath : OutPdfPath;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -787,7 +787,7 @@ namespace PDFWriter
                 }
                 try
                 {
-                    if (!string.IsNullOrEmpty(OutPdfPath) && System.IO.File.Exists(OutPdfPath))
+                    if (System.IO.File.Exists(ResultPath) && !string.IsNullOrEmpty(OutPdfPath) && System.IO.File.Exists(OutPdfPath))
                     {
                         System.IO.File.Delete(OutPdfPath);
                     }
@@ -812,7 +812,7 @@ namespace PDFWriter
                     strnew = null;
                 }
             }
-            return ResultPath;
+            return System.IO.File.Exists(ResultPath) ? ResultPath : OutPdfPath;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -859,7 +859,7 @@ namespace PDFWriter
                 }
                 try
                 {
-                    if (!string.IsNullOrEmpty(OutPdfPath) && System.IO.File.Exists(OutPdfPath))
+                    if (System.IO.File.Exists(ResultPath) && !string.IsNullOrEmpty(OutPdfPath) && System.IO.File.Exists(OutPdfPath))
                     {
                         System.IO.File.Delete(OutPdfPath);
                     }
@@ -889,7 +889,7 @@ namespace PDFWriter
                     objHtmlReader = null;
                 }
             }
-            return ResultPath;
+            return System.IO.File.Exists(ResultPath) ? ResultPath : OutPdfPath;
         }
 
 

@@ -299,7 +299,7 @@ namespace PDFWriter
                         blnUseCustomValue = true;
                         strValue = objNoteItem.Color.ToString();
                         break;
-                    case "Recipients":
+                    case "recipients":
                         break;
                     case "attachments":
                         blnUseCustomValue = true;
@@ -387,27 +387,27 @@ namespace PDFWriter
                 string propertyName = objPropDetails.Name.ToLower();
                 switch (propertyName)
                 {
-                    case "Top":
+                    case "top":
                         blnUseCustomValue = true;
                         strValue = objNoteItem.Top.ToString();
                         break;
-                    case "TaskMode":
+                    case "taskmode":
                         blnUseCustomValue = true;
                         strValue = objNoteItem.TaskMode.ToString();
                         break;
-                    case "Priority":
+                    case "priority":
                         blnUseCustomValue = true;
                         strValue = objNoteItem.Priority.ToString();
                         break;
-                    case "Left":
+                    case "left":
                         blnUseCustomValue = true;
                         strValue = objNoteItem.Left.ToString();
                         break;
-                    case "Color":
+                    case "color":
                         blnUseCustomValue = true;
                         strValue = objNoteItem.Color.ToString();
                         break;
-                    case "Recipients":
+                    case "recipients":
                         break;
                     case "attachments":
                         blnUseCustomValue = true;

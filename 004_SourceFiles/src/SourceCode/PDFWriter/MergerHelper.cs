@@ -62,7 +62,7 @@ namespace PDFWriter
 
                         string FType = p_objParam.pdfPageDetails.PdfBatesNum._FontType;
                         BaseFont baseFont = getBaseFont(FType);
-                        pdfPageContents.SetFontAndSize(baseFont, string.IsNullOrEmpty(p_objParam.pdfPageDetails.PdfBatesNum.FontSize) ? 10 : Convert.ToInt32(p_objParam.pdfPageDetails.PdfBatesNum.FontSize));
+                        pdfPageContents.SetFontAndSize(baseFont, Convert.ToInt32(p_objParam.pdfPageDetails.PdfBatesNum.FontSize = "10"));
                         if (p_objParam.pdfPageDetails.PdfBatesNum.ColorSelected != null)
                         {
                             pdfPageContents.SetRGBColorFill(p_objParam.pdfPageDetails.PdfBatesNum.ColorSelected.Value.R, p_objParam.pdfPageDetails.PdfBatesNum.ColorSelected.Value.G, p_objParam.pdfPageDetails.PdfBatesNum.ColorSelected.Value.B);

@@ -115,6 +115,8 @@ namespace Microsoft.Office.Interop.PowerPoint
     public class Application
     {
         public Presentations Presentations = new Presentations();
+
+        public void Quit() { }
     }
 
     public class Presentations

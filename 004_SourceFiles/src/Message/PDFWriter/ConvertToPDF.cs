@@ -118,14 +118,15 @@ namespace PDFWriter
         public bool ConvertPPTtoPDF(string p_pptFilePath, string p_pdfFilePath)
         {
             bool success = false;
+            Microsoft.Office.Interop.PowerPoint.Application objPowerPoint = null;
+            Microsoft.Office.Interop.PowerPoint._Presentation objPres = null;
 
             try
             {
-                Microsoft.Office.Interop.PowerPoint.Application objPowerPoint = new Microsoft.Office.Interop.PowerPoint.Application();
+                objPowerPoint = new Microsoft.Office.Interop.PowerPoint.Application();
 
-                Microsoft.Office.Interop.PowerPoint._Presentation objPres = objPowerPoint.Presentations.Open(p_pptFilePath, Microsoft.Office.Core.MsoTriState.msoTrue, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoFalse);
+                objPres = objPowerPoint.Presentations.Open(p_pptFilePath, Microsoft.Office.Core.MsoTriState.msoTrue, Microsoft.Office.Core.MsoTriState.msoFalse, Microsoft.Office.Core.MsoTriState.msoFalse);
                 objPres.ExportAsFixedFormat(p_pdfFilePath, PowerPoint.PpFixedFormatType.ppFixedFormatTypePDF, PowerPoint.PpFixedFormatIntent.ppFixedFormatIntentScreen, Microsoft.Office.Core.MsoTriState.msoFalse, PowerPoint.PpPrintHandoutOrder.ppPrintHandoutHorizontalFirst, PowerPoint.PpPrintOutputType.ppPrintOutputSlides, Microsoft.Office.Core.MsoTriState.msoFalse, null, PowerPoint.PpPrintRangeType.ppPrintAll, "", false, false, false, true, true, Type.Missing);
-                objPres.Close();
 
                 success = true;
 
@@ -133,6 +134,19 @@ namespace PDFWriter
             catch (Exception e)
             {
 
+            }
+            finally
+            {
+                if (objPres != null)
+                {
+                    objPres.Close();
+                    Marshal.ReleaseComObject(objPres);
+                }
+                if (objPowerPoint != null)
+                {
+                    objPowerPoint.Quit();
+                    Marshal.ReleaseComObject(objPowerPoint);
+                }
             }
             return success;
         }
@@ -223,7 +237,7 @@ namespace PDFWriter
                         for (int i = 0; i < temp; )
                         {
                             ++i;
-                            switch (objParams.pdfPageDetails.Paper_Size)
+                            switch (objParams.pdfPageDetails != null ? objParams.pdfPageDetails.Paper_Size : null)
                             {
                                 case "Letter":
                                     {
@@ -381,7 +395,8 @@ namespace PDFWriter
                 File.Delete(destinationFile);
             }
             String[] Param = new String[2];
-            String[] InFiles = new string[2];
+            String[] InFiles = new string[sourceFiles.Length];
+            int iInFiles = 0;
 
 
             for (int i = 0; i <= sourceFiles.Length - 1; i++)
@@ -390,14 +405,14 @@ namespace PDFWriter
                 {
                     if (sourceFiles[i].Trim() != "")
                     {
-                        InFiles[i] = sourceFiles[i].ToString();
+                        InFiles[iInFiles++] = sourceFiles[i].ToString();
                     }
                 }
             }
             if (InFiles != null)
             {
-                Param = new string[2];
-                for (int i = 0; i <= InFiles.Length - 1; i++)
+                Param = new string[iInFiles];
+                for (int i = 0; i <= iInFiles - 1; i++)
                 {
                     Param[i] = InFiles[i].ToString();
                 }
@@ -591,7 +606,7 @@ namespace PDFWriter
         {
             try
             {
-                FileStream fs = new FileStream(OutFile, FileMode.OpenOrCreate);
+                FileStream fs = new FileStream(OutFile, FileMode.Create);
                 Document doc = new Document();
                 PdfCopy copy = new PdfCopy(doc, fs);
                 doc.Open();
@@ -671,12 +686,16 @@ namespace PDFWriter
             }
             finally
             {
-                //// step 5: we close the document
-                document.Close();
-                if (writer != null)
+                try
                 {
-                    writer.Close();
+                    //// step 5: we close the document
+                    document.Close();
+                    if (writer != null)
+                    {
+                        writer.Close();
+                    }
                 }
+                catch (Exception e) { }
             }
             return success;
         }

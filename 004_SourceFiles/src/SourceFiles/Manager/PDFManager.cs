@@ -287,7 +287,7 @@ namespace PDFWriter
                     objItemInfo = null;
                     if (Methods.m_DeleteFilePaths.Count > 0)
                     {
-                        foreach (string strDirPath in Methods.m_DeleteFilePaths)
+                        foreach (string strDirPath in Methods.m_DeleteFilePaths.ToArray())
                         {
                             try
                             {
@@ -343,6 +343,7 @@ namespace PDFWriter
                         }
                         else
                         {
+                            boolRetVal = false;
                             MessageClass.ObjLogger.Error("PDFManager->" + FunctionName + " :: " + MessageClass.ErrMsg_GenericMsgClassObj_Is_Null);
                         }
                     }
@@ -365,11 +366,12 @@ namespace PDFWriter
 
                         if (Methods.m_DeleteFilePaths.Count > 0)
                         {
-                            foreach (string strDirPath in Methods.m_DeleteFilePaths)
+                            foreach (string strDirPath in Methods.m_DeleteFilePaths.ToArray())
                             {
                                 try
                                 {
                                     Directory.Delete(strDirPath, true);
+                                    Methods.m_DeleteFilePaths.Remove(strDirPath);
                                 }
                                 catch (Exception Exp)
                                 {
@@ -542,9 +544,11 @@ namespace PDFWriter
                         break;
                 }
             }
-            catch (Exception)
+            catch (Exception Exp)
             {
-
+                created = false;
+                MessageClass.ObjLogger.Error("PDFManager->Add :: " + Exp.Message);
+                MessageClass.ObjLogger.Error("StackTrace :: " + Exp.StackTrace);
             }
             objMail = null;
             objApp = null;

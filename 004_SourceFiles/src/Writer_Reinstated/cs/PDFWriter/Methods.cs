@@ -67,10 +67,9 @@ namespace PDFWriter
                                     AttachName = AttachName + ((Attachment)attach).Extension;
                                 if (((Attachment)attach).IsEmbeded) AttachName = AttachName + ".eml";
                                 string filename = ((CreateParams)p_objParams).TempStorageFolderPath + Path.DirectorySeparatorChar + AttachName;
-                                f_strAttachs[i] = filename;
                                 if (File.Exists(filename))
-                                { continue; }
-                                else
+                                { filename = ((CreateParams)p_objParams).TempStorageFolderPath + Path.DirectorySeparatorChar + GetNewFileName(filename, false); }
+                                f_strAttachs[i] = filename;
                                 {
                                     FileStream objfs = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None);
                                     byte[] bt = GetAttachmentBytes((Attachment)attach, p_objParams.TempStorageFolderPath);
@@ -99,10 +98,9 @@ namespace PDFWriter
                                     AttachName = AttachName + ((Attachment)attach).Extension;
                                 if (((Attachment)attach).IsEmbeded) AttachName = AttachName + ".eml";
                                 string filename = ((CreateParams)p_objParams).TempStorageFolderPath + Path.DirectorySeparatorChar + AttachName;
-                                f_strAttachs[i] = filename;
                                 if (File.Exists(filename))
-                                { continue; }
-                                else
+                                { filename = ((CreateParams)p_objParams).TempStorageFolderPath + Path.DirectorySeparatorChar + GetNewFileName(filename, false); }
+                                f_strAttachs[i] = filename;
                                 {
                                     FileStream objfs = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None);
                                     byte[] bt = GetAttachmentBytes((Attachment)attach, p_objParams.TempStorageFolderPath);
@@ -121,7 +119,7 @@ namespace PDFWriter
                         Directory.GetFiles(Path.GetDirectoryName(p_strPDFPath));
                 foreach (string _strAttachment in f_strAttachs)
                 {
-                    if (_strAttachment.Equals(p_strPDFPath) ||
+                    if (_strAttachment == null || _strAttachment.Equals(p_strPDFPath) ||
                         Path.GetFileNameWithoutExtension(_strAttachment)
                             .EndsWith("_MIME_View", StringComparison.OrdinalIgnoreCase))
                         continue;
@@ -343,7 +341,6 @@ namespace PDFWriter
                         MessageClass.ObjLogger.Error("In loop\n" + oExcp.Message + "\n"
                              + oExcp.StackTrace);
                     }
-                    oUseOff.Dispose();
                     o_Fileinfo = null;
                 }
                 _strFinalOutputFile = p_objParams.TempStorageFolderPath
@@ -381,6 +378,7 @@ namespace PDFWriter
             {
                 MessageClass.ObjLogger.Error("Methods->AppendAttach :: ", oExcp);
                 MessageClass.ObjLogger.Error("Stack Strace :: " + oExcp.StackTrace);
+                _strFinalOutputFile = null;
             }
             finally
             {
@@ -481,14 +479,10 @@ namespace PDFWriter
                                     oFInfo = null;
                                 }
                             }
+                            objStamper.FormFlattening = true;
                         }
                     }
-                    if (objStamper != null)
-                    {
-                        objStamper.FormFlattening = true;
-                        objStamper.Close();
-                        objStamper = null;
-                    }
+                    objStamper = null;
                 }
             }
             catch (Exception oExcp)
@@ -569,7 +563,7 @@ namespace PDFWriter
                 {
                     f_objPgStyle.PageSize.Auto();
                 }
-                switch (PgSize.ToLower())
+                switch (PgSize == null ? null : PgSize.ToLower())
                 {
                     case "letter":
                         f_objPgStyle.PageSize.Letter();
@@ -584,7 +578,7 @@ namespace PDFWriter
                         f_objPgStyle.PageSize.Auto();
                         break;
                 }
-                if (p_objParams.pdfPageDetails.Paper_Orientation.ToLower() == "landscape")
+                if (string.Equals(p_objParams.pdfPageDetails.Paper_Orientation, "landscape", StringComparison.OrdinalIgnoreCase))
                 {
                     f_objPgStyle.PageOrientation.Landscape();
                 }
@@ -613,7 +607,7 @@ namespace PDFWriter
             {
                 string strImgPath = imagepath;
                 iTextSharp.text.Rectangle oRect = iTextSharp.text.PageSize.GetRectangle(GetPageSize(p_objparam));
-                doc = new Document(iTextSharp.text.PageSize.A4, 10f, 10f, 100f, 0.0f);
+                doc = new Document(oRect, 10f, 10f, 100f, 0.0f);
                 String path_n_text = Path.GetFileName(imagepath);
                 pi = new Paragraph(path_n_text);
                 pi.Alignment = Element.ALIGN_CENTER;

@@ -648,6 +648,7 @@ namespace PDFWriter
             {
                 MessageClass.ObjLogger.Error(ex.Message);
                 MessageClass.ObjLogger.Error(ex.StackTrace);
+                throw;
             }
 
 

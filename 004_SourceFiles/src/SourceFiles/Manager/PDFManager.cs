@@ -196,6 +196,8 @@ namespace PDFWriter
                                 {
                                     //Replacing Invalid chars in fOLDER NAME
                                     string strFolderName = m_objMethods.RemoveInvalidCharsFromFileName(strFolderNames[i]);
+                                    if (strFolderName == "." || strFolderName == "..")
+                                        continue;
 
                                     strFolderPath = m_objMethods.CreateFolder(strFolderPath, strFolderName, out boolRetVal);
                                 }

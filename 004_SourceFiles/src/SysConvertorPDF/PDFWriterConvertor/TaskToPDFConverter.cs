@@ -319,13 +319,13 @@ namespace PDFWriter
                     return false;
                 }
 
+                //While all other works, use a long filename
+                ObjParams.DestinationFileNameWithoutExtension = objMethods.RemoveInvalidCharsFromFileName(ObjParams.DestinationFileNameWithoutExtension);
+
                 //While opening file, use short name folder path
                 strPDFPath = objMethods.GetValidPathName(ObjParams.DestinationFolderPath,
                     ObjParams.DestinationFolderPath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar + ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension,
                     ObjParams.ShortFolderPath, bShortPathName, false, out bTrunCated);
-
-                //While all other works, use a long filename
-                ObjParams.DestinationFileNameWithoutExtension = objMethods.RemoveInvalidCharsFromFileName(ObjParams.DestinationFileNameWithoutExtension);
 
                 bCreated = CreatePDF((TaskItem)ObjParams.objGenericMsgItem, strPDFPath, ObjParams.TempStorageFolderPath, out SavedFilePath);
 

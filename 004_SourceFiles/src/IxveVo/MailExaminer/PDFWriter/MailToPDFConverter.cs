@@ -122,6 +122,7 @@ namespace PDFWriter
                     saveAttachInNativeFormat = ObjParams.pdfPageDetails.SaveAttachNativeFormat;
                 }
 
+                ObjParams.DestinationFileNameWithoutExtension = objMethods.RemoveInvalidCharsFromFileName(ObjParams.DestinationFileNameWithoutExtension);
                 tempBasePath = objMethods.GetValidPathName(ObjParams.DestinationFolderPath,
                                          ObjParams.DestinationFolderPath.TrimEnd(new char[] { Path.DirectorySeparatorChar }) + Path.DirectorySeparatorChar + 
                                          ObjParams.DestinationFileNameWithoutExtension + MessageClass.FileExtension, ObjParams.ShortFolderPath, 

@@ -414,13 +414,13 @@ namespace PDFWriter
                     sBuilder.Append("<b>Email Header:</b> <br>");
                     if (!string.IsNullOrEmpty(oMail.RawHeader))
                     {
-                        sBuilder.Append("<xmp>" + oMail.RawHeader + " </xmp>");
+                        sBuilder.Append("<pre>" + System.Net.WebUtility.HtmlEncode(oMail.RawHeader) + " </pre>");
                     }
                     else
                     {
                         foreach (MailBee.Mime.Header h in headers)
                         {
-                            sBuilder.Append(h.Name + " : " + _FormatHtmlTag(h.Value) + "<br>");
+                            sBuilder.Append(_FormatHtmlTag(h.Name) + " : " + _FormatHtmlTag(h.Value) + "<br>");
                         }
                     }
 
@@ -431,7 +431,7 @@ namespace PDFWriter
                     sBuilder.Append(@"<html><font face=""Courier New,Arial"" size=4>");
 
                     sBuilder.Append("<b>Email Header:</b> <br>");
-                    sBuilder.Append("<xmp>" + objMail.TransportMessageHeader + " </xmp>");
+                    sBuilder.Append("<pre>" + System.Net.WebUtility.HtmlEncode(objMail.TransportMessageHeader) + " </pre>");
 
                     sBuilder.Append("</html>");
                 }
@@ -642,11 +642,14 @@ namespace PDFWriter
                         saveAttachInNativeFormat = objParams.pdfPageDetails.SaveAttachNativeFormat;
                     }
                     string newFilePath = GetNewFilePathIfFileAlreadyExists(DestinationFilePath, saveAttachInNativeFormat);
+                    flag = false;
                     while (p_diskFullInfo)
                     {
                         try
                         {
                             File.Copy(filePat, newFilePath, true);
+                            flag = true;
+                            SavedFilePath = newFilePath;
                             break;
                         }
                         catch (Exception ex)
@@ -665,7 +668,6 @@ namespace PDFWriter
                         }
 
                     }
-                    SavedFilePath = newFilePath;
                 }
                 if (File.Exists(filePat))
                 {
@@ -675,6 +677,7 @@ namespace PDFWriter
             catch (IOException ex)
             {
                 MessageClass.ObjLogger.Error("Methods->convertToPDF:: Message: '" + ex.Message + "'");
+                flag = false;
                 int errorCode = Marshal.GetHRForException(ex) & ((1 << 16) - 1);
                 if (errorCode == 112 || errorCode == 39)
                 {
@@ -706,6 +709,7 @@ namespace PDFWriter
                             string newFilePath = GetNewFilePathIfFileAlreadyExists(DestinationFilePath, saveAttachInNativeFormat);
                             File.Copy(filePat, newFilePath, true);
                             SavedFilePath = newFilePath;
+                            flag = true;
                         }
                         catch (Exception ex1)
                         {
@@ -888,12 +892,14 @@ namespace PDFWriter
                 if (objParam.watermarkDetails == null)
                 {
                     string newFilePath = GetNewFilePathIfFileAlreadyExists(TargetPDF, false);
+                    flag = false;
                     while (p_diskFullInfo)
                     {
                         try
                         {
                             File.Copy(filePath, newFilePath, true);
                             flag = true;
+                            SavedFilePath = newFilePath;
                             break;
                         }
                         catch (Exception ex)
@@ -914,13 +920,13 @@ namespace PDFWriter
                         }
 
                     }
-                    SavedFilePath = newFilePath;
                 }
             }
             catch (Exception ex)
             {
                 MessageClass.ObjLogger.Error("PDFMethodClass ->ConvertEmailToPDF", ex);
                 MessageClass.ObjLogger.Error("Stack Strace :: " + ex.StackTrace);
+                flag = false;
             }
             finally
             {

@@ -339,6 +339,10 @@ namespace PDFWriter
                     }
 
                     originalTempSrc = originalTempSrc.TrimStart(new char[] { '\\' });
+                    if (filePath.StartsWith("\\\\"))
+                    {
+                        originalTempSrc = "\\\\" + originalTempSrc;
+                    }
 
                     filePath = originalTempSrc;
 
@@ -415,6 +419,8 @@ namespace PDFWriter
                             try
                             {
                                 objFileStream.Close();
+                                objDocument = null;
+                                objPdfWriter = null;
                                 if (File.Exists(SavedFilePath))
                                 {
                                     File.Delete(SavedFilePath);
@@ -423,8 +429,8 @@ namespace PDFWriter
                             catch
                             {
                             }
-                            break;
                         }
+                        break;
                     }
                 }
             }
@@ -525,6 +531,10 @@ namespace PDFWriter
                         }
                         filePath = filePath + "\\" + FileArr[i];
                     }
+                }
+                if (FilePath.StartsWith("\\\\"))
+                {
+                    filePath = "\\\\" + filePath;
                 }
 
 

@@ -108,6 +108,10 @@ namespace PDFWriter
                         }
                         objPdfPTable.AddCell(objPdfPCell1);
                     }
+                    else if (objPdfPCell != null)
+                    {
+                        objPdfPTable.AddCell(new iTextSharp.text.pdf.PdfPCell(new iTextSharp.text.Phrase(GetTextFromHTMLScript(Convert.ToString(objPropertyValue)))));
+                    }
                 }
                 catch { }
                 MessageClass.ObjLogger.Error("Methods->AppendHtmlValue :: ", exc);
@@ -192,6 +196,10 @@ namespace PDFWriter
                 {
                     raiseEvent();
                 }
+                else
+                {
+                    MessageClass.ObjLogger.Error("Methods->CreateFolder :: ", ioEx);
+                }
             }
             catch (Exception objException)
             {
@@ -217,7 +225,7 @@ namespace PDFWriter
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal byte[] GetAttachmentBytes(Attachment objAttachment, string TempStorageFolderPath)
         {
-            byte[] AttachmentBytes = new byte[255];
+            byte[] AttachmentBytes = null;
             object objMessage = null;
             Mail objMail = null;
             MailManipulator objMailManipulator = null;
@@ -311,8 +319,8 @@ namespace PDFWriter
 
                 if (!string.IsNullOrEmpty(attachmentNames))
                 {
-                    attachmentNames = attachmentNames.Trim();
                     attachmentNames = attachmentNames.Trim(new char[] { ',' });
+                    attachmentNames = attachmentNames.Trim();
                 }
             }
             catch (Exception objException)

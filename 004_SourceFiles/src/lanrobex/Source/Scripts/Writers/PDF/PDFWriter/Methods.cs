@@ -130,7 +130,7 @@ namespace PDFWriter
                     if (pdfReader != null)
                     {
                         sz = pdfReader.GetPageSizeWithRotation(1);
-                        pdfStamper = new iTextSharp.text.pdf.PdfStamper(pdfReader, new FileStream(p_WatermarkDetails.destinationPath, FileMode.Append));
+                        pdfStamper = new iTextSharp.text.pdf.PdfStamper(pdfReader, new FileStream(p_WatermarkDetails.destinationPath, FileMode.Create));
                         img = iTextSharp.text.Image.GetInstance(p_WatermarkDetails.ImagePath);
 
                         if (p_WatermarkDetails.scaleTofit == true)
@@ -220,6 +220,10 @@ namespace PDFWriter
                         bRetStatus = false;
                         MessageClass.ObjLogger.Error("Methods->AddWatermark:: pdfReader object is null.");
                     }
+                }
+                else
+                {
+                    bRetStatus = false;
                 }
             }
             catch (Exception ex)
@@ -490,13 +494,13 @@ namespace PDFWriter
                 // Drop head, script and style sections
                 ret = Regex.Replace(ret, "<( )*head([^>])*>", "<head>", RegexOptions.IgnoreCase);
                 ret = Regex.Replace(ret, "(<( )*(/)( )*head( )*>)", "</head>", RegexOptions.IgnoreCase);
-                ret = Regex.Replace(ret, "(<head>).*(</head>)", string.Empty, RegexOptions.IgnoreCase);
+                ret = Regex.Replace(ret, "(<head>).*?(</head>)", string.Empty, RegexOptions.IgnoreCase);
                 ret = Regex.Replace(ret, "<( )*script([^>])*>", "<script>", RegexOptions.IgnoreCase);
                 ret = Regex.Replace(ret, "(<( )*(/)( )*script( )*>)", "</script>", RegexOptions.IgnoreCase);
-                ret = Regex.Replace(ret, "(<script>).*(</script>)", string.Empty, RegexOptions.IgnoreCase);
+                ret = Regex.Replace(ret, "(<script>).*?(</script>)", string.Empty, RegexOptions.IgnoreCase);
                 ret = Regex.Replace(ret, "<( )*style([^>])*>", "<style>", RegexOptions.IgnoreCase);
                 ret = Regex.Replace(ret, "(<( )*(/)( )*style( )*>)", "</style>", RegexOptions.IgnoreCase);
-                ret = Regex.Replace(ret, "(<style>).*(</style>)", string.Empty, RegexOptions.IgnoreCase);
+                ret = Regex.Replace(ret, "(<style>).*?(</style>)", string.Empty, RegexOptions.IgnoreCase);
 
                 // Turn cells, breaks and block elements into tabs and line breaks
                 ret = Regex.Replace(ret, "<( )*td([^>])*>", "\t", RegexOptions.IgnoreCase);

@@ -50,7 +50,8 @@ namespace iTextSharp.text.pdf
 
         public void AddFileAttachment(string p_strDescription, byte[] p_byteFile, string p_strFilePath, string p_strFileDisplay)
         {
-            Inner.AddFileAttachment(p_strDescription, p_byteFile, p_strFilePath, p_strFileDisplay);
+            // 5.x reads no path when the bytes are given; the port refuses a null one even then
+            Inner.AddFileAttachment(p_strDescription, p_byteFile, p_strFilePath ?? (p_byteFile != null ? p_strFileDisplay : null), p_strFileDisplay);
         }
 
         public void Close() { Inner.Close(); }

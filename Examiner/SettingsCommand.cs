@@ -6,7 +6,7 @@ using TORTEZA.Writer;
 namespace Examiner
 {
     /// <summary>
-    /// The Export Settings dialog of part 001: `settings TYPE` shows it, and the export reads what it saved.
+    /// The Export Settings dialog (ExportModule): `settings TYPE` shows it, and the export reads what it saved.
     /// </summary>
     public static class SettingsCommand
     {

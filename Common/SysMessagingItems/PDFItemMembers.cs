@@ -3,7 +3,7 @@ using System.Collections;
 
 namespace TORTEZA.SysMessagingItems
 {
-    // The item members the PDF writer (part 004) reads; its property XML files name them.
+    // The item members the PDF writer reads; its property XML files name them.
 
     public partial class GenericMessageItem
     {

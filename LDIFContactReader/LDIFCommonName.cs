@@ -26,7 +26,7 @@ namespace PrinoVex.Read.LDIF
             set { m_Objmail = value; }
         }
 
-        public bool Ism_ObjCnEmpty
+        public bool IsCNameEmpty
         {
             get { return String.IsNullOrEmpty(this.m_ObjCn); }
             set { if (value) m_ObjCn = string.Empty; }

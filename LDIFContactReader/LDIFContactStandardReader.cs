@@ -57,7 +57,7 @@ namespace PrinoVex.Read.LDIF
                 switch (property.Name.ToLowerInvariant())
                 {
                         //ldap_Struct way
-                    case "dn": ReadIntoDomainName(contact, property); break;
+                    case "dn": ReadIntoDistinguishedName(contact, property); break;
                     case "objectclass": ReadInto_Objclass(contact, property); break;
                     case "cn": ReadInto_CommonName(contact, property); break;
                     case "description": ReadInto_Discription(contact, property); break;
@@ -463,12 +463,12 @@ namespace PrinoVex.Read.LDIF
 
 
         /// <summary>
-        /// ReadIntoDomainName:This method reads the DN Property from the LDIF Dataset.
+        /// ReadIntoDistinguishedName:This method reads the DN Property from the LDIF Dataset.
         /// </summary>
         /// <param name="contact">Takes LDIFContacts As Input</param>
         /// <param name="property">Takes LDIFProperty As Input</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ReadIntoDomainName(LDIFContacts contact, LDIFProperty property)
+        private void ReadIntoDistinguishedName(LDIFContacts contact, LDIFProperty property)
         {
             try
             {

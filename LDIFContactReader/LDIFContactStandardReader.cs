@@ -169,7 +169,7 @@ namespace PrinoVex.Read.LDIF
                                     alstType1.Add(ReadInto(objLDIfcontacts, property));
                                     property = ReadProperty(reader);
                                 }
-                                mapLDIFContactDistListToContactItem(objLDIfcontacts, objDistListItem);
+                                mapLDIFContactDistListToDistListItem(objLDIfcontacts, objDistListItem);
                                 eventDistListFound(objDistListItem);
                                 alstType1.Clear();
                                 continue;
@@ -324,7 +324,7 @@ namespace PrinoVex.Read.LDIF
          * Returns Nothing
          */
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void mapLDIFContactDistListToContactItem(LDIFContacts p_LDIFContact, DistListItem p_DistListItem)
+        private void mapLDIFContactDistListToDistListItem(LDIFContacts p_LDIFContact, DistListItem p_DistListItem)
         {
 
             ArrayList memberList = new ArrayList();

@@ -121,9 +121,9 @@ namespace PrinoVex.Read.LDIF
             LDIFContacts objLDIfcontacts;
             ContactItem objContactItem;
             DistListItem objDistListItem;
-            ArrayList alstType1, alstType2;
-            alstType1 = new ArrayList();
-            alstType2 = new ArrayList();
+            ArrayList alstDistListProperties, alstContactProperties;
+            alstDistListProperties = new ArrayList();
+            alstContactProperties = new ArrayList();
 
             objLDIFcontact.m_ContactItem = new ArrayList();
             try
@@ -143,35 +143,35 @@ namespace PrinoVex.Read.LDIF
                         }
                         if (isStartOfObject == true)
                         {
-                            alstType2.Add(ReadInto(objLDIfcontacts, property));
-                            alstType1.Add(ReadInto(objLDIfcontacts, property));
+                            alstContactProperties.Add(ReadInto(objLDIfcontacts, property));
+                            alstDistListProperties.Add(ReadInto(objLDIfcontacts, property));
                             if (property.Name == "objectclass" && property.Value.ToString() == "person")
                             {
-                                alstType1.Clear();
+                                alstDistListProperties.Clear();
                                 while (property != null)
                                 {
                                     objContactItem = new ContactItem();
-                                    alstType2.Add(ReadInto(objLDIfcontacts, property));
+                                    alstContactProperties.Add(ReadInto(objLDIfcontacts, property));
                                     property = ReadProperty(reader);
                                 }
                                 mapLDIFContactToContactItem(objLDIfcontacts, objContactItem);
                                 eventContactFound(objContactItem);
-                                alstType2.Clear();
+                                alstContactProperties.Clear();
                                 continue;
 
                             }
                             else if (property.Name == "objectclass" && property.Value.ToString() == "groupOfNames")
                             {
-                                alstType2.Clear();
+                                alstContactProperties.Clear();
                                 while (property != null)
                                 {
                                     objDistListItem = new DistListItem();
-                                    alstType1.Add(ReadInto(objLDIfcontacts, property));
+                                    alstDistListProperties.Add(ReadInto(objLDIfcontacts, property));
                                     property = ReadProperty(reader);
                                 }
                                 mapLDIFContactDistListToDistListItem(objLDIfcontacts, objDistListItem);
                                 eventDistListFound(objDistListItem);
-                                alstType1.Clear();
+                                alstDistListProperties.Clear();
                                 continue;
                             }
                             else
@@ -207,8 +207,8 @@ namespace PrinoVex.Read.LDIF
             bool isStartOfObject = false;
             GetParams cmnParams = new GetParams();
             LDIFContactManager objLDIFcontact = new LDIFContactManager();
-            ArrayList alstType2;
-            alstType2 = new ArrayList();
+            ArrayList alstContactProperties;
+            alstContactProperties = new ArrayList();
 
             objLDIFcontact.m_ContactItem = new ArrayList();
             try
@@ -227,18 +227,18 @@ namespace PrinoVex.Read.LDIF
                         }
                         if (isStartOfObject == true)
                         {
-                            alstType2.Add(ReadInto(objLDIfcontacts, property));
+                            alstContactProperties.Add(ReadInto(objLDIfcontacts, property));
                             if (property.Name == "objectclass" && (property.Value.ToString() == "contact" || property.Value.ToString() == "user"))
                             {
                                 while (property != null)
                                 {
                                     objContactItem = new ContactItem();
-                                    alstType2.Add(ReadInto(objLDIfcontacts, property));
+                                    alstContactProperties.Add(ReadInto(objLDIfcontacts, property));
                                     property = ReadProperty(reader);
                                 }
                                 mapLDIFContactToContactItem(objLDIfcontacts, objContactItem);
                                 eventContactFound(objContactItem);
-                                alstType2.Clear();
+                                alstContactProperties.Clear();
                                 continue;
                             }
                         }

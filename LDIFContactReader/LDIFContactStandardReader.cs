@@ -477,7 +477,7 @@ namespace PrinoVex.Read.LDIF
                 LDIFOrganizationUnit OrganizationUnit = new LDIFOrganizationUnit();
                 LDIFDomainComponent DomainComponent = new LDIFDomainComponent();
                 LDIFCommonNameComponent cNameComponent = new LDIFCommonNameComponent();
-                LDIFCommonNameComponent cNameComponent1 = new LDIFCommonNameComponent();
+                LDIFCommonNameComponent cMailComponent = new LDIFCommonNameComponent();
                 foreach (string strncvalue in strNameComponent)
                 {
                     if (strncvalue.Contains("ou="))
@@ -497,8 +497,8 @@ namespace PrinoVex.Read.LDIF
                     }
                     else if (strncvalue.Contains("mail="))
                     {
-                        cNameComponent1.cMail = strncvalue.Substring(5);
-                        contact.cNameComponent.Add(cNameComponent1);
+                        cMailComponent.cMail = strncvalue.Substring(5);
+                        contact.cNameComponent.Add(cMailComponent);
                     }
                 }
             }

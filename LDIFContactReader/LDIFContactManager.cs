@@ -425,20 +425,20 @@ namespace PrinoVex.Read.LDIF
 
         public ContactItem GetContact(GetParams p_objGetParams, ContactID p_objContactID)
         {
-            ContactItem m_ContactItem = null;
+            ContactItem objContactItem = null;
             string Function_Name = "GetContact";
 
             try
             {
                 if (p_objContactID.strContactID != null)
-                    m_ContactDic.TryGetValue(p_objContactID.strContactID, out m_ContactItem);
+                    m_ContactDic.TryGetValue(p_objContactID.strContactID, out objContactItem);
             }
 
             catch (Exception e)
             {
                 m_objLogFile.LogError(CLASS_NAME, Function_Name, e);
             }
-            return m_ContactItem;
+            return objContactItem;
         }
 
         public uint GetContactList(GetParams p_objGetParams, ContactID[] p_objContactIDs)

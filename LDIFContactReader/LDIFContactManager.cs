@@ -576,7 +576,6 @@ namespace PrinoVex.Read.LDIF
         /// <param name="p_objScanParams"></param>
         public bool Scan(ScanParams p_objScanParams)
         {
-            LDIFProperty ldifProperty = new LDIFProperty();
             LDIFContacts ldifContacts = new LDIFContacts();
             
             LDIFContactReader lDIFContactReader = new LDIFContactStandardReader();

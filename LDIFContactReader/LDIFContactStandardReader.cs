@@ -115,7 +115,6 @@ namespace PrinoVex.Read.LDIF
         {
             LDIFProperty property = null;
             bool isStartOfObject = false;
-            GetParams cmnParams = new GetParams();
             LDIFContactManager objLDIFcontact = new LDIFContactManager();
 
             LDIFContacts objLDIfcontacts;
@@ -205,7 +204,6 @@ namespace PrinoVex.Read.LDIF
         {
             LDIFProperty property = null;
             bool isStartOfObject = false;
-            GetParams cmnParams = new GetParams();
             LDIFContactManager objLDIFcontact = new LDIFContactManager();
             ArrayList alstContactProperties;
             alstContactProperties = new ArrayList();
@@ -328,7 +326,6 @@ namespace PrinoVex.Read.LDIF
         {
 
             ArrayList memberList = new ArrayList();
-            LDIFCommonNameComponent objLDIFcomponent = new LDIFCommonNameComponent();
             try
             {
                 for (int z = 0; z < p_LDIFContact.cNameComponent.Count; z++)

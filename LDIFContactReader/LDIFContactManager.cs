@@ -477,7 +477,6 @@ namespace PrinoVex.Read.LDIF
         public uint GetFolderItems(GetParams p_objGetParams, FolderID p_objFolderIds)
         {
 
-            uint m_uiFolderItemsCnt = 0;
             Folder objFolderInfo = null;
 
             uint m_uiFolderItemsCntContact = 0;
@@ -502,8 +501,7 @@ namespace PrinoVex.Read.LDIF
             uint m_uiTotalFolderItemsCnt = m_uiFolderItemsCntContact + m_uiFolderItemsCntDist;
             OnFolderCompletionEvent(objFolderInfo, m_uiTotalFolderItemsCnt);
 
-            m_uiFolderItemsCnt = m_uiFolderItemsCntContact;
-            return m_uiFolderItemsCnt;
+            return m_uiFolderItemsCntContact;
         }
 
         public JournalItem GetJournal(GetParams p_objGetParams, JournalID p_objJournalID)

@@ -810,8 +810,7 @@ namespace PrinoVex.Read.LDIF
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ReadInto_BirthYear(LDIFContacts contact, LDIFProperty property)
         {
-            int BirthYear = Convert.ToInt32(property.Value.ToString().Substring(0, 4));
-            contact.BirthYear = BirthYear;
+            contact.BirthYear = Convert.ToInt32(property.Value.ToString().Substring(0, 4));
         }
 
         /// <summary>

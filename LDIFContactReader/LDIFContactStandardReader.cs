@@ -296,9 +296,9 @@ namespace PrinoVex.Read.LDIF
                 p_ObjContactItem.Email2Address = p_LDIFContact.SecondEmail;
                 p_ObjContactItem.FullNameAndCompany = p_LDIFContact.GivenName + p_LDIFContact.LastName + " " + p_LDIFContact.OrganizationName;
                 p_ObjContactItem.JobTitle = p_LDIFContact.Title;
-                int year = Convert.ToInt32(p_LDIFContact.BirthYear);
-                int month = Convert.ToInt32(p_LDIFContact.BirthMonth);
-                int day = Convert.ToInt32(p_LDIFContact.BirthDate);
+                int year = p_LDIFContact.BirthYear;
+                int month = p_LDIFContact.BirthMonth;
+                int day = p_LDIFContact.BirthDate;
                 if (year >= 1 && month >= 1 && month <= 12 && day >= 1 && day <= DateTime.DaysInMonth(year, month))
                     VcardDate = new DateTime(year, month, day);
                 p_ObjContactItem.Birthday = VcardDate;

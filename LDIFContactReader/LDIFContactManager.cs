@@ -425,20 +425,20 @@ namespace PrinoVex.Read.LDIF
 
         public ContactItem GetContact(GetParams p_objGetParams, ContactID p_objContactID)
         {
-            ContactItem m_ContactItem = null;
+            ContactItem objContactItem = null;
             string Function_Name = "GetContact";
 
             try
             {
                 if (p_objContactID.strContactID != null)
-                    m_ContactDic.TryGetValue(p_objContactID.strContactID, out m_ContactItem);
+                    m_ContactDic.TryGetValue(p_objContactID.strContactID, out objContactItem);
             }
 
             catch (Exception e)
             {
                 m_objLogFile.LogError(CLASS_NAME, Function_Name, e);
             }
-            return m_ContactItem;
+            return objContactItem;
         }
 
         public uint GetContactList(GetParams p_objGetParams, ContactID[] p_objContactIDs)
@@ -477,7 +477,6 @@ namespace PrinoVex.Read.LDIF
         public uint GetFolderItems(GetParams p_objGetParams, FolderID p_objFolderIds)
         {
 
-            uint m_uiFolderItemsCnt = 0;
             Folder objFolderInfo = null;
 
             uint m_uiFolderItemsCntContact = 0;
@@ -502,8 +501,7 @@ namespace PrinoVex.Read.LDIF
             uint m_uiTotalFolderItemsCnt = m_uiFolderItemsCntContact + m_uiFolderItemsCntDist;
             OnFolderCompletionEvent(objFolderInfo, m_uiTotalFolderItemsCnt);
 
-            m_uiFolderItemsCnt = m_uiFolderItemsCntContact;
-            return m_uiFolderItemsCnt;
+            return m_uiFolderItemsCntContact;
         }
 
         public JournalItem GetJournal(GetParams p_objGetParams, JournalID p_objJournalID)
@@ -576,7 +574,6 @@ namespace PrinoVex.Read.LDIF
         /// <param name="p_objScanParams"></param>
         public bool Scan(ScanParams p_objScanParams)
         {
-            LDIFProperty ldifProperty = new LDIFProperty();
             LDIFContacts ldifContacts = new LDIFContacts();
             
             LDIFContactReader lDIFContactReader = new LDIFContactStandardReader();

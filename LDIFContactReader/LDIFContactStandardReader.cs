@@ -57,7 +57,7 @@ namespace PrinoVex.Read.LDIF
                 switch (property.Name.ToLowerInvariant())
                 {
                         //ldap_Struct way
-                    case "dn": ReadIntoDomainName(contact, property); break;
+                    case "dn": ReadIntoDistinguishedName(contact, property); break;
                     case "objectclass": ReadInto_Objclass(contact, property); break;
                     case "cn": ReadInto_CommonName(contact, property); break;
                     case "description": ReadInto_Discription(contact, property); break;
@@ -115,15 +115,14 @@ namespace PrinoVex.Read.LDIF
         {
             LDIFProperty property = null;
             bool isStartOfObject = false;
-            GetParams cmnParams = new GetParams();
             LDIFContactManager objLDIFcontact = new LDIFContactManager();
 
             LDIFContacts objLDIfcontacts;
             ContactItem objContactItem;
             DistListItem objDistListItem;
-            ArrayList alstType1, alstType2;
-            alstType1 = new ArrayList();
-            alstType2 = new ArrayList();
+            ArrayList alstDistListProperties, alstContactProperties;
+            alstDistListProperties = new ArrayList();
+            alstContactProperties = new ArrayList();
 
             objLDIFcontact.m_ContactItem = new ArrayList();
             try
@@ -143,35 +142,35 @@ namespace PrinoVex.Read.LDIF
                         }
                         if (isStartOfObject == true)
                         {
-                            alstType2.Add(ReadInto(objLDIfcontacts, property));
-                            alstType1.Add(ReadInto(objLDIfcontacts, property));
+                            alstContactProperties.Add(ReadInto(objLDIfcontacts, property));
+                            alstDistListProperties.Add(ReadInto(objLDIfcontacts, property));
                             if (property.Name == "objectclass" && property.Value.ToString() == "person")
                             {
-                                alstType1.Clear();
+                                alstDistListProperties.Clear();
                                 while (property != null)
                                 {
                                     objContactItem = new ContactItem();
-                                    alstType2.Add(ReadInto(objLDIfcontacts, property));
+                                    alstContactProperties.Add(ReadInto(objLDIfcontacts, property));
                                     property = ReadProperty(reader);
                                 }
                                 mapLDIFContactToContactItem(objLDIfcontacts, objContactItem);
                                 eventContactFound(objContactItem);
-                                alstType2.Clear();
+                                alstContactProperties.Clear();
                                 continue;
 
                             }
                             else if (property.Name == "objectclass" && property.Value.ToString() == "groupOfNames")
                             {
-                                alstType2.Clear();
+                                alstContactProperties.Clear();
                                 while (property != null)
                                 {
                                     objDistListItem = new DistListItem();
-                                    alstType1.Add(ReadInto(objLDIfcontacts, property));
+                                    alstDistListProperties.Add(ReadInto(objLDIfcontacts, property));
                                     property = ReadProperty(reader);
                                 }
-                                mapLDIFContactDistListToContactItem(objLDIfcontacts, objDistListItem);
+                                mapLDIFContactDistListToDistListItem(objLDIfcontacts, objDistListItem);
                                 eventDistListFound(objDistListItem);
-                                alstType1.Clear();
+                                alstDistListProperties.Clear();
                                 continue;
                             }
                             else
@@ -205,10 +204,9 @@ namespace PrinoVex.Read.LDIF
         {
             LDIFProperty property = null;
             bool isStartOfObject = false;
-            GetParams cmnParams = new GetParams();
             LDIFContactManager objLDIFcontact = new LDIFContactManager();
-            ArrayList alstType2;
-            alstType2 = new ArrayList();
+            ArrayList alstContactProperties;
+            alstContactProperties = new ArrayList();
 
             objLDIFcontact.m_ContactItem = new ArrayList();
             try
@@ -227,18 +225,18 @@ namespace PrinoVex.Read.LDIF
                         }
                         if (isStartOfObject == true)
                         {
-                            alstType2.Add(ReadInto(objLDIfcontacts, property));
+                            alstContactProperties.Add(ReadInto(objLDIfcontacts, property));
                             if (property.Name == "objectclass" && (property.Value.ToString() == "contact" || property.Value.ToString() == "user"))
                             {
                                 while (property != null)
                                 {
                                     objContactItem = new ContactItem();
-                                    alstType2.Add(ReadInto(objLDIfcontacts, property));
+                                    alstContactProperties.Add(ReadInto(objLDIfcontacts, property));
                                     property = ReadProperty(reader);
                                 }
                                 mapLDIFContactToContactItem(objLDIfcontacts, objContactItem);
                                 eventContactFound(objContactItem);
-                                alstType2.Clear();
+                                alstContactProperties.Clear();
                                 continue;
                             }
                         }
@@ -298,9 +296,9 @@ namespace PrinoVex.Read.LDIF
                 p_ObjContactItem.Email2Address = p_LDIFContact.SecondEmail;
                 p_ObjContactItem.FullNameAndCompany = p_LDIFContact.GivenName + p_LDIFContact.LastName + " " + p_LDIFContact.OrganizationName;
                 p_ObjContactItem.JobTitle = p_LDIFContact.Title;
-                int year = Convert.ToInt32(p_LDIFContact.BirthYear);
-                int month = Convert.ToInt32(p_LDIFContact.BirthMonth);
-                int day = Convert.ToInt32(p_LDIFContact.BirthDate);
+                int year = p_LDIFContact.BirthYear;
+                int month = p_LDIFContact.BirthMonth;
+                int day = p_LDIFContact.BirthDate;
                 if (year >= 1 && month >= 1 && month <= 12 && day >= 1 && day <= DateTime.DaysInMonth(year, month))
                     VcardDate = new DateTime(year, month, day);
                 p_ObjContactItem.Birthday = VcardDate;
@@ -324,11 +322,10 @@ namespace PrinoVex.Read.LDIF
          * Returns Nothing
          */
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void mapLDIFContactDistListToContactItem(LDIFContacts p_LDIFContact, DistListItem p_DistListItem)
+        private void mapLDIFContactDistListToDistListItem(LDIFContacts p_LDIFContact, DistListItem p_DistListItem)
         {
 
             ArrayList memberList = new ArrayList();
-            LDIFCommonNameComponent objLDIFcomponent = new LDIFCommonNameComponent();
             try
             {
                 for (int z = 0; z < p_LDIFContact.cNameComponent.Count; z++)
@@ -463,12 +460,12 @@ namespace PrinoVex.Read.LDIF
 
 
         /// <summary>
-        /// ReadIntoDomainName:This method reads the DN Property from the LDIF Dataset.
+        /// ReadIntoDistinguishedName:This method reads the DN Property from the LDIF Dataset.
         /// </summary>
         /// <param name="contact">Takes LDIFContacts As Input</param>
         /// <param name="property">Takes LDIFProperty As Input</param>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void ReadIntoDomainName(LDIFContacts contact, LDIFProperty property)
+        private void ReadIntoDistinguishedName(LDIFContacts contact, LDIFProperty property)
         {
             try
             {
@@ -477,7 +474,7 @@ namespace PrinoVex.Read.LDIF
                 LDIFOrganizationUnit OrganizationUnit = new LDIFOrganizationUnit();
                 LDIFDomainComponent DomainComponent = new LDIFDomainComponent();
                 LDIFCommonNameComponent cNameComponent = new LDIFCommonNameComponent();
-                LDIFCommonNameComponent cNameComponent1 = new LDIFCommonNameComponent();
+                LDIFCommonNameComponent cMailComponent = new LDIFCommonNameComponent();
                 foreach (string strncvalue in strNameComponent)
                 {
                     if (strncvalue.Contains("ou="))
@@ -497,8 +494,8 @@ namespace PrinoVex.Read.LDIF
                     }
                     else if (strncvalue.Contains("mail="))
                     {
-                        cNameComponent1.cMail = strncvalue.Substring(5);
-                        contact.cNameComponent.Add(cNameComponent1);
+                        cMailComponent.cMail = strncvalue.Substring(5);
+                        contact.cNameComponent.Add(cMailComponent);
                     }
                 }
             }
@@ -813,8 +810,7 @@ namespace PrinoVex.Read.LDIF
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void ReadInto_BirthYear(LDIFContacts contact, LDIFProperty property)
         {
-            int BirthYear = Convert.ToInt32(property.Value.ToString().Substring(0, 4));
-            contact.BirthYear = BirthYear;
+            contact.BirthYear = Convert.ToInt32(property.Value.ToString().Substring(0, 4));
         }
 
         /// <summary>

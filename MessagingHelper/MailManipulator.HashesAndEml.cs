@@ -55,8 +55,8 @@ namespace TORTEZA.MessagingHelper
             try
             {
                 //Getting Hash Value
-                var nVar = new HashCodeCalculator();
-                gettingSha256Value = nVar.getHash(pObj, psha256HashPropertiesList, enum_hash.HASH_SHA256);
+                var objHashCalculator = new HashCodeCalculator();
+                gettingSha256Value = objHashCalculator.getHash(pObj, psha256HashPropertiesList, enum_hash.HASH_SHA256);
             }
             catch (Exception ex)
             {
@@ -70,18 +70,18 @@ namespace TORTEZA.MessagingHelper
         {
             string strMethodName = "GetSHA1Value()";
             string sha1StrHash = string.Empty;
-            HashCodeCalculator nVar = null;
+            HashCodeCalculator objHashCalculator = null;
             try
             {
                 //Getting Hash Value
-                nVar = new HashCodeCalculator();
+                objHashCalculator = new HashCodeCalculator();
                 if (MD5PropertyList != null && MD5PropertyList.Count > 0)
                 {
-                    sha1StrHash = nVar.getMailSHA256HashCode(p_objMail, MD5PropertyList);
+                    sha1StrHash = objHashCalculator.getMailSHA256HashCode(p_objMail, MD5PropertyList);
                 }
                 else
                 {
-                    sha1StrHash = nVar.getMailSHA256HashCode(p_objMail);
+                    sha1StrHash = objHashCalculator.getMailSHA256HashCode(p_objMail);
                 }
             }
             catch (Exception ex)
@@ -96,7 +96,7 @@ namespace TORTEZA.MessagingHelper
         {
             string strMethodName = "GetSHA1ValueGeneric";
             string sha1StrHash = string.Empty;
-            HashCodeCalculator nVar = null;
+            HashCodeCalculator objHashCalculator = null;
             switch (p_obj.GetType().Name)
             {
                 case "AppointmentItem":
@@ -104,14 +104,14 @@ namespace TORTEZA.MessagingHelper
                     {
                         //Getting Hash Value
                         AppointmentItem p_objAppointmentItem = (AppointmentItem)p_obj;
-                        nVar = new HashCodeCalculator();
+                        objHashCalculator = new HashCodeCalculator();
                         if (MD5PropertyList != null && MD5PropertyList.Count > 0)
                         {
-                            sha1StrHash = nVar.GetCalendarSHA1HashCode(p_objAppointmentItem, MD5PropertyList);
+                            sha1StrHash = objHashCalculator.GetCalendarSHA1HashCode(p_objAppointmentItem, MD5PropertyList);
                         }
                         else
                         {
-                            sha1StrHash = nVar.GetAppointmentSHA1HashCode(p_objAppointmentItem);
+                            sha1StrHash = objHashCalculator.GetAppointmentSHA1HashCode(p_objAppointmentItem);
                         }
                     }
                     catch (Exception ex)
@@ -124,14 +124,14 @@ namespace TORTEZA.MessagingHelper
                     {
                         //Getting Hash Value
                         Mail p_objMail = (Mail)p_obj;
-                        nVar = new HashCodeCalculator();
+                        objHashCalculator = new HashCodeCalculator();
                         if (MD5PropertyList != null && MD5PropertyList.Count > 0)
                         {
-                            sha1StrHash = nVar.getMailSHA1HashCode(p_objMail, MD5PropertyList);
+                            sha1StrHash = objHashCalculator.getMailSHA1HashCode(p_objMail, MD5PropertyList);
                         }
                         else
                         {
-                            sha1StrHash = nVar.getMailSHA1HashCode(p_objMail);
+                            sha1StrHash = objHashCalculator.getMailSHA1HashCode(p_objMail);
                         }
                     }
                     catch (Exception ex)
@@ -144,14 +144,14 @@ namespace TORTEZA.MessagingHelper
                     {
                         //Getting Hash Value
                         MetaDataProperties p_objMetaDataProperties = (MetaDataProperties)p_obj;
-                        nVar = new HashCodeCalculator();
+                        objHashCalculator = new HashCodeCalculator();
                         if (MD5PropertyList != null && MD5PropertyList.Count > 0)
                         {
-                            sha1StrHash = nVar.GetDocumentSHA1HashCode(p_objMetaDataProperties, MD5PropertyList);
+                            sha1StrHash = objHashCalculator.GetDocumentSHA1HashCode(p_objMetaDataProperties, MD5PropertyList);
                         }
                         else
                         {
-                            sha1StrHash = nVar.GetDocumentSHA1HashCode(p_objMetaDataProperties);
+                            sha1StrHash = objHashCalculator.GetDocumentSHA1HashCode(p_objMetaDataProperties);
                         }
                     }
                     catch (Exception ex)
@@ -169,18 +169,18 @@ namespace TORTEZA.MessagingHelper
         {
             string strMethodName = "GetSHA256Value : AppointmentItem";
             string SHA256StrHash = string.Empty;
-            HashCodeCalculator nVar = null;
+            HashCodeCalculator objHashCalculator = null;
             try
             {
                 //Getting Hash Value
-                nVar = new HashCodeCalculator();
+                objHashCalculator = new HashCodeCalculator();
                 if (MD5PropertyList != null && MD5PropertyList.Count > 0)
                 {
-                    SHA256StrHash = nVar.GetCalendarSHA256HashCode(p_objAppointmentItem, MD5PropertyList);
+                    SHA256StrHash = objHashCalculator.GetCalendarSHA256HashCode(p_objAppointmentItem, MD5PropertyList);
                 }
                 else
                 {
-                    SHA256StrHash = nVar.GetAppointmentSHA256HashCode(p_objAppointmentItem);
+                    SHA256StrHash = objHashCalculator.GetAppointmentSHA256HashCode(p_objAppointmentItem);
                 }
             }
             catch (Exception ex)
@@ -195,19 +195,19 @@ namespace TORTEZA.MessagingHelper
         {
             string strMethodName = "GetSHA256Value()";
             string SHA256StrHash = string.Empty;
-            HashCodeCalculator nVar = null;
+            HashCodeCalculator objHashCalculator = null;
             try
             {
                 //Getting Hash Value
-                nVar = new HashCodeCalculator();
+                objHashCalculator = new HashCodeCalculator();
                 if (MD5PropertyList != null && MD5PropertyList.Count > 0)
                 {
-                    SHA256StrHash = nVar.GetDocumentSHA256HashCode(p_objMetaDataProperties, MD5PropertyList);
+                    SHA256StrHash = objHashCalculator.GetDocumentSHA256HashCode(p_objMetaDataProperties, MD5PropertyList);
 
                 }
                 else
                 {
-                    SHA256StrHash = nVar.GetDocumentSHA256HashCode(p_objMetaDataProperties);
+                    SHA256StrHash = objHashCalculator.GetDocumentSHA256HashCode(p_objMetaDataProperties);
                 }
             }
             catch (Exception ex)

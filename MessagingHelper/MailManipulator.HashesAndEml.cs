@@ -69,7 +69,7 @@ namespace TORTEZA.MessagingHelper
         public string GetSHA256Value(Mail p_objMail)
         {
             string strMethodName = "GetSHA1Value()";
-            string sha1StrHash = string.Empty;
+            string SHA256StrHash = string.Empty;
             HashCodeCalculator objHashCalculator = null;
             try
             {
@@ -77,18 +77,18 @@ namespace TORTEZA.MessagingHelper
                 objHashCalculator = new HashCodeCalculator();
                 if (MD5PropertyList != null && MD5PropertyList.Count > 0)
                 {
-                    sha1StrHash = objHashCalculator.getMailSHA256HashCode(p_objMail, MD5PropertyList);
+                    SHA256StrHash = objHashCalculator.getMailSHA256HashCode(p_objMail, MD5PropertyList);
                 }
                 else
                 {
-                    sha1StrHash = objHashCalculator.getMailSHA256HashCode(p_objMail);
+                    SHA256StrHash = objHashCalculator.getMailSHA256HashCode(p_objMail);
                 }
             }
             catch (Exception ex)
             {
                 m_objLogFile.Error(CLASS_NAME + strMethodName, ex);
             }
-            return sha1StrHash;
+            return SHA256StrHash;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

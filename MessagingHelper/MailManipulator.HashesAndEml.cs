@@ -334,13 +334,13 @@ namespace TORTEZA.MessagingHelper
                 #region Setting EmailSendDate
                 if (p_emailItem.SentOn != DateTime.MinValue)
                 {
-                    DateTime torrentTime = DateTime.SpecifyKind(p_emailItem.SentOn, DateTimeKind.Local);
-                    email.LocalDate = torrentTime;
+                    DateTime localDate = DateTime.SpecifyKind(p_emailItem.SentOn, DateTimeKind.Local);
+                    email.LocalDate = localDate;
                 }
                 else if (p_emailItem.ReceivedDateTime != DateTime.MinValue)
                 {
-                    DateTime torrentTime = DateTime.SpecifyKind(p_emailItem.ReceivedDateTime, DateTimeKind.Local);
-                    email.LocalDate = torrentTime;
+                    DateTime localDate = DateTime.SpecifyKind(p_emailItem.ReceivedDateTime, DateTimeKind.Local);
+                    email.LocalDate = localDate;
                 }
                 #endregion
 

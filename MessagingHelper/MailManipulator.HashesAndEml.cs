@@ -508,7 +508,7 @@ namespace TORTEZA.MessagingHelper
                                 strExtension = oMsgAttachment.Extension;                                
                                 try
                                 {
-                                    string givenFileNameStrAttachmentFilenameInit = string.Empty;
+                                    string uniqueName = string.Empty;
                                     if (string.IsNullOrEmpty(strExtension) && !string.IsNullOrEmpty(oMsgAttachment.Attachment_Path))
                                     {
                                         strExtension = Path.GetExtension(oMsgAttachment.Attachment_Path);
@@ -516,32 +516,32 @@ namespace TORTEZA.MessagingHelper
 
                                     if (!string.IsNullOrEmpty(oMsgAttachment.Extension))
                                     {
-                                        givenFileNameStrAttachmentFilenameInit = Guid.NewGuid() + oMsgAttachment.Extension;
+                                        uniqueName = Guid.NewGuid() + oMsgAttachment.Extension;
                                     }
                                     else if (!string.IsNullOrEmpty(Path.GetExtension(oMsgAttachment.FileName)))
                                     {
-                                        givenFileNameStrAttachmentFilenameInit = Guid.NewGuid() + Path.GetExtension(oMsgAttachment.FileName);
+                                        uniqueName = Guid.NewGuid() + Path.GetExtension(oMsgAttachment.FileName);
                                     }
 
-                                    if (string.IsNullOrEmpty(givenFileNameStrAttachmentFilenameInit))
+                                    if (string.IsNullOrEmpty(uniqueName))
                                     {
                                         if (!string.IsNullOrEmpty(oMsgAttachment.Extension))
                                         {
-                                            givenFileNameStrAttachmentFilenameInit = Guid.NewGuid() + oMsgAttachment.Extension;
+                                            uniqueName = Guid.NewGuid() + oMsgAttachment.Extension;
                                         }
                                         else if (!string.IsNullOrEmpty(Path.GetExtension(oMsgAttachment.DisplayName)))
                                         {
-                                            givenFileNameStrAttachmentFilenameInit = Guid.NewGuid() + Path.GetExtension(oMsgAttachment.DisplayName);
+                                            uniqueName = Guid.NewGuid() + Path.GetExtension(oMsgAttachment.DisplayName);
                                         }
                                     }
-                                    givenFileNameStrAttachmentFilenameInit = removeInvalidChar(givenFileNameStrAttachmentFilenameInit);
-                                    if (givenFileNameStrAttachmentFilenameInit.Contains("."))
+                                    uniqueName = removeInvalidChar(uniqueName);
+                                    if (uniqueName.Contains("."))
                                     {
-                                        strAttachmentFileName = givenFileNameStrAttachmentFilenameInit.Substring(0, givenFileNameStrAttachmentFilenameInit.LastIndexOf("."));
+                                        strAttachmentFileName = uniqueName.Substring(0, uniqueName.LastIndexOf("."));
                                     }
                                     else
                                     {
-                                        strAttachmentFileName = givenFileNameStrAttachmentFilenameInit;
+                                        strAttachmentFileName = uniqueName;
                                     }
                                 }
                                 catch(Exception)

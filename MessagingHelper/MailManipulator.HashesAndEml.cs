@@ -317,7 +317,7 @@ namespace TORTEZA.MessagingHelper
             string sHTMLBody = null;
             string StrCharSet = string.Empty;
             string bodyText = "";
-            bool IsBodyAddedInHeader = false;
+            bool IsBccAddedInHeader = false;
 
             var subject = p_emailItem.Subject;
             Chilkat.Email email = null;
@@ -801,7 +801,7 @@ namespace TORTEZA.MessagingHelper
                     else if (p_emailItem.BCC.Contains(@";") || p_emailItem.BCC.Contains(","))
                     {
                         email.AddHeaderField("BCC", p_emailItem.BCC);
-                        IsBodyAddedInHeader = true;
+                        IsBccAddedInHeader = true;
                     }
                     else
                     {
@@ -941,7 +941,7 @@ namespace TORTEZA.MessagingHelper
                 //To Save the EML File
                 if (email.SaveEml(p_emlFilePath))
                 {
-                    if (!string.IsNullOrEmpty(p_emailItem.BCC) && !IsBodyAddedInHeader)
+                    if (!string.IsNullOrEmpty(p_emailItem.BCC) && !IsBccAddedInHeader)
                     {
                         #region Add BCC to the 1st line
                         //Add BCC to the 1st line

@@ -429,8 +429,6 @@ namespace TORTEZA.MessagingHelper
                     try
                     {
 
-                        ProgramSettings programSettings = new ProgramSettings();
-
                         using (Aspose.Email.Mapi.MapiMessage msgDest = new Aspose.Email.Mapi.MapiMessage())
                         {
                             msgDest.SetBodyContent(p_emailItem.RTFBody, Aspose.Email.Mapi.BodyContentType.Rtf);
@@ -480,7 +478,6 @@ namespace TORTEZA.MessagingHelper
                     string strAttachmentFileName = string.Empty;
                     string strExtension = string.Empty;
                     string strAttachmentPath = string.Empty;
-                    string AttachmentContent = string.Empty;
                     Boolean oResult = false;
                     int NotValidAttachmentCount = 0;
                     int InlineCount = 0;

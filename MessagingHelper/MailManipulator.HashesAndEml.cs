@@ -985,7 +985,7 @@ namespace TORTEZA.MessagingHelper
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void convertMailToMSG_2(string MSGFileName, string EMLFileName)
+        private void convertEmlToMsg(string MSGFileName, string EMLFileName)
         {
             MailMessage objMailMsg = null;
             try

@@ -27,7 +27,7 @@ namespace TORTEZA.MessagingHelper
             string finalHtmlBody = null;
             string charSet = string.Empty;
             Aspose.Email.MailMessage amsg = null;
-            Aspose.Email.Mapi.MapiMessage ast = null;
+            Aspose.Email.Mapi.MapiMessage mapiMessage = null;
             Aspose.Email.Mapi.MapiProperty mapiProperty = null;
             Aspose.Email.Attachment attch = null;
 
@@ -774,9 +774,9 @@ namespace TORTEZA.MessagingHelper
                     Aspose.Email.Mapi.MapiConversionOptions options = new Aspose.Email.Mapi.MapiConversionOptions();
                     options.UseBodyCompression = true;
                     options.Format = Aspose.Email.Mapi.OutlookMessageFormat.Unicode;
-                    ast = Aspose.Email.Mapi.MapiMessage.FromMailMessage(amsg, options);
+                    mapiMessage = Aspose.Email.Mapi.MapiMessage.FromMailMessage(amsg, options);
 
-                    ast.Properties.Remove(Aspose.Email.Mapi.MapiPropertyTag.PR_HTML);
+                    mapiMessage.Properties.Remove(Aspose.Email.Mapi.MapiPropertyTag.PR_HTML);
 
                     //Converting string to bytearray because transport key requires
                     try
@@ -784,7 +784,7 @@ namespace TORTEZA.MessagingHelper
                         if (!string.IsNullOrEmpty(p_emailItem.TransportMessageHeader))
                         {
                             mapiProperty = new Aspose.Email.Mapi.MapiProperty(Aspose.Email.Mapi.MapiPropertyTag.PR_TRANSPORT_MESSAGE_HEADERS, System.Text.Encoding.Unicode.GetBytes(p_emailItem.TransportMessageHeader));
-                            ast.SetProperty(mapiProperty);
+                            mapiMessage.SetProperty(mapiProperty);
                             mapiProperty = null;
                         }
                     }
@@ -801,20 +801,20 @@ namespace TORTEZA.MessagingHelper
                                 case (int)OlBodyFormat.olFormatPlain:
                                     if (!String.IsNullOrEmpty(p_emailItem.Body))
                                     {
-                                        ast.SetBodyContent(p_emailItem.Body, Aspose.Email.Mapi.BodyContentType.PlainText);
+                                        mapiMessage.SetBodyContent(p_emailItem.Body, Aspose.Email.Mapi.BodyContentType.PlainText);
                                     }
                                     else if (!String.IsNullOrEmpty(p_emailItem.BodyPrefix))
                                     {
-                                        ast.SetBodyContent(p_emailItem.BodyPrefix, Aspose.Email.Mapi.BodyContentType.PlainText);
+                                        mapiMessage.SetBodyContent(p_emailItem.BodyPrefix, Aspose.Email.Mapi.BodyContentType.PlainText);
                                     }
                                     break;
 
                                 case (int)OlBodyFormat.olFormatHTML:
-                                    ast.SetBodyContent(finalHtmlBody, Aspose.Email.Mapi.BodyContentType.Html);
+                                    mapiMessage.SetBodyContent(finalHtmlBody, Aspose.Email.Mapi.BodyContentType.Html);
                                     break;
 
                                 case (int)OlBodyFormat.olFormatRichText:
-                                    ast.SetBodyContent(p_emailItem.RTFBody, Aspose.Email.Mapi.BodyContentType.Rtf);
+                                    mapiMessage.SetBodyContent(p_emailItem.RTFBody, Aspose.Email.Mapi.BodyContentType.Rtf);
                                     break;
                             }
                         }
@@ -822,19 +822,19 @@ namespace TORTEZA.MessagingHelper
                         {
                             if (!String.IsNullOrEmpty(p_emailItem.RTFBody))
                             {
-                                ast.SetBodyContent(p_emailItem.RTFBody, Aspose.Email.Mapi.BodyContentType.Rtf);
+                                mapiMessage.SetBodyContent(p_emailItem.RTFBody, Aspose.Email.Mapi.BodyContentType.Rtf);
                             }
                             else if (!string.IsNullOrEmpty(finalHtmlBody))
                             {
-                                ast.SetBodyContent(finalHtmlBody, Aspose.Email.Mapi.BodyContentType.Html);
+                                mapiMessage.SetBodyContent(finalHtmlBody, Aspose.Email.Mapi.BodyContentType.Html);
                             }
                             else if (!String.IsNullOrEmpty(p_emailItem.Body))
                             {
-                                ast.SetBodyContent(p_emailItem.Body, Aspose.Email.Mapi.BodyContentType.PlainText);
+                                mapiMessage.SetBodyContent(p_emailItem.Body, Aspose.Email.Mapi.BodyContentType.PlainText);
                             }
                             else if (!String.IsNullOrEmpty(p_emailItem.BodyPrefix))
                             {
-                                ast.SetBodyContent(p_emailItem.BodyPrefix, Aspose.Email.Mapi.BodyContentType.PlainText);
+                                mapiMessage.SetBodyContent(p_emailItem.BodyPrefix, Aspose.Email.Mapi.BodyContentType.PlainText);
                             }
                         }
                     }
@@ -842,7 +842,7 @@ namespace TORTEZA.MessagingHelper
                     { }
 
                     mapiProperty = new Aspose.Email.Mapi.MapiProperty(Aspose.Email.Mapi.MapiPropertyTag.PR_SENSITIVITY, BitConverter.GetBytes(p_emailItem.Sensitivity));
-                    ast.SetProperty(mapiProperty);
+                    mapiMessage.SetProperty(mapiProperty);
                     mapiProperty = null;
 
                     // Set Categories property.
@@ -852,7 +852,7 @@ namespace TORTEZA.MessagingHelper
                         {
                             char[] splitter = { ';' };
                             List<string> inList = new List<string>(p_emailItem.Categories.Split(splitter, StringSplitOptions.RemoveEmptyEntries));
-                            ast.Categories = inList.AsQueryable().Select(data => data.Trim()).ToArray();
+                            mapiMessage.Categories = inList.AsQueryable().Select(data => data.Trim()).ToArray();
                             inList = null;
                         }
                         catch (Exception)
@@ -862,30 +862,30 @@ namespace TORTEZA.MessagingHelper
 
                     if (!String.IsNullOrEmpty(p_emailItem.SentOnBehalfOfEmailAddress))
                     {
-                        ast.SentRepresentingEmailAddress = p_emailItem.SentOnBehalfOfEmailAddress;
+                        mapiMessage.SentRepresentingEmailAddress = p_emailItem.SentOnBehalfOfEmailAddress;
                     }
                     if (!String.IsNullOrEmpty(p_emailItem.SentOnBehalfOfName))
                     {
-                        ast.SentRepresentingName = p_emailItem.SentOnBehalfOfName;
+                        mapiMessage.SentRepresentingName = p_emailItem.SentOnBehalfOfName;
                     }
                     if (p_emailItem.SentOn != DateTime.MinValue)
                     {
-                        ast.ClientSubmitTime = p_emailItem.SentOn;
+                        mapiMessage.ClientSubmitTime = p_emailItem.SentOn;
                     }
                     if (p_emailItem.ReceivedDateTime != DateTime.MinValue)
                     {
-                        ast.DeliveryTime = p_emailItem.ReceivedDateTime;
+                        mapiMessage.DeliveryTime = p_emailItem.ReceivedDateTime;
                     }
                     if (p_emailItem.CreationTime != DateTime.MinValue && p_emailItem.CreationTime != DateTime.MaxValue)
                     {
                         mapiProperty = new Aspose.Email.Mapi.MapiProperty(Aspose.Email.Mapi.MapiPropertyTag.PR_CREATION_TIME, convertDateTime(p_emailItem.CreationTime));
-                        ast.SetProperty(mapiProperty);
+                        mapiMessage.SetProperty(mapiProperty);
                         mapiProperty = null;
                     }
                     if (p_emailItem.LastModificationTime != DateTime.MinValue && p_emailItem.LastModificationTime != DateTime.MaxValue)
                     {
                         mapiProperty = new Aspose.Email.Mapi.MapiProperty(Aspose.Email.Mapi.MapiPropertyTag.PR_LAST_MODIFICATION_TIME, convertDateTime(p_emailItem.LastModificationTime));
-                        ast.SetProperty(mapiProperty);
+                        mapiMessage.SetProperty(mapiProperty);
                         mapiProperty = null;
                     }
                 }
@@ -898,7 +898,7 @@ namespace TORTEZA.MessagingHelper
                             if (amsg.Date.Kind == DateTimeKind.Local)
                             {
                                 amsg.Date = DateTime.MinValue;
-                                ast = Aspose.Email.Mapi.MapiMessage.FromMailMessage(amsg, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
+                                mapiMessage = Aspose.Email.Mapi.MapiMessage.FromMailMessage(amsg, Aspose.Email.Mapi.MapiConversionOptions.UnicodeFormat);
                             }
                         }
                     }
@@ -909,10 +909,10 @@ namespace TORTEZA.MessagingHelper
                 }
 
 
-                if (ast != null)
+                if (mapiMessage != null)
                 {
-                    ast.SetMessageFlags(ast.Flags & ~Aspose.Email.Mapi.MapiMessageFlags.MSGFLAG_UNSENT);// Mark as sent message
-                    ast.Save(p_msgFilePath);
+                    mapiMessage.SetMessageFlags(mapiMessage.Flags & ~Aspose.Email.Mapi.MapiMessageFlags.MSGFLAG_UNSENT);// Mark as sent message
+                    mapiMessage.Save(p_msgFilePath);
                     if (isRecursive != 0)
                     {
                         m_tempPathAttachment.Add(p_msgFilePath);
@@ -935,10 +935,10 @@ namespace TORTEZA.MessagingHelper
                     amsg.Dispose();
                     amsg = null;
                 }
-                if (ast != null)
+                if (mapiMessage != null)
                 {
-                    ast.Dispose();
-                    ast = null;
+                    mapiMessage.Dispose();
+                    mapiMessage = null;
                 }
                 if (attch != null)
                 {

@@ -341,12 +341,12 @@ namespace TORTEZA.MessagingHelper
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string getWeekDays(string p_WeekDays)
         {
-            string month = "";
+            string weekDays = "";
             try
             {
                 if (p_WeekDays.Contains("Monday") || p_WeekDays.Contains("Tuesday") || p_WeekDays.Contains("Wednesday") || p_WeekDays.Contains("Thursday") || p_WeekDays.Contains("Friday") || p_WeekDays.Contains("Saturday") || p_WeekDays.Contains("Sunday") || p_WeekDays.Contains("Weekday") || p_WeekDays.Contains("WeekendDay"))
                 {
-                    month = p_WeekDays;
+                    weekDays = p_WeekDays;
                 }
                 else
                 {
@@ -359,44 +359,44 @@ namespace TORTEZA.MessagingHelper
                         switch (weekday)
                         {
                             case "1":
-                                month = month + "Monday" + ";";
+                                weekDays = weekDays + "Monday" + ";";
                                 break;
                             case "2":
-                                month = month + "Tuesday" + ";";
+                                weekDays = weekDays + "Tuesday" + ";";
                                 break;
                             case "3":
-                                month = month + "Wednesday" + ";";
+                                weekDays = weekDays + "Wednesday" + ";";
                                 break;
                             case "4":
-                                month = month + "Thursday" + ";";
+                                weekDays = weekDays + "Thursday" + ";";
                                 break;
                             case "5":
-                                month = month + "Friday" + ";";
+                                weekDays = weekDays + "Friday" + ";";
                                 break;
                             case "6":
-                                month = month + "Saturday" + ";";
+                                weekDays = weekDays + "Saturday" + ";";
                                 break;
                             case "0":
-                                month = month + "Sunday" + ";";
+                                weekDays = weekDays + "Sunday" + ";";
                                 break;
                         }
                     }
 
                 }
-                if (month.Contains("Monday") && month.Contains("Tuesday") && month.Contains("Wednesday") && month.Contains("Thursday") && month.Contains("Friday") && !month.Contains("Saturday") && !month.Contains("Sunday"))
+                if (weekDays.Contains("Monday") && weekDays.Contains("Tuesday") && weekDays.Contains("Wednesday") && weekDays.Contains("Thursday") && weekDays.Contains("Friday") && !weekDays.Contains("Saturday") && !weekDays.Contains("Sunday"))
                 {
-                    month = "Weekday";
+                    weekDays = "Weekday";
                 }
-                if (!month.Contains("Monday") && !month.Contains("Tuesday") && !month.Contains("Wednesday") && !month.Contains("Thursday") && !month.Contains("Friday") && month.Contains("Saturday") && month.Contains("Sunday"))
+                if (!weekDays.Contains("Monday") && !weekDays.Contains("Tuesday") && !weekDays.Contains("Wednesday") && !weekDays.Contains("Thursday") && !weekDays.Contains("Friday") && weekDays.Contains("Saturday") && weekDays.Contains("Sunday"))
                 {
-                    month = "Weekend";
+                    weekDays = "Weekend";
                 }
             }
             catch (Exception ex)
             {
                 m_objLogFile.Error(CLASS_NAME + " ===> getWeekDays ", ex);
             }
-            return month.TrimEnd(';');
+            return weekDays.TrimEnd(';');
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

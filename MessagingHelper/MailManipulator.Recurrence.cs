@@ -402,27 +402,27 @@ namespace TORTEZA.MessagingHelper
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         private string GetStringFromNumber(int pNumber)
         {
-            string strString = "";
+            string strOrdinal = "";
             try
             {
                 switch (pNumber.ToString())
                 {
                     case "1":
-                        strString = "First ";
+                        strOrdinal = "First ";
                         break;
                     case "2":
-                        strString = "Second ";
+                        strOrdinal = "Second ";
                         break;
                     case "3":
-                        strString = "Third ";
+                        strOrdinal = "Third ";
                         break;
                     case "4":
-                        strString = "Fourth ";
+                        strOrdinal = "Fourth ";
                         break;
                     case "5":
                     case "6":
                     case "7":
-                        strString = "Last ";
+                        strOrdinal = "Last ";
                         break;
                     default:
                         break;
@@ -432,7 +432,7 @@ namespace TORTEZA.MessagingHelper
             {
                 m_objLogFile.Error(CLASS_NAME + " ===> GetStringFromNumber ", ex);
             }
-            return strString;
+            return strOrdinal;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -42,9 +42,9 @@ namespace TORTEZA.MessagingHelper
                         }
                     }
                 }
-                catch (Exception err4)
+                catch (Exception ex)
                 {
-                    m_objLogFile.Error(err4.Message + "\n" + err4.StackTrace);
+                    m_objLogFile.Error(ex.Message + "\n" + ex.StackTrace);
                 }
             }
             catch (Exception err)

@@ -2104,9 +2104,9 @@ namespace TORTEZA.MessagingHelper
 
                     // Loop through each byte of the hashed data
                     // and format each one as a hexadecimal string.
-                    for (int hash_Generator = 0; hash_Generator < hashByte.Length; hash_Generator++)
+                    for (int i = 0; i < hashByte.Length; i++)
                     {
-                        sBuilder.Append(hashByte[hash_Generator].ToString("X2"));
+                        sBuilder.Append(hashByte[i].ToString("X2"));
                     }
                 }
             }

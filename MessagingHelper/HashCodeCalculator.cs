@@ -1704,7 +1704,7 @@ namespace TORTEZA.MessagingHelper
         internal string getContactHashCode(SysMessagingItems.ContactItem p_objContact)
         {
             string strConName = "";
-            string strConPhone = "";
+            string strConEmail = "";
             string strCompName = "";
             string strRevNote = "";
             try
@@ -1720,12 +1720,12 @@ namespace TORTEZA.MessagingHelper
                 }
                 if (string.IsNullOrEmpty(p_objContact.Email1Address))
                 {
-                    strConPhone = "";
+                    strConEmail = "";
                 }
                 else
                 {
-                    strConPhone = p_objContact.Email1Address;
-                    strConPhone = strConPhone.Replace("'", "''");
+                    strConEmail = p_objContact.Email1Address;
+                    strConEmail = strConEmail.Replace("'", "''");
                 }
                 if (string.IsNullOrEmpty(p_objContact.FileAs))
                 {
@@ -1737,7 +1737,7 @@ namespace TORTEZA.MessagingHelper
                     strRevNote = strRevNote.Replace("'", "''");
                 }
                 strRevNote = strConName.Trim() + ","
-                                             + strConPhone.Trim() + ","
+                                             + strConEmail.Trim() + ","
                                              + strRevNote.Trim();
             }
             catch (Exception ex)

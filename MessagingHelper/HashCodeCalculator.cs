@@ -1827,7 +1827,7 @@ namespace TORTEZA.MessagingHelper
         {
             string strTODO = "";
             string strTaskType = "";
-            string strCreationDate = "";
+            string strOwner = "";
             string strModifiedDate = "";
             string strTaskDate = "";
             string strRevNote = "";
@@ -1852,16 +1852,16 @@ namespace TORTEZA.MessagingHelper
                 }
                 if (string.IsNullOrEmpty(p_objTask.Owner))
                 {
-                    strCreationDate = "";
+                    strOwner = "";
                 }
                 else
                 {
-                    strCreationDate = p_objTask.Owner;
+                    strOwner = p_objTask.Owner;
                 }
                 DateTime dt = p_objTask.StartDate;
                 dt = dt.AddSeconds(0.0);
                 string taskItemStartDate = ANSIDateFormat(dt.Year, dt.Month, dt.Day, dt.Hour, dt.Minute, dt.Second, false);
-                strRevNote = strTODO.Trim() + "," + strTaskType.Trim() + "," + strCreationDate.Trim()+","+ taskItemStartDate.Trim();
+                strRevNote = strTODO.Trim() + "," + strTaskType.Trim() + "," + strOwner.Trim()+","+ taskItemStartDate.Trim();
             }
             catch (Exception ex)
             {

@@ -313,10 +313,7 @@ namespace TORTEZA.MessagingHelper
         internal string getMailHashCode(SysMessagingItems.Mail p_objMail, List<string> MD5PropertyList)
         {
             string strFinalMD5Hash = null;
-            string strAttachFileName = string.Empty;
-            string strAttachExt = string.Empty;
             string strAttachedFileNameTotal = string.Empty;
-            string strAttachNameExt = string.Empty;
 
             try
             {
@@ -418,10 +415,7 @@ namespace TORTEZA.MessagingHelper
         internal string GetCalendarHashCode(SysMessagingItems.AppointmentItem p_objAppointmentItem, List<string> MD5PropertyList)
         {
             string strFinalMD5Hash = null;
-            string strAttachFileName = string.Empty;
-            string strAttachExt = string.Empty;
             string strAttachedFileNameTotal = string.Empty;
-            string strAttachNameExt = string.Empty;
             try
             {
                 if (MD5PropertyList == null)
@@ -514,10 +508,7 @@ namespace TORTEZA.MessagingHelper
         internal string GetCalendarSHA1HashCode(SysMessagingItems.AppointmentItem p_objAppointmentItem, List<string> MD5PropertyList)
         {
             string strFinalMD5Hash = null;
-            string strAttachFileName = string.Empty;
-            string strAttachExt = string.Empty;
             string strAttachedFileNameTotal = string.Empty;
-            string strAttachNameExt = string.Empty;
             try
             {
                 if (MD5PropertyList == null)
@@ -610,10 +601,7 @@ namespace TORTEZA.MessagingHelper
         internal string GetCalendarSHA256HashCode(SysMessagingItems.AppointmentItem p_objAppointmentItem, List<string> MD5PropertyList)
         {
             string strFinalMD5Hash = null;
-            string strAttachFileName = string.Empty;
-            string strAttachExt = string.Empty;
             string strAttachedFileNameTotal = string.Empty;
-            string strAttachNameExt = string.Empty;
             try
             {
                 if (MD5PropertyList == null)
@@ -851,7 +839,6 @@ namespace TORTEZA.MessagingHelper
             string strEndDate = null;
             string strBodyText = string.Empty;
             string strFinalMD5Hash = string.Empty;
-            string subject_beforeanalysis = string.Empty;
 
             try
             {
@@ -1006,7 +993,6 @@ namespace TORTEZA.MessagingHelper
             string strEndDate = null;
             string strBodyText = string.Empty;
             string strFinalMD5Hash = string.Empty;
-            string subject_beforeanalysis = string.Empty;
 
             try
             {
@@ -1095,7 +1081,6 @@ namespace TORTEZA.MessagingHelper
             string strEndDate = null;
             string strBodyText = string.Empty;
             string strFinalMD5Hash = string.Empty;
-            string subject_beforeanalysis = string.Empty;
 
             try
             {
@@ -1178,10 +1163,7 @@ namespace TORTEZA.MessagingHelper
         internal string getMailSHA1HashCode(SysMessagingItems.Mail p_objMail, List<string> MD5PropertyList)
         {
             string strFinalMD5Hash = null;
-            string strAttachFileName = string.Empty;
-            string strAttachExt = string.Empty;
             string strAttachedFileNameTotal = string.Empty;
-            string strAttachNameExt = string.Empty;
             try
             {
                 if (MD5PropertyList == null)
@@ -1289,10 +1271,7 @@ namespace TORTEZA.MessagingHelper
         internal string getMailSHA256HashCode(SysMessagingItems.Mail p_objMail, List<string> MD5PropertyList)
         {
             string strFinalMD5Hash = null;
-            string strAttachFileName = string.Empty;
-            string strAttachExt = string.Empty;
             string strAttachedFileNameTotal = string.Empty;
-            string strAttachNameExt = string.Empty;
             try
             {
                 if (MD5PropertyList == null)

@@ -767,7 +767,6 @@ namespace TORTEZA.MessagingHelper
                     strEmailSenderAddress = strEmailSenderAddress.Replace("'", "''");
                 }
 
-                DateTime dR = p_objMail.ReceivedDateTime;
                 strReceivedDate = p_objMail.ReceivedDateTime.ToString();
 
 
@@ -864,11 +863,9 @@ namespace TORTEZA.MessagingHelper
                     strLocation = strLocation.Replace("'", "''");
                 }
 
-                DateTime dRS = p_objAppintmentItem.Start;
                 strStartTime = p_objAppintmentItem.Start.ToString();
                 strStartTime = createDateTime(p_objAppintmentItem.Start.Day, p_objAppintmentItem.Start.Month, p_objAppintmentItem.Start.Second, p_objAppintmentItem.Start.Minute, p_objAppintmentItem.Start.Hour, p_objAppintmentItem.Start.Year);
 
-                DateTime dRD = p_objAppintmentItem.End;
                 strEndDate = p_objAppintmentItem.End.ToString();
                 strEndDate = createDateTime(p_objAppintmentItem.End.Day, p_objAppintmentItem.End.Month, p_objAppintmentItem.End.Second, p_objAppintmentItem.End.Minute, p_objAppintmentItem.End.Hour, p_objAppintmentItem.End.Year);
 
@@ -963,15 +960,12 @@ namespace TORTEZA.MessagingHelper
                     strFileSize = strFileSize.Trim();
                     strFileSize = strFileSize.Replace("'", "''");
                 }
-                DateTime dRS = p_objMetaDataProperties.CreationDate;
                 strCreationDateTime = p_objMetaDataProperties.CreationDate.ToString();
                 strCreationDateTime = createDateTime(p_objMetaDataProperties.CreationDate.Day, p_objMetaDataProperties.CreationDate.Month, p_objMetaDataProperties.CreationDate.Second, p_objMetaDataProperties.CreationDate.Minute, p_objMetaDataProperties.CreationDate.Hour, p_objMetaDataProperties.CreationDate.Year);
 
-                DateTime dRL = p_objMetaDataProperties.LastModifiedDate;
                 strLastModifiedDateTime = p_objMetaDataProperties.LastModifiedDate.ToString();
                 strLastModifiedDateTime = createDateTime(p_objMetaDataProperties.LastModifiedDate.Day, p_objMetaDataProperties.LastModifiedDate.Month, p_objMetaDataProperties.LastModifiedDate.Second, p_objMetaDataProperties.LastModifiedDate.Minute, p_objMetaDataProperties.LastModifiedDate.Hour, p_objMetaDataProperties.LastModifiedDate.Year);
 
-                DateTime dRC = p_objMetaDataProperties.LastAccessTimeDate;
                 strLastCessTime = p_objMetaDataProperties.LastAccessTimeDate.ToString();
                 strLastCessTime = createDateTime(p_objMetaDataProperties.LastAccessTimeDate.Day, p_objMetaDataProperties.LastAccessTimeDate.Month, p_objMetaDataProperties.LastAccessTimeDate.Second, p_objMetaDataProperties.LastAccessTimeDate.Minute, p_objMetaDataProperties.LastAccessTimeDate.Hour, p_objMetaDataProperties.LastAccessTimeDate.Year);
 
@@ -1018,11 +1012,9 @@ namespace TORTEZA.MessagingHelper
                     strLocation = strLocation.Replace("'", "''");
                 }
 
-                DateTime dRS = p_objAppintmentItem.Start;
                 strStartTime = p_objAppintmentItem.Start.ToString();
                 strStartTime = createDateTime(p_objAppintmentItem.Start.Day, p_objAppintmentItem.Start.Month, p_objAppintmentItem.Start.Second, p_objAppintmentItem.Start.Minute, p_objAppintmentItem.Start.Hour, p_objAppintmentItem.Start.Year);
 
-                DateTime dRD = p_objAppintmentItem.End;
                 strEndDate = p_objAppintmentItem.End.ToString();
                 strEndDate = createDateTime(p_objAppintmentItem.End.Day, p_objAppintmentItem.End.Month, p_objAppintmentItem.End.Second, p_objAppintmentItem.End.Minute, p_objAppintmentItem.End.Hour, p_objAppintmentItem.End.Year);
 
@@ -1106,11 +1098,9 @@ namespace TORTEZA.MessagingHelper
                     strLocation = strLocation.Replace("'", "''");
                 }
 
-                DateTime dRS = p_objAppintmentItem.Start;
                 strStartTime = p_objAppintmentItem.Start.ToString();
                 strStartTime = createDateTime(p_objAppintmentItem.Start.Day, p_objAppintmentItem.Start.Month, p_objAppintmentItem.Start.Second, p_objAppintmentItem.Start.Minute, p_objAppintmentItem.Start.Hour, p_objAppintmentItem.Start.Year);
 
-                DateTime dRD = p_objAppintmentItem.End;
                 strEndDate = p_objAppintmentItem.End.ToString();
                 strEndDate = createDateTime(p_objAppintmentItem.End.Day, p_objAppintmentItem.End.Month, p_objAppintmentItem.End.Second, p_objAppintmentItem.End.Minute, p_objAppintmentItem.End.Hour, p_objAppintmentItem.End.Year);
 
@@ -1494,7 +1484,6 @@ namespace TORTEZA.MessagingHelper
                     strEmailSenderAddress = strEmailSenderAddress.Replace("'", "''");
                 }
 
-                DateTime dR = p_objMail.ReceivedDateTime;
                 strReceivedDate = p_objMail.ReceivedDateTime.ToString();
 
 
@@ -1588,7 +1577,6 @@ namespace TORTEZA.MessagingHelper
                     strEmailSenderAddress = strEmailSenderAddress.Replace("'", "''");
                 }
 
-                DateTime dR = p_objMail.ReceivedDateTime;
                 strReceivedDate = p_objMail.ReceivedDateTime.ToString();
 
                 strReceivedDate = createDateTime(p_objMail.ReceivedDateTime.Day, p_objMail.ReceivedDateTime.Month, p_objMail.ReceivedDateTime.Second, p_objMail.ReceivedDateTime.Minute, p_objMail.ReceivedDateTime.Hour, p_objMail.ReceivedDateTime.Year);

@@ -132,7 +132,6 @@ namespace TORTEZA.MessagingHelper
         {
             Int32 resultBytes = 0;
             Int32 bytesUpdated = 0;
-            Int32 bytesTotal = 0;
             MD5 objmd5 = null;
             SHA1 objsha1 = null;
             SHA256 objsha256 = null;
@@ -159,7 +158,6 @@ namespace TORTEZA.MessagingHelper
                 fileStream = new FileStream(pPath, FileMode.Open, FileAccess.Read, FileShare.Read);
 
                 resultBytes = fileStream.Read(bufferToRead, 0, bufferToRead.Length);
-                bytesTotal += resultBytes;
 
                 do
                 {
@@ -167,7 +165,6 @@ namespace TORTEZA.MessagingHelper
                     bufferold = bufferToRead;
                     bufferToRead = new byte[ChunkSize];
                     resultBytes = fileStream.Read(bufferToRead, 0, bufferToRead.Length);
-                    bytesTotal += resultBytes;
                     if (resultBytes == 0)
                     {
                         switch (pHash)
@@ -230,7 +227,6 @@ namespace TORTEZA.MessagingHelper
         {
             Int32 resultBytes = 0;
             Int32 bytesUpdated = 0;
-            Int32 bytesTotal = 0;
             MD5 objmd5 = null;
             SHA1 objsha1 = null;
             SHA256 objsha256 = null;
@@ -248,7 +244,6 @@ namespace TORTEZA.MessagingHelper
                 fileStream = new FileStream(pPath, FileMode.Open, FileAccess.Read, FileShare.Read);
 
                 resultBytes = fileStream.Read(bufferToRead, 0, bufferToRead.Length);
-                bytesTotal += resultBytes;
 
                 do
                 {
@@ -256,7 +251,6 @@ namespace TORTEZA.MessagingHelper
                     bufferold = bufferToRead;
                     bufferToRead = new byte[ChunkSize];
                     resultBytes = fileStream.Read(bufferToRead, 0, bufferToRead.Length);
-                    bytesTotal += resultBytes;
                     if (resultBytes == 0)
                     {
                         objmd5.TransformFinalBlock(bufferold, 0, bytesUpdated);

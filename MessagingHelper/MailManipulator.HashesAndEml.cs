@@ -319,7 +319,6 @@ namespace TORTEZA.MessagingHelper
             string bodyText = "";
             bool IsBccAddedInHeader = false;
 
-            var subject = p_emailItem.Subject;
             Chilkat.Email email = null;
 
             //Creating New Email Object for Eml

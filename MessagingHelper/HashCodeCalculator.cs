@@ -927,7 +927,6 @@ namespace TORTEZA.MessagingHelper
         {
             string strSubject = string.Empty;
             string strFileSize = string.Empty;
-            string strFinalMD5Hash = null;
             string strCreationDateTime = null;
             string strLastModifiedDateTime = null;
             string strLastCessTime = null;
@@ -1666,7 +1665,6 @@ namespace TORTEZA.MessagingHelper
         {
             string strConName = "";
             string strConEmail = "";
-            string strCompName = "";
             string strRevNote = "";
             try
             {
@@ -1789,8 +1787,6 @@ namespace TORTEZA.MessagingHelper
             string strTODO = "";
             string strTaskType = "";
             string strOwner = "";
-            string strModifiedDate = "";
-            string strTaskDate = "";
             string strRevNote = "";
             try
             {
@@ -1849,7 +1845,6 @@ namespace TORTEZA.MessagingHelper
             string strSubject = "";
             string str_ub = "";
             string str_lb = "";
-            string timestamp = "";
             try
             {
                 if (string.IsNullOrEmpty(p_objNote.Subject))

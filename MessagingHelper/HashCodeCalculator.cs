@@ -132,7 +132,6 @@ namespace TORTEZA.MessagingHelper
         {
             Int32 resultBytes = 0;
             Int32 bytesUpdated = 0;
-            Int32 bytesTotal = 0;
             MD5 objmd5 = null;
             SHA1 objsha1 = null;
             SHA256 objsha256 = null;
@@ -159,7 +158,6 @@ namespace TORTEZA.MessagingHelper
                 fileStream = new FileStream(pPath, FileMode.Open, FileAccess.Read, FileShare.Read);
 
                 resultBytes = fileStream.Read(bufferToRead, 0, bufferToRead.Length);
-                bytesTotal += resultBytes;
 
                 do
                 {
@@ -167,7 +165,6 @@ namespace TORTEZA.MessagingHelper
                     bufferold = bufferToRead;
                     bufferToRead = new byte[ChunkSize];
                     resultBytes = fileStream.Read(bufferToRead, 0, bufferToRead.Length);
-                    bytesTotal += resultBytes;
                     if (resultBytes == 0)
                     {
                         switch (pHash)
@@ -230,7 +227,6 @@ namespace TORTEZA.MessagingHelper
         {
             Int32 resultBytes = 0;
             Int32 bytesUpdated = 0;
-            Int32 bytesTotal = 0;
             MD5 objmd5 = null;
             SHA1 objsha1 = null;
             SHA256 objsha256 = null;
@@ -248,7 +244,6 @@ namespace TORTEZA.MessagingHelper
                 fileStream = new FileStream(pPath, FileMode.Open, FileAccess.Read, FileShare.Read);
 
                 resultBytes = fileStream.Read(bufferToRead, 0, bufferToRead.Length);
-                bytesTotal += resultBytes;
 
                 do
                 {
@@ -256,7 +251,6 @@ namespace TORTEZA.MessagingHelper
                     bufferold = bufferToRead;
                     bufferToRead = new byte[ChunkSize];
                     resultBytes = fileStream.Read(bufferToRead, 0, bufferToRead.Length);
-                    bytesTotal += resultBytes;
                     if (resultBytes == 0)
                     {
                         objmd5.TransformFinalBlock(bufferold, 0, bytesUpdated);
@@ -313,10 +307,7 @@ namespace TORTEZA.MessagingHelper
         internal string getMailHashCode(SysMessagingItems.Mail p_objMail, List<string> MD5PropertyList)
         {
             string strFinalMD5Hash = null;
-            string strAttachFileName = string.Empty;
-            string strAttachExt = string.Empty;
             string strAttachedFileNameTotal = string.Empty;
-            string strAttachNameExt = string.Empty;
 
             try
             {
@@ -418,10 +409,7 @@ namespace TORTEZA.MessagingHelper
         internal string GetCalendarHashCode(SysMessagingItems.AppointmentItem p_objAppointmentItem, List<string> MD5PropertyList)
         {
             string strFinalMD5Hash = null;
-            string strAttachFileName = string.Empty;
-            string strAttachExt = string.Empty;
             string strAttachedFileNameTotal = string.Empty;
-            string strAttachNameExt = string.Empty;
             try
             {
                 if (MD5PropertyList == null)
@@ -514,10 +502,7 @@ namespace TORTEZA.MessagingHelper
         internal string GetCalendarSHA1HashCode(SysMessagingItems.AppointmentItem p_objAppointmentItem, List<string> MD5PropertyList)
         {
             string strFinalMD5Hash = null;
-            string strAttachFileName = string.Empty;
-            string strAttachExt = string.Empty;
             string strAttachedFileNameTotal = string.Empty;
-            string strAttachNameExt = string.Empty;
             try
             {
                 if (MD5PropertyList == null)
@@ -610,10 +595,7 @@ namespace TORTEZA.MessagingHelper
         internal string GetCalendarSHA256HashCode(SysMessagingItems.AppointmentItem p_objAppointmentItem, List<string> MD5PropertyList)
         {
             string strFinalMD5Hash = null;
-            string strAttachFileName = string.Empty;
-            string strAttachExt = string.Empty;
             string strAttachedFileNameTotal = string.Empty;
-            string strAttachNameExt = string.Empty;
             try
             {
                 if (MD5PropertyList == null)
@@ -779,7 +761,6 @@ namespace TORTEZA.MessagingHelper
                     strEmailSenderAddress = strEmailSenderAddress.Replace("'", "''");
                 }
 
-                DateTime dR = p_objMail.ReceivedDateTime;
                 strReceivedDate = p_objMail.ReceivedDateTime.ToString();
 
 
@@ -851,7 +832,6 @@ namespace TORTEZA.MessagingHelper
             string strEndDate = null;
             string strBodyText = string.Empty;
             string strFinalMD5Hash = string.Empty;
-            string subject_beforeanalysis = string.Empty;
 
             try
             {
@@ -877,11 +857,9 @@ namespace TORTEZA.MessagingHelper
                     strLocation = strLocation.Replace("'", "''");
                 }
 
-                DateTime dRS = p_objAppintmentItem.Start;
                 strStartTime = p_objAppintmentItem.Start.ToString();
                 strStartTime = createDateTime(p_objAppintmentItem.Start.Day, p_objAppintmentItem.Start.Month, p_objAppintmentItem.Start.Second, p_objAppintmentItem.Start.Minute, p_objAppintmentItem.Start.Hour, p_objAppintmentItem.Start.Year);
 
-                DateTime dRD = p_objAppintmentItem.End;
                 strEndDate = p_objAppintmentItem.End.ToString();
                 strEndDate = createDateTime(p_objAppintmentItem.End.Day, p_objAppintmentItem.End.Month, p_objAppintmentItem.End.Second, p_objAppintmentItem.End.Minute, p_objAppintmentItem.End.Hour, p_objAppintmentItem.End.Year);
 
@@ -949,7 +927,6 @@ namespace TORTEZA.MessagingHelper
         {
             string strSubject = string.Empty;
             string strFileSize = string.Empty;
-            string strFinalMD5Hash = null;
             string strCreationDateTime = null;
             string strLastModifiedDateTime = null;
             string strLastCessTime = null;
@@ -976,15 +953,12 @@ namespace TORTEZA.MessagingHelper
                     strFileSize = strFileSize.Trim();
                     strFileSize = strFileSize.Replace("'", "''");
                 }
-                DateTime dRS = p_objMetaDataProperties.CreationDate;
                 strCreationDateTime = p_objMetaDataProperties.CreationDate.ToString();
                 strCreationDateTime = createDateTime(p_objMetaDataProperties.CreationDate.Day, p_objMetaDataProperties.CreationDate.Month, p_objMetaDataProperties.CreationDate.Second, p_objMetaDataProperties.CreationDate.Minute, p_objMetaDataProperties.CreationDate.Hour, p_objMetaDataProperties.CreationDate.Year);
 
-                DateTime dRL = p_objMetaDataProperties.LastModifiedDate;
                 strLastModifiedDateTime = p_objMetaDataProperties.LastModifiedDate.ToString();
                 strLastModifiedDateTime = createDateTime(p_objMetaDataProperties.LastModifiedDate.Day, p_objMetaDataProperties.LastModifiedDate.Month, p_objMetaDataProperties.LastModifiedDate.Second, p_objMetaDataProperties.LastModifiedDate.Minute, p_objMetaDataProperties.LastModifiedDate.Hour, p_objMetaDataProperties.LastModifiedDate.Year);
 
-                DateTime dRC = p_objMetaDataProperties.LastAccessTimeDate;
                 strLastCessTime = p_objMetaDataProperties.LastAccessTimeDate.ToString();
                 strLastCessTime = createDateTime(p_objMetaDataProperties.LastAccessTimeDate.Day, p_objMetaDataProperties.LastAccessTimeDate.Month, p_objMetaDataProperties.LastAccessTimeDate.Second, p_objMetaDataProperties.LastAccessTimeDate.Minute, p_objMetaDataProperties.LastAccessTimeDate.Hour, p_objMetaDataProperties.LastAccessTimeDate.Year);
 
@@ -1006,7 +980,6 @@ namespace TORTEZA.MessagingHelper
             string strEndDate = null;
             string strBodyText = string.Empty;
             string strFinalMD5Hash = string.Empty;
-            string subject_beforeanalysis = string.Empty;
 
             try
             {
@@ -1032,11 +1005,9 @@ namespace TORTEZA.MessagingHelper
                     strLocation = strLocation.Replace("'", "''");
                 }
 
-                DateTime dRS = p_objAppintmentItem.Start;
                 strStartTime = p_objAppintmentItem.Start.ToString();
                 strStartTime = createDateTime(p_objAppintmentItem.Start.Day, p_objAppintmentItem.Start.Month, p_objAppintmentItem.Start.Second, p_objAppintmentItem.Start.Minute, p_objAppintmentItem.Start.Hour, p_objAppintmentItem.Start.Year);
 
-                DateTime dRD = p_objAppintmentItem.End;
                 strEndDate = p_objAppintmentItem.End.ToString();
                 strEndDate = createDateTime(p_objAppintmentItem.End.Day, p_objAppintmentItem.End.Month, p_objAppintmentItem.End.Second, p_objAppintmentItem.End.Minute, p_objAppintmentItem.End.Hour, p_objAppintmentItem.End.Year);
 
@@ -1095,7 +1066,6 @@ namespace TORTEZA.MessagingHelper
             string strEndDate = null;
             string strBodyText = string.Empty;
             string strFinalMD5Hash = string.Empty;
-            string subject_beforeanalysis = string.Empty;
 
             try
             {
@@ -1121,11 +1091,9 @@ namespace TORTEZA.MessagingHelper
                     strLocation = strLocation.Replace("'", "''");
                 }
 
-                DateTime dRS = p_objAppintmentItem.Start;
                 strStartTime = p_objAppintmentItem.Start.ToString();
                 strStartTime = createDateTime(p_objAppintmentItem.Start.Day, p_objAppintmentItem.Start.Month, p_objAppintmentItem.Start.Second, p_objAppintmentItem.Start.Minute, p_objAppintmentItem.Start.Hour, p_objAppintmentItem.Start.Year);
 
-                DateTime dRD = p_objAppintmentItem.End;
                 strEndDate = p_objAppintmentItem.End.ToString();
                 strEndDate = createDateTime(p_objAppintmentItem.End.Day, p_objAppintmentItem.End.Month, p_objAppintmentItem.End.Second, p_objAppintmentItem.End.Minute, p_objAppintmentItem.End.Hour, p_objAppintmentItem.End.Year);
 
@@ -1178,10 +1146,7 @@ namespace TORTEZA.MessagingHelper
         internal string getMailSHA1HashCode(SysMessagingItems.Mail p_objMail, List<string> MD5PropertyList)
         {
             string strFinalMD5Hash = null;
-            string strAttachFileName = string.Empty;
-            string strAttachExt = string.Empty;
             string strAttachedFileNameTotal = string.Empty;
-            string strAttachNameExt = string.Empty;
             try
             {
                 if (MD5PropertyList == null)
@@ -1289,10 +1254,7 @@ namespace TORTEZA.MessagingHelper
         internal string getMailSHA256HashCode(SysMessagingItems.Mail p_objMail, List<string> MD5PropertyList)
         {
             string strFinalMD5Hash = null;
-            string strAttachFileName = string.Empty;
-            string strAttachExt = string.Empty;
             string strAttachedFileNameTotal = string.Empty;
-            string strAttachNameExt = string.Empty;
             try
             {
                 if (MD5PropertyList == null)
@@ -1515,7 +1477,6 @@ namespace TORTEZA.MessagingHelper
                     strEmailSenderAddress = strEmailSenderAddress.Replace("'", "''");
                 }
 
-                DateTime dR = p_objMail.ReceivedDateTime;
                 strReceivedDate = p_objMail.ReceivedDateTime.ToString();
 
 
@@ -1609,7 +1570,6 @@ namespace TORTEZA.MessagingHelper
                     strEmailSenderAddress = strEmailSenderAddress.Replace("'", "''");
                 }
 
-                DateTime dR = p_objMail.ReceivedDateTime;
                 strReceivedDate = p_objMail.ReceivedDateTime.ToString();
 
                 strReceivedDate = createDateTime(p_objMail.ReceivedDateTime.Day, p_objMail.ReceivedDateTime.Month, p_objMail.ReceivedDateTime.Second, p_objMail.ReceivedDateTime.Minute, p_objMail.ReceivedDateTime.Hour, p_objMail.ReceivedDateTime.Year);
@@ -1704,8 +1664,7 @@ namespace TORTEZA.MessagingHelper
         internal string getContactHashCode(SysMessagingItems.ContactItem p_objContact)
         {
             string strConName = "";
-            string strConPhone = "";
-            string strCompName = "";
+            string strConEmail = "";
             string strRevNote = "";
             try
             {
@@ -1720,12 +1679,12 @@ namespace TORTEZA.MessagingHelper
                 }
                 if (string.IsNullOrEmpty(p_objContact.Email1Address))
                 {
-                    strConPhone = "";
+                    strConEmail = "";
                 }
                 else
                 {
-                    strConPhone = p_objContact.Email1Address;
-                    strConPhone = strConPhone.Replace("'", "''");
+                    strConEmail = p_objContact.Email1Address;
+                    strConEmail = strConEmail.Replace("'", "''");
                 }
                 if (string.IsNullOrEmpty(p_objContact.FileAs))
                 {
@@ -1737,7 +1696,7 @@ namespace TORTEZA.MessagingHelper
                     strRevNote = strRevNote.Replace("'", "''");
                 }
                 strRevNote = strConName.Trim() + ","
-                                             + strConPhone.Trim() + ","
+                                             + strConEmail.Trim() + ","
                                              + strRevNote.Trim();
             }
             catch (Exception ex)
@@ -1827,9 +1786,7 @@ namespace TORTEZA.MessagingHelper
         {
             string strTODO = "";
             string strTaskType = "";
-            string strCreationDate = "";
-            string strModifiedDate = "";
-            string strTaskDate = "";
+            string strOwner = "";
             string strRevNote = "";
             try
             {
@@ -1852,16 +1809,16 @@ namespace TORTEZA.MessagingHelper
                 }
                 if (string.IsNullOrEmpty(p_objTask.Owner))
                 {
-                    strCreationDate = "";
+                    strOwner = "";
                 }
                 else
                 {
-                    strCreationDate = p_objTask.Owner;
+                    strOwner = p_objTask.Owner;
                 }
                 DateTime dt = p_objTask.StartDate;
                 dt = dt.AddSeconds(0.0);
                 string taskItemStartDate = ANSIDateFormat(dt.Year, dt.Month, dt.Day, dt.Hour, dt.Minute, dt.Second, false);
-                strRevNote = strTODO.Trim() + "," + strTaskType.Trim() + "," + strCreationDate.Trim()+","+ taskItemStartDate.Trim();
+                strRevNote = strTODO.Trim() + "," + strTaskType.Trim() + "," + strOwner.Trim()+","+ taskItemStartDate.Trim();
             }
             catch (Exception ex)
             {
@@ -1888,7 +1845,6 @@ namespace TORTEZA.MessagingHelper
             string strSubject = "";
             string str_ub = "";
             string str_lb = "";
-            string timestamp = "";
             try
             {
                 if (string.IsNullOrEmpty(p_objNote.Subject))
@@ -2104,9 +2060,9 @@ namespace TORTEZA.MessagingHelper
 
                     // Loop through each byte of the hashed data
                     // and format each one as a hexadecimal string.
-                    for (int hash_Generator = 0; hash_Generator < hashByte.Length; hash_Generator++)
+                    for (int i = 0; i < hashByte.Length; i++)
                     {
-                        sBuilder.Append(hashByte[hash_Generator].ToString("X2"));
+                        sBuilder.Append(hashByte[i].ToString("X2"));
                     }
                 }
             }

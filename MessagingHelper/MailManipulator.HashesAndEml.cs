@@ -55,8 +55,8 @@ namespace TORTEZA.MessagingHelper
             try
             {
                 //Getting Hash Value
-                var nVar = new HashCodeCalculator();
-                gettingSha256Value = nVar.getHash(pObj, psha256HashPropertiesList, enum_hash.HASH_SHA256);
+                var objHashCalculator = new HashCodeCalculator();
+                gettingSha256Value = objHashCalculator.getHash(pObj, psha256HashPropertiesList, enum_hash.HASH_SHA256);
             }
             catch (Exception ex)
             {
@@ -69,26 +69,26 @@ namespace TORTEZA.MessagingHelper
         public string GetSHA256Value(Mail p_objMail)
         {
             string strMethodName = "GetSHA1Value()";
-            string sha1StrHash = string.Empty;
-            HashCodeCalculator nVar = null;
+            string SHA256StrHash = string.Empty;
+            HashCodeCalculator objHashCalculator = null;
             try
             {
                 //Getting Hash Value
-                nVar = new HashCodeCalculator();
+                objHashCalculator = new HashCodeCalculator();
                 if (MD5PropertyList != null && MD5PropertyList.Count > 0)
                 {
-                    sha1StrHash = nVar.getMailSHA256HashCode(p_objMail, MD5PropertyList);
+                    SHA256StrHash = objHashCalculator.getMailSHA256HashCode(p_objMail, MD5PropertyList);
                 }
                 else
                 {
-                    sha1StrHash = nVar.getMailSHA256HashCode(p_objMail);
+                    SHA256StrHash = objHashCalculator.getMailSHA256HashCode(p_objMail);
                 }
             }
             catch (Exception ex)
             {
                 m_objLogFile.Error(CLASS_NAME + strMethodName, ex);
             }
-            return sha1StrHash;
+            return SHA256StrHash;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -96,7 +96,7 @@ namespace TORTEZA.MessagingHelper
         {
             string strMethodName = "GetSHA1ValueGeneric";
             string sha1StrHash = string.Empty;
-            HashCodeCalculator nVar = null;
+            HashCodeCalculator objHashCalculator = null;
             switch (p_obj.GetType().Name)
             {
                 case "AppointmentItem":
@@ -104,14 +104,14 @@ namespace TORTEZA.MessagingHelper
                     {
                         //Getting Hash Value
                         AppointmentItem p_objAppointmentItem = (AppointmentItem)p_obj;
-                        nVar = new HashCodeCalculator();
+                        objHashCalculator = new HashCodeCalculator();
                         if (MD5PropertyList != null && MD5PropertyList.Count > 0)
                         {
-                            sha1StrHash = nVar.GetCalendarSHA1HashCode(p_objAppointmentItem, MD5PropertyList);
+                            sha1StrHash = objHashCalculator.GetCalendarSHA1HashCode(p_objAppointmentItem, MD5PropertyList);
                         }
                         else
                         {
-                            sha1StrHash = nVar.GetAppointmentSHA1HashCode(p_objAppointmentItem);
+                            sha1StrHash = objHashCalculator.GetAppointmentSHA1HashCode(p_objAppointmentItem);
                         }
                     }
                     catch (Exception ex)
@@ -124,14 +124,14 @@ namespace TORTEZA.MessagingHelper
                     {
                         //Getting Hash Value
                         Mail p_objMail = (Mail)p_obj;
-                        nVar = new HashCodeCalculator();
+                        objHashCalculator = new HashCodeCalculator();
                         if (MD5PropertyList != null && MD5PropertyList.Count > 0)
                         {
-                            sha1StrHash = nVar.getMailSHA1HashCode(p_objMail, MD5PropertyList);
+                            sha1StrHash = objHashCalculator.getMailSHA1HashCode(p_objMail, MD5PropertyList);
                         }
                         else
                         {
-                            sha1StrHash = nVar.getMailSHA1HashCode(p_objMail);
+                            sha1StrHash = objHashCalculator.getMailSHA1HashCode(p_objMail);
                         }
                     }
                     catch (Exception ex)
@@ -144,14 +144,14 @@ namespace TORTEZA.MessagingHelper
                     {
                         //Getting Hash Value
                         MetaDataProperties p_objMetaDataProperties = (MetaDataProperties)p_obj;
-                        nVar = new HashCodeCalculator();
+                        objHashCalculator = new HashCodeCalculator();
                         if (MD5PropertyList != null && MD5PropertyList.Count > 0)
                         {
-                            sha1StrHash = nVar.GetDocumentSHA1HashCode(p_objMetaDataProperties, MD5PropertyList);
+                            sha1StrHash = objHashCalculator.GetDocumentSHA1HashCode(p_objMetaDataProperties, MD5PropertyList);
                         }
                         else
                         {
-                            sha1StrHash = nVar.GetDocumentSHA1HashCode(p_objMetaDataProperties);
+                            sha1StrHash = objHashCalculator.GetDocumentSHA1HashCode(p_objMetaDataProperties);
                         }
                     }
                     catch (Exception ex)
@@ -169,18 +169,18 @@ namespace TORTEZA.MessagingHelper
         {
             string strMethodName = "GetSHA256Value : AppointmentItem";
             string SHA256StrHash = string.Empty;
-            HashCodeCalculator nVar = null;
+            HashCodeCalculator objHashCalculator = null;
             try
             {
                 //Getting Hash Value
-                nVar = new HashCodeCalculator();
+                objHashCalculator = new HashCodeCalculator();
                 if (MD5PropertyList != null && MD5PropertyList.Count > 0)
                 {
-                    SHA256StrHash = nVar.GetCalendarSHA256HashCode(p_objAppointmentItem, MD5PropertyList);
+                    SHA256StrHash = objHashCalculator.GetCalendarSHA256HashCode(p_objAppointmentItem, MD5PropertyList);
                 }
                 else
                 {
-                    SHA256StrHash = nVar.GetAppointmentSHA256HashCode(p_objAppointmentItem);
+                    SHA256StrHash = objHashCalculator.GetAppointmentSHA256HashCode(p_objAppointmentItem);
                 }
             }
             catch (Exception ex)
@@ -195,19 +195,19 @@ namespace TORTEZA.MessagingHelper
         {
             string strMethodName = "GetSHA256Value()";
             string SHA256StrHash = string.Empty;
-            HashCodeCalculator nVar = null;
+            HashCodeCalculator objHashCalculator = null;
             try
             {
                 //Getting Hash Value
-                nVar = new HashCodeCalculator();
+                objHashCalculator = new HashCodeCalculator();
                 if (MD5PropertyList != null && MD5PropertyList.Count > 0)
                 {
-                    SHA256StrHash = nVar.GetDocumentSHA256HashCode(p_objMetaDataProperties, MD5PropertyList);
+                    SHA256StrHash = objHashCalculator.GetDocumentSHA256HashCode(p_objMetaDataProperties, MD5PropertyList);
 
                 }
                 else
                 {
-                    SHA256StrHash = nVar.GetDocumentSHA256HashCode(p_objMetaDataProperties);
+                    SHA256StrHash = objHashCalculator.GetDocumentSHA256HashCode(p_objMetaDataProperties);
                 }
             }
             catch (Exception ex)
@@ -317,9 +317,8 @@ namespace TORTEZA.MessagingHelper
             string sHTMLBody = null;
             string StrCharSet = string.Empty;
             string bodyText = "";
-            bool IsBodyAddedInHeader = false;
+            bool IsBccAddedInHeader = false;
 
-            var subject = p_emailItem.Subject;
             Chilkat.Email email = null;
 
             //Creating New Email Object for Eml
@@ -334,13 +333,13 @@ namespace TORTEZA.MessagingHelper
                 #region Setting EmailSendDate
                 if (p_emailItem.SentOn != DateTime.MinValue)
                 {
-                    DateTime torrentTime = DateTime.SpecifyKind(p_emailItem.SentOn, DateTimeKind.Local);
-                    email.LocalDate = torrentTime;
+                    DateTime localDate = DateTime.SpecifyKind(p_emailItem.SentOn, DateTimeKind.Local);
+                    email.LocalDate = localDate;
                 }
                 else if (p_emailItem.ReceivedDateTime != DateTime.MinValue)
                 {
-                    DateTime torrentTime = DateTime.SpecifyKind(p_emailItem.ReceivedDateTime, DateTimeKind.Local);
-                    email.LocalDate = torrentTime;
+                    DateTime localDate = DateTime.SpecifyKind(p_emailItem.ReceivedDateTime, DateTimeKind.Local);
+                    email.LocalDate = localDate;
                 }
                 #endregion
 
@@ -429,8 +428,6 @@ namespace TORTEZA.MessagingHelper
                     try
                     {
 
-                        ProgramSettings programSettings = new ProgramSettings();
-
                         using (Aspose.Email.Mapi.MapiMessage msgDest = new Aspose.Email.Mapi.MapiMessage())
                         {
                             msgDest.SetBodyContent(p_emailItem.RTFBody, Aspose.Email.Mapi.BodyContentType.Rtf);
@@ -480,7 +477,6 @@ namespace TORTEZA.MessagingHelper
                     string strAttachmentFileName = string.Empty;
                     string strExtension = string.Empty;
                     string strAttachmentPath = string.Empty;
-                    string AttachmentContent = string.Empty;
                     Boolean oResult = false;
                     int NotValidAttachmentCount = 0;
                     int InlineCount = 0;
@@ -508,7 +504,7 @@ namespace TORTEZA.MessagingHelper
                                 strExtension = oMsgAttachment.Extension;                                
                                 try
                                 {
-                                    string givenFileNameStrAttachmentFilenameInit = string.Empty;
+                                    string uniqueName = string.Empty;
                                     if (string.IsNullOrEmpty(strExtension) && !string.IsNullOrEmpty(oMsgAttachment.Attachment_Path))
                                     {
                                         strExtension = Path.GetExtension(oMsgAttachment.Attachment_Path);
@@ -516,32 +512,32 @@ namespace TORTEZA.MessagingHelper
 
                                     if (!string.IsNullOrEmpty(oMsgAttachment.Extension))
                                     {
-                                        givenFileNameStrAttachmentFilenameInit = Guid.NewGuid() + oMsgAttachment.Extension;
+                                        uniqueName = Guid.NewGuid() + oMsgAttachment.Extension;
                                     }
                                     else if (!string.IsNullOrEmpty(Path.GetExtension(oMsgAttachment.FileName)))
                                     {
-                                        givenFileNameStrAttachmentFilenameInit = Guid.NewGuid() + Path.GetExtension(oMsgAttachment.FileName);
+                                        uniqueName = Guid.NewGuid() + Path.GetExtension(oMsgAttachment.FileName);
                                     }
 
-                                    if (string.IsNullOrEmpty(givenFileNameStrAttachmentFilenameInit))
+                                    if (string.IsNullOrEmpty(uniqueName))
                                     {
                                         if (!string.IsNullOrEmpty(oMsgAttachment.Extension))
                                         {
-                                            givenFileNameStrAttachmentFilenameInit = Guid.NewGuid() + oMsgAttachment.Extension;
+                                            uniqueName = Guid.NewGuid() + oMsgAttachment.Extension;
                                         }
                                         else if (!string.IsNullOrEmpty(Path.GetExtension(oMsgAttachment.DisplayName)))
                                         {
-                                            givenFileNameStrAttachmentFilenameInit = Guid.NewGuid() + Path.GetExtension(oMsgAttachment.DisplayName);
+                                            uniqueName = Guid.NewGuid() + Path.GetExtension(oMsgAttachment.DisplayName);
                                         }
                                     }
-                                    givenFileNameStrAttachmentFilenameInit = removeInvalidChar(givenFileNameStrAttachmentFilenameInit);
-                                    if (givenFileNameStrAttachmentFilenameInit.Contains("."))
+                                    uniqueName = removeInvalidChar(uniqueName);
+                                    if (uniqueName.Contains("."))
                                     {
-                                        strAttachmentFileName = givenFileNameStrAttachmentFilenameInit.Substring(0, givenFileNameStrAttachmentFilenameInit.LastIndexOf("."));
+                                        strAttachmentFileName = uniqueName.Substring(0, uniqueName.LastIndexOf("."));
                                     }
                                     else
                                     {
-                                        strAttachmentFileName = givenFileNameStrAttachmentFilenameInit;
+                                        strAttachmentFileName = uniqueName;
                                     }
                                 }
                                 catch(Exception)
@@ -801,7 +797,7 @@ namespace TORTEZA.MessagingHelper
                     else if (p_emailItem.BCC.Contains(@";") || p_emailItem.BCC.Contains(","))
                     {
                         email.AddHeaderField("BCC", p_emailItem.BCC);
-                        IsBodyAddedInHeader = true;
+                        IsBccAddedInHeader = true;
                     }
                     else
                     {
@@ -941,7 +937,7 @@ namespace TORTEZA.MessagingHelper
                 //To Save the EML File
                 if (email.SaveEml(p_emlFilePath))
                 {
-                    if (!string.IsNullOrEmpty(p_emailItem.BCC) && !IsBodyAddedInHeader)
+                    if (!string.IsNullOrEmpty(p_emailItem.BCC) && !IsBccAddedInHeader)
                     {
                         #region Add BCC to the 1st line
                         //Add BCC to the 1st line
@@ -988,7 +984,7 @@ namespace TORTEZA.MessagingHelper
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private void convertMailToMSG_2(string MSGFileName, string EMLFileName)
+        private void convertEmlToMsg(string MSGFileName, string EMLFileName)
         {
             MailMessage objMailMsg = null;
             try

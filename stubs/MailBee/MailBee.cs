@@ -1,5 +1,5 @@
 // Replacement for MailBee.NET (not served): an .eml's headers and HTML body, read with MimeKit.
-// The namespaces part 004 only imports get one placeholder type each.
+// The namespaces the PDF writer only imports get one placeholder type each.
 using System;
 using System.Collections;
 using System.Collections.Generic;

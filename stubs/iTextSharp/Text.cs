@@ -1,4 +1,4 @@
-// Replacement for iTextSharp 5.x (not served): the iTextSharp.text names part 004 calls, handed on to
+// Replacement for iTextSharp 5.x (not served): the iTextSharp.text names the PDF writer calls, handed on to
 // iTextSharp.LGPLv2.Core (the served port of iTextSharp 4.1.6, extern alias itext4).
 extern alias itext4;
 using System.Collections.Generic;

@@ -62,17 +62,17 @@ namespace PDFWriter
                             attach = (Attachment)_objAttachmentsFromEML[i];
                             if (attach.AsArray != null)
                             {
-                                string AttachName = Path.GetFileName((attach).FileName);
+                                string AttachName = Path.GetFileName(attach.FileName);
                                 if (AttachName.LastIndexOf('.') == -1)
-                                    AttachName = AttachName + ((Attachment)attach).Extension;
-                                if (((Attachment)attach).IsEmbeded) AttachName = AttachName + ".eml";
-                                string filename = ((CreateParams)p_objParams).TempStorageFolderPath + Path.DirectorySeparatorChar + AttachName;
+                                    AttachName = AttachName + attach.Extension;
+                                if (attach.IsEmbeded) AttachName = AttachName + ".eml";
+                                string filename = p_objParams.TempStorageFolderPath + Path.DirectorySeparatorChar + AttachName;
                                 if (File.Exists(filename))
-                                { filename = ((CreateParams)p_objParams).TempStorageFolderPath + Path.DirectorySeparatorChar + GetNewFileName(filename, false); }
+                                { filename = p_objParams.TempStorageFolderPath + Path.DirectorySeparatorChar + GetNewFileName(filename, false); }
                                 f_strAttachs[i] = filename;
                                 {
                                     FileStream objfs = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None);
-                                    byte[] bt = GetAttachmentBytes((Attachment)attach, p_objParams.TempStorageFolderPath);
+                                    byte[] bt = GetAttachmentBytes(attach, p_objParams.TempStorageFolderPath);
                                     if (bt != null) objfs.Write(bt, 0, bt.Length);
                                     objfs.Close(); objfs = null;
                                 }
@@ -84,26 +84,26 @@ namespace PDFWriter
                 }
                 else if (objMail != null && objMail.Attachments.Count > 0)
                 {
-                    f_strAttachs = new string[((GenericMessageItem)objMail).Attachments.Count];
-                    for (int i = 0; i < ((GenericMessageItem)objMail).Attachments.Count; i++)
+                    f_strAttachs = new string[objMail.Attachments.Count];
+                    for (int i = 0; i < objMail.Attachments.Count; i++)
                     {
                         Attachment attach = null;
                         try
                         {
-                            attach = (Attachment)((GenericMessageItem)objMail).Attachments[i];
+                            attach = (Attachment)objMail.Attachments[i];
                             if (attach.AsArray != null)
                             {
-                                string AttachName = Path.GetFileName((attach).FileName);
+                                string AttachName = Path.GetFileName(attach.FileName);
                                 if (AttachName.LastIndexOf('.') == -1)
-                                    AttachName = AttachName + ((Attachment)attach).Extension;
-                                if (((Attachment)attach).IsEmbeded) AttachName = AttachName + ".eml";
-                                string filename = ((CreateParams)p_objParams).TempStorageFolderPath + Path.DirectorySeparatorChar + AttachName;
+                                    AttachName = AttachName + attach.Extension;
+                                if (attach.IsEmbeded) AttachName = AttachName + ".eml";
+                                string filename = p_objParams.TempStorageFolderPath + Path.DirectorySeparatorChar + AttachName;
                                 if (File.Exists(filename))
-                                { filename = ((CreateParams)p_objParams).TempStorageFolderPath + Path.DirectorySeparatorChar + GetNewFileName(filename, false); }
+                                { filename = p_objParams.TempStorageFolderPath + Path.DirectorySeparatorChar + GetNewFileName(filename, false); }
                                 f_strAttachs[i] = filename;
                                 {
                                     FileStream objfs = new FileStream(filename, FileMode.Create, FileAccess.Write, FileShare.None);
-                                    byte[] bt = GetAttachmentBytes((Attachment)attach, p_objParams.TempStorageFolderPath);
+                                    byte[] bt = GetAttachmentBytes(attach, p_objParams.TempStorageFolderPath);
                                     if (bt != null) objfs.Write(bt, 0, bt.Length);
                                     objfs.Close(); objfs = null;
                                 }

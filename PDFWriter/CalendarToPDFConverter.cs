@@ -320,7 +320,7 @@ namespace PDFWriter
                         break;
                     default:
                         htmlValue = false;
-                        objResultValue = objMethods.GetFieldValue((GenericMessageItem)objAppointmentItem, objPropDetails.Name);
+                        objResultValue = objMethods.GetFieldValue(objAppointmentItem, objPropDetails.Name);
                         if (objResultValue != null)
                         {
                             objMethods.AppendPropertyNameAndValue(ref objPdfPTable, objPropDetails.DisplayName, objResultValue);
@@ -393,7 +393,7 @@ namespace PDFWriter
                         break;
                     default:
                         htmlValue = false;
-                        objResultValue = objMethods.GetFieldValue((GenericMessageItem)objAppointmentItem, objPropDetails.Name);
+                        objResultValue = objMethods.GetFieldValue(objAppointmentItem, objPropDetails.Name);
                         if (objResultValue != null)
                         {
                             objMethods.AppendPropertyNameAndValue(objPropDetails.DisplayName, objResultValue, ref sb);

@@ -116,7 +116,7 @@ namespace PDFWriter
                     }
                 }
                 bCreated = objMethods.CreatePdfFile(DestinationFilePath, objPdfPTable,
-                    ((GenericMessageItem)objTaskItem).Attachments, TempStoragePath, out SavedFilePath, m_diskFullInfo);
+                    objTaskItem.Attachments, TempStoragePath, out SavedFilePath, m_diskFullInfo);
             }
             catch (Exception ex)
             {
@@ -157,7 +157,7 @@ namespace PDFWriter
                         break;
                     case "attachments":
                         bIsString = true;
-                        strValue = objMethods.GetAttachmentNames(((GenericMessageItem)objTaskItem).Attachments);
+                        strValue = objMethods.GetAttachmentNames(objTaskItem.Attachments);
                         break;
                     case "bodyformat":
                         bIsString = true;
@@ -185,11 +185,11 @@ namespace PDFWriter
                         break;
                     case "ipmclass":
                         bIsString = true;
-                        strValue = objMethods.GetIPMClassString(((GenericMessageItem)objTaskItem).IPMClass);
+                        strValue = objMethods.GetIPMClassString(objTaskItem.IPMClass);
                         break;
                     case "m_objcustompropertieshash":
                         bIsString = false;
-                        objMethods.AppendCustomProperties(((GenericMessageItem)objTaskItem).m_objCustomPropertiesHash, ref objPdfPTable);
+                        objMethods.AppendCustomProperties(objTaskItem.m_objCustomPropertiesHash, ref objPdfPTable);
                         break;
                     case "objectrecurrence": //collection of properties
                         bIsString = false;
@@ -435,7 +435,7 @@ namespace PDFWriter
                         break;
                     case "attachments":
                         bIsString = true;
-                        strValue = objMethods.GetAttachmentNames(((GenericMessageItem)objTaskItem).Attachments);
+                        strValue = objMethods.GetAttachmentNames(objTaskItem.Attachments);
                         break;
                     case "bodyformat":
                         bIsString = true;
@@ -463,11 +463,11 @@ namespace PDFWriter
                         break;
                     case "ipmclass":
                         bIsString = true;
-                        strValue = objMethods.GetIPMClassString(((GenericMessageItem)objTaskItem).IPMClass);
+                        strValue = objMethods.GetIPMClassString(objTaskItem.IPMClass);
                         break;
                     case "m_objcustompropertieshash":
                         bIsString = false;
-                        objMethods.AppendCustomProperties(((GenericMessageItem)objTaskItem).m_objCustomPropertiesHash, ref sb);
+                        objMethods.AppendCustomProperties(objTaskItem.m_objCustomPropertiesHash, ref sb);
                         break;
                     case "objectrecurrence":
                         bIsString = false;

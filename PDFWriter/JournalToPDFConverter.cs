@@ -411,13 +411,13 @@ namespace PDFWriter
                         isCustomValue = false;
                         dateTimemillisecs = objMethods.GetFieldValue(objJournalItem, objPropDetails.Name);
                         if (dateTimemillisecs != null)
-                            objMethods.AppendPropertyNameAndValue(objPropDetails.DisplayName, (Object)(Convert.ToString(dateTimemillisecs)), ref sb);
+                            objMethods.AppendPropertyNameAndValue(objPropDetails.DisplayName, Convert.ToString(dateTimemillisecs), ref sb);
                         break;
                 }
 
                 if (isCustomValue)
                 {
-                    objMethods.AppendPropertyNameAndValue(objPropDetails.DisplayName, (Object)(propValue), ref sb);
+                    objMethods.AppendPropertyNameAndValue(objPropDetails.DisplayName, propValue, ref sb);
                 }
             }
             catch (Exception error)

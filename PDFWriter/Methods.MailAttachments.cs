@@ -336,9 +336,9 @@ namespace PDFWriter
 							p_FileNameFormat = obj.Format;
 							DateTime dt =
 								Convert.ToDateTime(getMailPropertyValue(objMail, p_FileNameProperty).ToString());
-							String tempDate = dt.ToString(p_FileNameFormat).ToString();
+							String tempDate = dt.ToString(p_FileNameFormat);
 
-							_resultAttachPath = _resultAttachPath + tempDate.ToString();
+							_resultAttachPath = _resultAttachPath + tempDate;
 
 						}
 

@@ -772,12 +772,12 @@ namespace PDFWriter
 
             CreateWriterParams createWriterParams = new CreateWriterParams();
             createWriterParams.objMode = Mode.Native;
-            HtmlWriter2.HtmlWriter2 objHtmlWriter = (HtmlWriter2.HtmlWriter2)((IWriterFactory)new HtmlWriter2.HTMLWriter2Factory()).CreateInstance(createWriterParams);
+            HtmlWriter2.HtmlWriter2 objHtmlWriter = (HtmlWriter2.HtmlWriter2)new HtmlWriter2.HTMLWriter2Factory().CreateInstance(createWriterParams);
             try
             {
                 randnum = new System.Random();
                 //Getting temporary Sub Folder 
-                TempStoragePath1 = (TempStoragePath + "(" + randnum.Next() + ")").ToString();
+                TempStoragePath1 = TempStoragePath + "(" + randnum.Next() + ")";
 
                 objParam.TempStorageFolderPath = null;
                 objParam.TempStorageFolderPath = TempStoragePath1;

@@ -490,7 +490,6 @@ namespace PDFWriter
                     document = new Document(PageSize.A4);
 
                 PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(destinationFile, FileMode.Create));
-                PdfDate d = new PdfDate(DateTime.Today);
 
                 document.Open();
                 PdfContentByte cb = writer.DirectContent;

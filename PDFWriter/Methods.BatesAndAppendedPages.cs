@@ -494,12 +494,10 @@ namespace PDFWriter
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string getDateText(string date_format)
         {
-            DateTime dt;
             string return_Dt;
             try
             {
                 System.DateTime myDateTime = System.DateTime.Today;
-                dt = System.DateTime.Today;
                 return_Dt = date_format.Replace("-", "");
                 switch (return_Dt)
                 {
@@ -552,7 +550,6 @@ namespace PDFWriter
             object ostring = null;
             Mail objMail = null;
             string strTemp;
-            String tempFileName;
             try
             {
                 try
@@ -611,7 +608,6 @@ namespace PDFWriter
                     }
                 }
                 sb.Append("</Table>");
-                tempFileName = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "AllProp.html";
 
                 strTemp = sb.ToString();
                 string ResultTemppath = "";
@@ -669,7 +665,6 @@ namespace PDFWriter
             ConvertToPDF objHtmlReader = null;
             Mail objMail = null;
             StringBuilder strnew = new StringBuilder();
-            string tempFileName;
             try
             {
 
@@ -691,7 +686,6 @@ namespace PDFWriter
                 strnew.Append("<html><font face=\"Courier New,Arial\" size=4>");
                 strnew.Append("<b>RTF Script:</b> <br>");
                 strnew.Append("<span style='max-width:700px;word-wrap:break-word;'><pre>" + System.Net.WebUtility.HtmlEncode(htmlstring) + "</pre></span></html>");
-                tempFileName = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "RScript.html";
 
                 htmlstring = strnew.ToString();
                 if (HTMLToPDFromHtmlString(htmlstring, objParam, out ResultTemppath))
@@ -773,7 +767,6 @@ namespace PDFWriter
                 }
                 strnew.Append("</Table>");
                 strTemp = strnew.ToString();
-                string tempFileName = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "Cus.html";
 
                 if (HTMLToPDFromHtmlString(strTemp, objParam, out ResultTemppath))
                 {
@@ -825,7 +818,6 @@ namespace PDFWriter
             ConvertToPDF objHtmlReader = null;
             Mail objMail = null;
             StringBuilder strnew = new StringBuilder();
-            string tempFileName;
             try
             {
                 if (!string.IsNullOrEmpty(OutPdfPath))
@@ -849,7 +841,6 @@ namespace PDFWriter
                 strnew.Append("<html><font face=\"Courier New,Arial\" size=4>");
                 strnew.Append("<b>HTML Script:</b> ");
                 strnew.Append("<span style='max-width:700px;word-wrap:break-word;'><pre>" + System.Net.WebUtility.HtmlEncode(strTemp) + "</pre></span></html>");
-                tempFileName = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "HScript.html";
                 strTemp = strnew.ToString();
                 string ResultTemppath = "";
                 if (HTMLToPDFromHtmlString(strTemp, objParam, out ResultTemppath))

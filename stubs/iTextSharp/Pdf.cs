@@ -27,11 +27,6 @@ namespace iTextSharp.text.pdf
 
     public class PdfGState : PP.PdfGState { }
 
-    public class PdfDate : PP.PdfDate
-    {
-        public PdfDate(DateTime p_dtDate) : base(p_dtDate) { }
-    }
-
     public class PdfWriter : IDisposable
     {
         internal PP.PdfWriter Inner;

@@ -479,7 +479,7 @@ namespace PDFWriter
             try
             {
                 if (!string.IsNullOrEmpty(DestinationFilePath)
-                        && DestinationFilePath.Length > 254)
+                        && DestinationFilePath.Length > MessageClass.LongFilePathLimit)
                 {
                     blnIsLongFilePath = true;
                 }

@@ -547,7 +547,7 @@ namespace PDFWriter
             string ReturnPath = null;
             ConvertToPDF objHtmlReader = null;
             StringBuilder sb = null;
-            object ostring = null;
+            object objPropertyValue = null;
             Mail objMail = null;
             string strTemp;
             try
@@ -592,13 +592,13 @@ namespace PDFWriter
 
                         if (key != null)
                         {
-                            ostring = getMailPropertyValue(objMail, key);
+                            objPropertyValue = getMailPropertyValue(objMail, key);
                         }
 
-                        if (ostring != null)
+                        if (objPropertyValue != null)
                         {
                             sb.Append("<tr><td style = 'vertical-align:top;'><b>" + System.Net.WebUtility.HtmlEncode(key) + ":</b></td>");
-                            sb.Append("<td>" + System.Net.WebUtility.HtmlEncode(ostring.ToString()) + "</td></tr>");
+                            sb.Append("<td>" + System.Net.WebUtility.HtmlEncode(objPropertyValue.ToString()) + "</td></tr>");
                         }
                     }
                     catch (Exception exc)

@@ -35,18 +35,18 @@ namespace PDFWriter
         private byte[] writeBatesNumber(string pdfFile, ref long seedForPage, long SeedForFile, out string batesNumber, CreateParams p_objParam)
         {
             byte[] modifiedPdfByte = null;
-            string batesNumberSuffixText = null;
+            string batesNumberPrefixText = null;
             try
             {
                 string formattedText = null;
                 iTextSharp.text.pdf.PdfReader pdfReader = new iTextSharp.text.pdf.PdfReader(pdfFile);
                 if (p_objParam.pdfPageDetails.PdfBatesNum != null)
                 {
-                    batesNumberSuffixText = p_objParam.pdfPageDetails.PdfBatesNum.PrefixText;
+                    batesNumberPrefixText = p_objParam.pdfPageDetails.PdfBatesNum.PrefixText;
                 }
-                if (!string.IsNullOrEmpty(batesNumberSuffixText))
+                if (!string.IsNullOrEmpty(batesNumberPrefixText))
                 {
-                    formattedText = batesNumberSuffixText.Trim();
+                    formattedText = batesNumberPrefixText.Trim();
                 }
                 batesNumber = null;
                 using (MemoryStream memoryStream = new MemoryStream())

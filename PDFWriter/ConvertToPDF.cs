@@ -163,7 +163,7 @@ namespace PDFWriter
         public bool MergePDFFiles(string p_firstPDfFilePath, string[] p_pdfSourceFiles, string p_pdfDestFile, CreateParams objParams)
         {
 
-            int temp = 0;
+            int iPageCount = 0;
             int f = 0;
             int g = 0;
 
@@ -180,7 +180,7 @@ namespace PDFWriter
                 {
                     int iFilePointer = 0;
                     reader = new PdfReader(p_firstPDfFilePath);
-                    temp = reader.NumberOfPages;
+                    iPageCount = reader.NumberOfPages;
                     outPutDocument = new Document(reader.GetPageSizeWithRotation(1));
                     outPutStream = new FileStream(p_pdfDestFile, FileMode.Create);
                     pdfCopyProvider = PdfWriter.GetInstance(outPutDocument, outPutStream);
@@ -234,7 +234,7 @@ namespace PDFWriter
 
                     while (iFilePointer <= p_pdfSourceFiles.Length)
                     {
-                        for (int i = 0; i < temp; )
+                        for (int i = 0; i < iPageCount; )
                         {
                             ++i;
                             switch (objParams.pdfPageDetails != null ? objParams.pdfPageDetails.Paper_Size : null)
@@ -324,7 +324,7 @@ namespace PDFWriter
                             try
                             {
                                 reader = new PdfReader(p_pdfSourceFiles[iFilePointer]);
-                                temp = reader.NumberOfPages;
+                                iPageCount = reader.NumberOfPages;
                                 break;
                             }
                             catch (Exception e)

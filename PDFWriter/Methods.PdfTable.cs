@@ -350,9 +350,9 @@ namespace PDFWriter
 
                     try
                     {
-                        string key = Path.GetDirectoryName(originalTempSrc);
-                        if (!Directory.Exists(key))
-                            Directory.CreateDirectory(key);
+                        string strDirectoryPath = Path.GetDirectoryName(originalTempSrc);
+                        if (!Directory.Exists(strDirectoryPath))
+                            Directory.CreateDirectory(strDirectoryPath);
                     }
                     catch (Exception ex4)
                     {

@@ -493,7 +493,7 @@ namespace PDFWriter
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal string GetOptionStringForPDFFormat(OptionStringParams p_objStringParams)
         {
-            string retVal = "GetOptionStringForPDFFormat";
+            string FunctionName = "GetOptionStringForPDFFormat";
             string OptionString = null;
             string ShowSender = null;
             string ShowReceiver = null;
@@ -643,7 +643,7 @@ namespace PDFWriter
             }
             catch (Exception objException)
             {
-                MessageClass.ObjLogger.Error("Methods->" + retVal + " :: ", objException);
+                MessageClass.ObjLogger.Error("Methods->" + FunctionName + " :: ", objException);
                 MessageClass.ObjLogger.Error("StackTrace :: " + objException.StackTrace);
             }
             finally

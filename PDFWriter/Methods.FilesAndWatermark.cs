@@ -684,11 +684,11 @@ namespace PDFWriter
                 }
 
             }
-            catch (Exception qa)
+            catch (Exception ex)
             {
                 MessageClass.ObjLogger.Error("Nreco Third Party Dll Problem!!!");
-                MessageClass.ObjLogger.Error("Methods->ValidateParameters :: ", qa);
-                MessageClass.ObjLogger.Error("Stack Trace :: " + qa.StackTrace);
+                MessageClass.ObjLogger.Error("Methods->ValidateParameters :: ", ex);
+                MessageClass.ObjLogger.Error("Stack Trace :: " + ex.StackTrace);
 
             }
             finally

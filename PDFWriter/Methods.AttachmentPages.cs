@@ -139,12 +139,12 @@ namespace PDFWriter
                         if ((_ext.EndsWith(".eml", StringComparison.OrdinalIgnoreCase) || _ext.EndsWith(".msg", StringComparison.OrdinalIgnoreCase)))
                         {
                             string message;
-                            string strhtmlFile = null;
+                            string strPdfFile = null;
                             if ((_GenerateHtmlForEmail(out message, _strAttachment, p_objParams, p_objParams.TempStorageFolderPath, true)))
                             {
-                                if (HTMLToPDFromHtmlString(message, p_objParams, out strhtmlFile))
+                                if (HTMLToPDFromHtmlString(message, p_objParams, out strPdfFile))
                                 {
-                                    _FileList.Add(strhtmlFile);
+                                    _FileList.Add(strPdfFile);
                                 }
                                 try
                                 {

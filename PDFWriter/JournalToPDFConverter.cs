@@ -127,7 +127,7 @@ namespace PDFWriter
         {
             string propValue = null;
             bool isCustomValue = false;
-            Object dateTimemillisecs = null;
+            Object objFieldValue = null;
 
             try
             {
@@ -188,12 +188,12 @@ namespace PDFWriter
                         break;
                     default:
                         isCustomValue = false;                      
-                        dateTimemillisecs = objMethods.GetFieldValue(objJournalItem, objPropDetails.Name);
-                        if (dateTimemillisecs != null && dateTimemillisecs.GetType().Name.Equals("DateTime") && ((DateTime)dateTimemillisecs == DateTime.MinValue
+                        objFieldValue = objMethods.GetFieldValue(objJournalItem, objPropDetails.Name);
+                        if (objFieldValue != null && objFieldValue.GetType().Name.Equals("DateTime") && ((DateTime)objFieldValue == DateTime.MinValue
                             && (objPropDetails.Name == "End" && objJournalItem.Start != DateTime.MinValue)))
-                            dateTimemillisecs = objJournalItem.Start.AddMinutes(objJournalItem.Duration);
-                        if (dateTimemillisecs != null)
-                            objMethods.AppendPropertyNameAndValue(ref objPdfPTable, objPropDetails.DisplayName, dateTimemillisecs);
+                            objFieldValue = objJournalItem.Start.AddMinutes(objJournalItem.Duration);
+                        if (objFieldValue != null)
+                            objMethods.AppendPropertyNameAndValue(ref objPdfPTable, objPropDetails.DisplayName, objFieldValue);
                         break;
                 }
 
@@ -211,7 +211,7 @@ namespace PDFWriter
                 objJournalItem = null;
                 objPropDetails = null;
                 propValue = null;
-                dateTimemillisecs = null;
+                objFieldValue = null;
             }
         }
 
@@ -365,7 +365,7 @@ namespace PDFWriter
         {
             string propValue = null;
             bool isCustomValue = false;
-            Object dateTimemillisecs = null;
+            Object objFieldValue = null;
 
             try
             {
@@ -409,9 +409,9 @@ namespace PDFWriter
                         break;
                     default:
                         isCustomValue = false;
-                        dateTimemillisecs = objMethods.GetFieldValue(objJournalItem, objPropDetails.Name);
-                        if (dateTimemillisecs != null)
-                            objMethods.AppendPropertyNameAndValue(objPropDetails.DisplayName, Convert.ToString(dateTimemillisecs), ref sb);
+                        objFieldValue = objMethods.GetFieldValue(objJournalItem, objPropDetails.Name);
+                        if (objFieldValue != null)
+                            objMethods.AppendPropertyNameAndValue(objPropDetails.DisplayName, Convert.ToString(objFieldValue), ref sb);
                         break;
                 }
 

@@ -545,7 +545,7 @@ namespace PDFWriter
             string ResultPath = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "with_AllProp.pdf";
             List<string> AttachList = new List<string>();
             string ReturnPath = null;
-            ConvertToPDF objHtmlReader = null;
+            ConvertToPDF objConvertToPdf = null;
             StringBuilder sb = null;
             object objPropertyValue = null;
             Mail objMail = null;
@@ -569,7 +569,7 @@ namespace PDFWriter
                 {
                     AttachList.Add(OutPdfPath);
                 }
-                objHtmlReader = new ConvertToPDF();
+                objConvertToPdf = new ConvertToPDF();
                 sb = new StringBuilder();
                 objMail = (Mail)objParam.objGenericMsgItem;
 
@@ -614,7 +614,7 @@ namespace PDFWriter
                 if (HTMLToPDFromHtmlString(strTemp, objParam, out ResultTemppath))
                 {
                     AttachList.Add(ResultTemppath);
-                    objHtmlReader.Merge(AttachList, ResultPath);
+                    objConvertToPdf.Merge(AttachList, ResultPath);
                 }
                 try
                 {
@@ -644,9 +644,9 @@ namespace PDFWriter
                 {
                     AttachList = null;
                 }
-                if (objHtmlReader != null)
+                if (objConvertToPdf != null)
                 {
-                    objHtmlReader = null;
+                    objConvertToPdf = null;
                 }
             }
             return ReturnPath;
@@ -662,7 +662,7 @@ namespace PDFWriter
             string ResultTemppath = null;
             List<string> AttachList = new List<string>();
             string htmlstring = null;
-            ConvertToPDF objHtmlReader = null;
+            ConvertToPDF objConvertToPdf = null;
             Mail objMail = null;
             StringBuilder strnew = new StringBuilder();
             try
@@ -673,7 +673,7 @@ namespace PDFWriter
                 {
                     AttachList.Add(OutPdfPath);
                 }
-                objHtmlReader = new ConvertToPDF();
+                objConvertToPdf = new ConvertToPDF();
                 objMail = (Mail)objParam.objGenericMsgItem;
                 if (objMail.RTFBody != null || objMail.RTFBody != "")
                 {
@@ -691,7 +691,7 @@ namespace PDFWriter
                 if (HTMLToPDFromHtmlString(htmlstring, objParam, out ResultTemppath))
                 {
                     AttachList.Add(ResultTemppath);
-                    objHtmlReader.Merge(AttachList, ResultPath);
+                    objConvertToPdf.Merge(AttachList, ResultPath);
                 }
                 try
                 {
@@ -721,9 +721,9 @@ namespace PDFWriter
                 {
                     objMail = null;
                 }
-                if (objHtmlReader != null)
+                if (objConvertToPdf != null)
                 {
-                    objHtmlReader = null;
+                    objConvertToPdf = null;
                 }
                 if (AttachList != null)
                 {
@@ -815,7 +815,7 @@ namespace PDFWriter
             string strTemp = null;
             List<string> AttachList = new List<string>();
             string htmlstring = null;
-            ConvertToPDF objHtmlReader = null;
+            ConvertToPDF objConvertToPdf = null;
             Mail objMail = null;
             StringBuilder strnew = new StringBuilder();
             try
@@ -824,7 +824,7 @@ namespace PDFWriter
                 {
                     AttachList.Add(OutPdfPath);
                 }
-                objHtmlReader = new ConvertToPDF();
+                objConvertToPdf = new ConvertToPDF();
                 objMail = (Mail)objParam.objGenericMsgItem;
                 if (oMail.BodyHtmlText != "")
                 {
@@ -846,7 +846,7 @@ namespace PDFWriter
                 if (HTMLToPDFromHtmlString(strTemp, objParam, out ResultTemppath))
                 {
                     AttachList.Add(ResultTemppath);
-                    objHtmlReader.Merge(AttachList, ResultPath);
+                    objConvertToPdf.Merge(AttachList, ResultPath);
                 }
                 try
                 {
@@ -875,9 +875,9 @@ namespace PDFWriter
                 {
                     objMail = null;
                 }
-                if (objHtmlReader != null)
+                if (objConvertToPdf != null)
                 {
-                    objHtmlReader = null;
+                    objConvertToPdf = null;
                 }
             }
             return System.IO.File.Exists(ResultPath) ? ResultPath : OutPdfPath;

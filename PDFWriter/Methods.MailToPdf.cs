@@ -851,10 +851,7 @@ namespace PDFWriter
                 {
                     if (objParam.pdfPageDetails.BatesNumbering)
                     {
-                        string TargetPDF1 = filePath;
-                        filePath = string.Empty;
-                        filePath = GeneratePdfBates(TargetPDF1, objParam);
-                        TargetPDF1 = null;
+                        filePath = GeneratePdfBates(filePath, objParam);
                     }
                 }
 

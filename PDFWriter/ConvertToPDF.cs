@@ -405,7 +405,7 @@ namespace PDFWriter
                 {
                     if (sourceFiles[i].Trim() != "")
                     {
-                        InFiles[iInFiles++] = sourceFiles[i].ToString();
+                        InFiles[iInFiles++] = sourceFiles[i];
                     }
                 }
             }
@@ -414,7 +414,7 @@ namespace PDFWriter
                 Param = new string[iInFiles];
                 for (int i = 0; i <= iInFiles - 1; i++)
                 {
-                    Param[i] = InFiles[i].ToString();
+                    Param[i] = InFiles[i];
                 }
             }
             try

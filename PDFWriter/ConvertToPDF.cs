@@ -163,7 +163,7 @@ namespace PDFWriter
         public bool MergePDFFiles(string p_firstPDfFilePath, string[] p_pdfSourceFiles, string p_pdfDestFile, CreateParams objParams)
         {
 
-            int temp = 0;
+            int iPageCount = 0;
             int f = 0;
             int g = 0;
 
@@ -180,7 +180,7 @@ namespace PDFWriter
                 {
                     int iFilePointer = 0;
                     reader = new PdfReader(p_firstPDfFilePath);
-                    temp = reader.NumberOfPages;
+                    iPageCount = reader.NumberOfPages;
                     outPutDocument = new Document(reader.GetPageSizeWithRotation(1));
                     outPutStream = new FileStream(p_pdfDestFile, FileMode.Create);
                     pdfCopyProvider = PdfWriter.GetInstance(outPutDocument, outPutStream);
@@ -234,7 +234,7 @@ namespace PDFWriter
 
                     while (iFilePointer <= p_pdfSourceFiles.Length)
                     {
-                        for (int i = 0; i < temp; )
+                        for (int i = 0; i < iPageCount; )
                         {
                             ++i;
                             switch (objParams.pdfPageDetails != null ? objParams.pdfPageDetails.Paper_Size : null)
@@ -324,7 +324,7 @@ namespace PDFWriter
                             try
                             {
                                 reader = new PdfReader(p_pdfSourceFiles[iFilePointer]);
-                                temp = reader.NumberOfPages;
+                                iPageCount = reader.NumberOfPages;
                                 break;
                             }
                             catch (Exception e)
@@ -405,7 +405,7 @@ namespace PDFWriter
                 {
                     if (sourceFiles[i].Trim() != "")
                     {
-                        InFiles[iInFiles++] = sourceFiles[i].ToString();
+                        InFiles[iInFiles++] = sourceFiles[i];
                     }
                 }
             }
@@ -414,7 +414,7 @@ namespace PDFWriter
                 Param = new string[iInFiles];
                 for (int i = 0; i <= iInFiles - 1; i++)
                 {
-                    Param[i] = InFiles[i].ToString();
+                    Param[i] = InFiles[i];
                 }
             }
             try
@@ -490,7 +490,6 @@ namespace PDFWriter
                     document = new Document(PageSize.A4);
 
                 PdfWriter writer = PdfWriter.GetInstance(document, new FileStream(destinationFile, FileMode.Create));
-                PdfDate d = new PdfDate(DateTime.Today);
 
                 document.Open();
                 PdfContentByte cb = writer.DirectContent;

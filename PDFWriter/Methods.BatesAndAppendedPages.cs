@@ -35,18 +35,18 @@ namespace PDFWriter
         private byte[] writeBatesNumber(string pdfFile, ref long seedForPage, long SeedForFile, out string batesNumber, CreateParams p_objParam)
         {
             byte[] modifiedPdfByte = null;
-            string batesNumberSuffixText = null;
+            string batesNumberPrefixText = null;
             try
             {
                 string formattedText = null;
                 iTextSharp.text.pdf.PdfReader pdfReader = new iTextSharp.text.pdf.PdfReader(pdfFile);
                 if (p_objParam.pdfPageDetails.PdfBatesNum != null)
                 {
-                    batesNumberSuffixText = p_objParam.pdfPageDetails.PdfBatesNum.PrefixText;
+                    batesNumberPrefixText = p_objParam.pdfPageDetails.PdfBatesNum.PrefixText;
                 }
-                if (!string.IsNullOrEmpty(batesNumberSuffixText))
+                if (!string.IsNullOrEmpty(batesNumberPrefixText))
                 {
-                    formattedText = batesNumberSuffixText.Trim();
+                    formattedText = batesNumberPrefixText.Trim();
                 }
                 batesNumber = null;
                 using (MemoryStream memoryStream = new MemoryStream())
@@ -494,12 +494,10 @@ namespace PDFWriter
         [MethodImpl(MethodImplOptions.NoInlining)]
         private string getDateText(string date_format)
         {
-            DateTime dt;
             string return_Dt;
             try
             {
                 System.DateTime myDateTime = System.DateTime.Today;
-                dt = System.DateTime.Today;
                 return_Dt = date_format.Replace("-", "");
                 switch (return_Dt)
                 {
@@ -547,12 +545,11 @@ namespace PDFWriter
             string ResultPath = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "with_AllProp.pdf";
             List<string> AttachList = new List<string>();
             string ReturnPath = null;
-            ConvertToPDF objHtmlReader = null;
+            ConvertToPDF objConvertToPdf = null;
             StringBuilder sb = null;
-            object ostring = null;
+            object objPropertyValue = null;
             Mail objMail = null;
             string strTemp;
-            String tempFileName;
             try
             {
                 try
@@ -572,7 +569,7 @@ namespace PDFWriter
                 {
                     AttachList.Add(OutPdfPath);
                 }
-                objHtmlReader = new ConvertToPDF();
+                objConvertToPdf = new ConvertToPDF();
                 sb = new StringBuilder();
                 objMail = (Mail)objParam.objGenericMsgItem;
 
@@ -595,13 +592,13 @@ namespace PDFWriter
 
                         if (key != null)
                         {
-                            ostring = getMailPropertyValue(objMail, key);
+                            objPropertyValue = getMailPropertyValue(objMail, key);
                         }
 
-                        if (ostring != null)
+                        if (objPropertyValue != null)
                         {
                             sb.Append("<tr><td style = 'vertical-align:top;'><b>" + System.Net.WebUtility.HtmlEncode(key) + ":</b></td>");
-                            sb.Append("<td>" + System.Net.WebUtility.HtmlEncode(ostring.ToString()) + "</td></tr>");
+                            sb.Append("<td>" + System.Net.WebUtility.HtmlEncode(objPropertyValue.ToString()) + "</td></tr>");
                         }
                     }
                     catch (Exception exc)
@@ -611,14 +608,13 @@ namespace PDFWriter
                     }
                 }
                 sb.Append("</Table>");
-                tempFileName = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "AllProp.html";
 
                 strTemp = sb.ToString();
                 string ResultTemppath = "";
                 if (HTMLToPDFromHtmlString(strTemp, objParam, out ResultTemppath))
                 {
                     AttachList.Add(ResultTemppath);
-                    objHtmlReader.Merge(AttachList, ResultPath);
+                    objConvertToPdf.Merge(AttachList, ResultPath);
                 }
                 try
                 {
@@ -648,9 +644,9 @@ namespace PDFWriter
                 {
                     AttachList = null;
                 }
-                if (objHtmlReader != null)
+                if (objConvertToPdf != null)
                 {
-                    objHtmlReader = null;
+                    objConvertToPdf = null;
                 }
             }
             return ReturnPath;
@@ -666,10 +662,9 @@ namespace PDFWriter
             string ResultTemppath = null;
             List<string> AttachList = new List<string>();
             string htmlstring = null;
-            ConvertToPDF objHtmlReader = null;
+            ConvertToPDF objConvertToPdf = null;
             Mail objMail = null;
             StringBuilder strnew = new StringBuilder();
-            string tempFileName;
             try
             {
 
@@ -678,7 +673,7 @@ namespace PDFWriter
                 {
                     AttachList.Add(OutPdfPath);
                 }
-                objHtmlReader = new ConvertToPDF();
+                objConvertToPdf = new ConvertToPDF();
                 objMail = (Mail)objParam.objGenericMsgItem;
                 if (objMail.RTFBody != null || objMail.RTFBody != "")
                 {
@@ -691,13 +686,12 @@ namespace PDFWriter
                 strnew.Append("<html><font face=\"Courier New,Arial\" size=4>");
                 strnew.Append("<b>RTF Script:</b> <br>");
                 strnew.Append("<span style='max-width:700px;word-wrap:break-word;'><pre>" + System.Net.WebUtility.HtmlEncode(htmlstring) + "</pre></span></html>");
-                tempFileName = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "RScript.html";
 
                 htmlstring = strnew.ToString();
                 if (HTMLToPDFromHtmlString(htmlstring, objParam, out ResultTemppath))
                 {
                     AttachList.Add(ResultTemppath);
-                    objHtmlReader.Merge(AttachList, ResultPath);
+                    objConvertToPdf.Merge(AttachList, ResultPath);
                 }
                 try
                 {
@@ -727,9 +721,9 @@ namespace PDFWriter
                 {
                     objMail = null;
                 }
-                if (objHtmlReader != null)
+                if (objConvertToPdf != null)
                 {
-                    objHtmlReader = null;
+                    objConvertToPdf = null;
                 }
                 if (AttachList != null)
                 {
@@ -773,7 +767,6 @@ namespace PDFWriter
                 }
                 strnew.Append("</Table>");
                 strTemp = strnew.ToString();
-                string tempFileName = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "Cus.html";
 
                 if (HTMLToPDFromHtmlString(strTemp, objParam, out ResultTemppath))
                 {
@@ -822,17 +815,16 @@ namespace PDFWriter
             string strTemp = null;
             List<string> AttachList = new List<string>();
             string htmlstring = null;
-            ConvertToPDF objHtmlReader = null;
+            ConvertToPDF objConvertToPdf = null;
             Mail objMail = null;
             StringBuilder strnew = new StringBuilder();
-            string tempFileName;
             try
             {
                 if (!string.IsNullOrEmpty(OutPdfPath))
                 {
                     AttachList.Add(OutPdfPath);
                 }
-                objHtmlReader = new ConvertToPDF();
+                objConvertToPdf = new ConvertToPDF();
                 objMail = (Mail)objParam.objGenericMsgItem;
                 if (oMail.BodyHtmlText != "")
                 {
@@ -849,13 +841,12 @@ namespace PDFWriter
                 strnew.Append("<html><font face=\"Courier New,Arial\" size=4>");
                 strnew.Append("<b>HTML Script:</b> ");
                 strnew.Append("<span style='max-width:700px;word-wrap:break-word;'><pre>" + System.Net.WebUtility.HtmlEncode(strTemp) + "</pre></span></html>");
-                tempFileName = objParam.TempStorageFolderPath + Path.DirectorySeparatorChar + "HScript.html";
                 strTemp = strnew.ToString();
                 string ResultTemppath = "";
                 if (HTMLToPDFromHtmlString(strTemp, objParam, out ResultTemppath))
                 {
                     AttachList.Add(ResultTemppath);
-                    objHtmlReader.Merge(AttachList, ResultPath);
+                    objConvertToPdf.Merge(AttachList, ResultPath);
                 }
                 try
                 {
@@ -884,9 +875,9 @@ namespace PDFWriter
                 {
                     objMail = null;
                 }
-                if (objHtmlReader != null)
+                if (objConvertToPdf != null)
                 {
-                    objHtmlReader = null;
+                    objConvertToPdf = null;
                 }
             }
             return System.IO.File.Exists(ResultPath) ? ResultPath : OutPdfPath;

@@ -360,16 +360,16 @@ namespace ExportModule
                 sysPNL = new SysFramework.Tools.SysPanel.SysPanel();
                 sysPNL.Dock = DockStyle.Fill;
 
-                PDFExportControl f_SplitPST = new PDFExportControl(xml, ref controlList);
-                f_SplitPST.Dock = DockStyle.Fill;
+                PDFExportControl f_PDFExportControl = new PDFExportControl(xml, ref controlList);
+                f_PDFExportControl.Dock = DockStyle.Fill;
 
                 sysTblPnl.RowCount++;
 
                 int f_styleCount = sysTblPnl.RowStyles.Add(new RowStyle(SizeType.Absolute));
                 sysTblPnl.RowStyles[f_styleCount].SizeType = SizeType.Absolute;
-                sysTblPnl.RowStyles[f_styleCount].Height = f_SplitPST.Height;
+                sysTblPnl.RowStyles[f_styleCount].Height = f_PDFExportControl.Height;
 
-                sysPNL.Controls.Add(f_SplitPST);
+                sysPNL.Controls.Add(f_PDFExportControl);
                 sysTblPnl.Controls.Add(sysPNL, 0, sysTblPnl.RowCount - 1);
             }
             catch (Exception)
@@ -445,19 +445,19 @@ namespace ExportModule
                 sysPNL = new SysFramework.Tools.SysPanel.SysPanel();
                 sysPNL.Dock = DockStyle.Fill;
 
-                LiveExchange f_SplitPST = new LiveExchange(xml);
-                f_SplitPST.Visible = true;
-                f_SplitPST.Dock = DockStyle.Top;
+                LiveExchange f_LiveExchange = new LiveExchange(xml);
+                f_LiveExchange.Visible = true;
+                f_LiveExchange.Dock = DockStyle.Top;
 
                 sysTblPnl.RowCount++;
 
                 int f_styleCount = sysTblPnl.RowStyles.Add(new RowStyle(SizeType.Absolute));
                 sysTblPnl.RowStyles[f_styleCount].SizeType = SizeType.Absolute;
-                sysTblPnl.RowStyles[f_styleCount].Height = f_SplitPST.Height;
+                sysTblPnl.RowStyles[f_styleCount].Height = f_LiveExchange.Height;
 
-                sysPNL.Controls.Add(f_SplitPST);
+                sysPNL.Controls.Add(f_LiveExchange);
                 sysTblPnl.Controls.Add(sysPNL, 0, sysTblPnl.RowCount - 1);
-                pControlList.Add("LiveExchangeControl", f_SplitPST);
+                pControlList.Add("LiveExchangeControl", f_LiveExchange);
             }
             catch (Exception ex)
             {

@@ -217,64 +217,64 @@ namespace ExportModule
                                         tabSettings.ForeColor = objColor;
                                         if (objXmlChild.HasChildNodes)
                                         {
-                                            foreach (XmlNode item3 in objXmlChild.ChildNodes)
+                                            foreach (XmlNode objXmlControl in objXmlChild.ChildNodes)
                                             {
                                                 try
                                                 {
-                                                    string switchOn = item3.Attributes[Settings.XMLDoc.m_strAttribName].Value;
+                                                    string switchOn = objXmlControl.Attributes[Settings.XMLDoc.m_strAttribName].Value;
 
                                                     switch (switchOn)
                                                     {
                                                         case "PageSettings":
-                                                            AddPageSettingsControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddPageSettingsControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("PageSettings");
                                                             break;
                                                         case "PaperMargin":
-                                                            AddMargineControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddMargineControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("Margine");
                                                             break;
                                                         case "NamingConvention":
-                                                            AddNamingConventionControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddNamingConventionControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("NamingConvention");
                                                             break;
                                                         case "SplitPSTControl":
-                                                            AddSplitPSTControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddSplitPSTControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("SplitPSTControl");
                                                             break;
                                                         case "DateFilterControl":
-                                                            AddDateFilterControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddDateFilterControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("DateFilterControl");
                                                             break;
                                                         case "CategoriesFilterControl":
-                                                            AddCategoriesFilterControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddCategoriesFilterControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("CategoriesFilterControl");
                                                             break;
                                                         case "LiveExchangeControl":
-                                                            AddLiveExchangeControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddLiveExchangeControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("LiveExchangeControl");
                                                             break;
                                                         case "PDFAdvance":
-                                                            AddPDFExportControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddPDFExportControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("PDFExportControl");
                                                             break;
                                                         case "PRINTAdvance":
-                                                            AddPDFExportControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddPDFExportControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("PDFExportControl");
                                                             break;
                                                         case "UserImpersonationControl":
-                                                            AddUserImpersonationControlOnTAb(ref sysTblPnl, item3, ref controlList);
+                                                            AddUserImpersonationControlOnTAb(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("UserImpersonationControl");
                                                             break;
                                                         case "LiveExchangeAdvance":
-                                                            AddLiveExchangeExportControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddLiveExchangeExportControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("LiveExchangeControl");
                                                             break;
                                                         case "Office365":
-                                                            AddLiveExchangeExportControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddLiveExchangeExportControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("Office365");
                                                             break;
                                                         case "VCARDAdvance":
-                                                            AddVcardControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddVcardControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("VCARDAdvance");
                                                             break;
                                                         default:

@@ -221,9 +221,7 @@ namespace ExportModule
                                             {
                                                 try
                                                 {
-                                                    string switchOn = objXmlControl.Attributes[Settings.XMLDoc.m_strAttribName].Value;
-
-                                                    switch (switchOn)
+                                                    switch (objXmlControl.Attributes[Settings.XMLDoc.m_strAttribName].Value)
                                                     {
                                                         case "PageSettings":
                                                             AddPageSettingsControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
@@ -1718,9 +1716,7 @@ namespace ExportModule
                             {
                                 foreach (XmlNode cItem in item.ChildNodes)
                                 {
-                                    string switchOn = cItem.Attributes[Settings.XMLDoc.m_strAttribName].Value;
-
-                                    switch (switchOn)
+                                    switch (cItem.Attributes[Settings.XMLDoc.m_strAttribName].Value)
                                     {
 
                                         case "Admin SMTP":
@@ -1847,9 +1843,7 @@ namespace ExportModule
                             {
                                 foreach (XmlNode cItem in item.ChildNodes)
                                 {
-                                    string switchOn = cItem.Attributes[Settings.XMLDoc.m_strAttribName].Value;
-
-                                    switch (switchOn)
+                                    switch (cItem.Attributes[Settings.XMLDoc.m_strAttribName].Value)
                                     {
 
                                         case "Admin SMTP":

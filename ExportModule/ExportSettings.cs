@@ -2642,10 +2642,9 @@ namespace ExportModule
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void GetPaperMarginSettings(XmlNode chldNode)
         {
-            XmlNode currentNode = chldNode;
             try
             {
-                foreach (XmlNode item in currentNode.ChildNodes)
+                foreach (XmlNode item in chldNode.ChildNodes)
                 {
                     if (item.Attributes[Settings.XMLDoc.m_strAttribName].Value.ToString() == "Top")
                     {
@@ -2688,11 +2687,10 @@ namespace ExportModule
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void GetPageSettings(XmlNode chldNode)
         {
-            XmlNode currentNode = chldNode;
             try
             {
-                Settings.DefalutPDFSettings.PaperSize = currentNode.Attributes[Settings.XMLDoc.m_strAttribValue].Value.ToString();
-                if (Boolean.Parse(currentNode.ChildNodes[0].Attributes[Settings.XMLDoc.m_strAttribValue].Value.ToString()))
+                Settings.DefalutPDFSettings.PaperSize = chldNode.Attributes[Settings.XMLDoc.m_strAttribValue].Value.ToString();
+                if (Boolean.Parse(chldNode.ChildNodes[0].Attributes[Settings.XMLDoc.m_strAttribValue].Value.ToString()))
                 {
                     Settings.DefalutPDFSettings.PaperOrientation = "Landscape";
                 }

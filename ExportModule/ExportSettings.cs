@@ -792,8 +792,6 @@ namespace ExportModule
                             sysLblTitle.Font = new System.Drawing.Font(item.Attributes["Font"].Value.ToString(), 9F, System.Drawing.FontStyle.Bold);
                             System.Drawing.Color forecolour = System.Drawing.Color.FromName(item.Attributes["ForeColor"].Value.ToString());
                             sysLblTitle.ForeColor = forecolour;
-
-                            string[] f_arrPosition = item.Attributes["Location"].Value.ToString().Split(',');
                         }
                         catch (Exception f_Ex)
                         {

@@ -752,14 +752,12 @@ namespace ExportModule
                         {
                             string f_Path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + System.IO.Path.DirectorySeparatorChar +
                                                  item.Attributes["Background"].Value.ToString();
-                            Image f_Background = Image.FromFile(f_Path);
-                            sysPanel_Title.BackgroundImage = f_Background;
+                            sysPanel_Title.BackgroundImage = Image.FromFile(f_Path);
 
                             f_Path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + System.IO.Path.DirectorySeparatorChar +
                                                  item.Attributes["Icon"].Value.ToString();
 
-                            var f_MyIcon = Image.FromFile(f_Path);
-                            sysTitleIcon.BackgroundImage = f_MyIcon;
+                            sysTitleIcon.BackgroundImage = Image.FromFile(f_Path);
                             sysTitleIcon.Size = new Size(15, 15);
                             string f_strImageStyle = item.Attributes["ImageStyle"].Value.ToString();
 
@@ -790,8 +788,7 @@ namespace ExportModule
 
                             sysLblTitle.Text = "PrinoVex  " + Settings.Constant.m_Product;
                             sysLblTitle.Font = new System.Drawing.Font(item.Attributes["Font"].Value.ToString(), 9F, System.Drawing.FontStyle.Bold);
-                            System.Drawing.Color forecolour = System.Drawing.Color.FromName(item.Attributes["ForeColor"].Value.ToString());
-                            sysLblTitle.ForeColor = forecolour;
+                            sysLblTitle.ForeColor = System.Drawing.Color.FromName(item.Attributes["ForeColor"].Value.ToString());
                         }
                         catch (Exception f_Ex)
                         {
@@ -820,8 +817,7 @@ namespace ExportModule
                         {
                             string f_Path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + System.IO.Path.DirectorySeparatorChar +
                                      item.ChildNodes[0].Attributes["Background"].Value.ToString();
-                            Image f_Background = Image.FromFile(f_Path);
-                            sysPanel_Bottom.BackgroundImage = f_Background;
+                            sysPanel_Bottom.BackgroundImage = Image.FromFile(f_Path);
 
 
                             string f_strImageStyle = item.ChildNodes[0].Attributes["ImageStyle"].Value.ToString();
@@ -1520,8 +1516,7 @@ namespace ExportModule
                                     }
                                     else
                                     {
-                                        string encryptedText = f_files.EnryptTextWithKey(m_objO365Control.sysTxtAdminPass.Text); 
-                                        cItem.Attributes[Settings.XMLDoc.m_strAttribValue].Value = encryptedText;
+                                        cItem.Attributes[Settings.XMLDoc.m_strAttribValue].Value = f_files.EnryptTextWithKey(m_objO365Control.sysTxtAdminPass.Text);
                                     }
                                    
                                 }
@@ -1722,8 +1717,7 @@ namespace ExportModule
                                             break;
 
                                         case "Admin Password":
-                                            string encryptedText = f_files.EnryptTextWithKey(m_objLiveExchange.sysTxtBxAdminPass.Text);
-                                            cItem.Attributes[Settings.XMLDoc.m_strAttribValue].Value = encryptedText;
+                                            cItem.Attributes[Settings.XMLDoc.m_strAttribValue].Value = f_files.EnryptTextWithKey(m_objLiveExchange.sysTxtBxAdminPass.Text);
                                             break;
 
                                         case "Server IP":
@@ -1849,8 +1843,7 @@ namespace ExportModule
                                             break;
 
                                         case "Admin Password":
-                                            string encryptedText = f_files.EnryptTextWithKey(m_objO365Control.sysTxtAdminPass.Text);
-                                            cItem.Attributes[Settings.XMLDoc.m_strAttribValue].Value = encryptedText;
+                                            cItem.Attributes[Settings.XMLDoc.m_strAttribValue].Value = f_files.EnryptTextWithKey(m_objO365Control.sysTxtAdminPass.Text);
                                             break;
                                     }
                                 }

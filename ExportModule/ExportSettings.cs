@@ -759,9 +759,7 @@ namespace ExportModule
 
                             sysTitleIcon.BackgroundImage = Image.FromFile(f_Path);
                             sysTitleIcon.Size = new Size(15, 15);
-                            string f_strImageStyle = item.Attributes["ImageStyle"].Value.ToString();
-
-                            switch (f_strImageStyle.ToLower())
+                            switch (item.Attributes["ImageStyle"].Value.ToString().ToLower())
                             {
                                 case "stretch":
                                     sysPanel_Title.BackgroundImageLayout = ImageLayout.Stretch;
@@ -820,9 +818,7 @@ namespace ExportModule
                             sysPanel_Bottom.BackgroundImage = Image.FromFile(f_Path);
 
 
-                            string f_strImageStyle = item.ChildNodes[0].Attributes["ImageStyle"].Value.ToString();
-
-                            switch (f_strImageStyle.ToLower())
+                            switch (item.ChildNodes[0].Attributes["ImageStyle"].Value.ToString().ToLower())
                             {
                                 case "stretch":
                                     sysPanel_Bottom.BackgroundImageLayout = ImageLayout.Stretch;

@@ -1392,7 +1392,6 @@ namespace ExportModule
             {
                 foreach (string item in objExportTypes)
                 {
-                    string f_TempExportType = string.Empty;
                     _TabWiseControlList.TryGetValue(item, out f_dictObjValue);
                     if (f_dictObjValue.Count > 0)
                     {
@@ -1401,33 +1400,27 @@ namespace ExportModule
                             switch (type)
                             {
                                 case "PaperPreference":
-                                    f_TempExportType = item;
-                                    SavePaperPreferenceValueToXml(f_dictObjValue, f_TempExportType);
+                                    SavePaperPreferenceValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "PaperMargin":
-                                    f_TempExportType = item;
-                                    SavePaperMarginControlValueToXml(f_dictObjValue, f_TempExportType);
+                                    SavePaperMarginControlValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "NamingConvention":
-                                    f_TempExportType = item;
-                                    SaveNamingConventionValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveNamingConventionValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "SplitPSTControl":
-                                    f_TempExportType = item;
-                                    SaveSplitPSTControlValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveSplitPSTControlValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "DateFilterControl":
-                                    f_TempExportType = item;
-                                    SaveDateFilterControlValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveDateFilterControlValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "CategoriesFilterControl":
-                                    f_TempExportType = item;
-                                    SaveCategoryControlValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveCategoryControlValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "LiveExchangeControl":
@@ -1435,8 +1428,7 @@ namespace ExportModule
                                     {
                                         break;
                                     }
-                                    f_TempExportType = item;
-                                    SaveLiveExchangeControlValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveLiveExchangeControlValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "UserValidationControl":
@@ -1444,31 +1436,25 @@ namespace ExportModule
                                     break;
 
                                 case "BatesNumberFormat":
-                                    f_TempExportType = item;
-                                    SaveBatesNumberValueToXml(f_dictObjValue, f_TempExportType);
-                                    SaveDateStampValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveBatesNumberValueToXml(f_dictObjValue, item);
+                                    SaveDateStampValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "DateStamp":
-                                    f_TempExportType = item;
-                                    SaveDateStampValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveDateStampValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "InternetMessageHeader":
-                                    f_TempExportType = item;
-                                    SaveInternetMessageHeaderValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveInternetMessageHeaderValueToXml(f_dictObjValue, item);
                                     break;
                                 case "UserImpersonationControl":
-                                    f_TempExportType = item;
-                                    SaveUserImpersonationValuestoXml(f_dictObjValue, f_TempExportType);
+                                    SaveUserImpersonationValuestoXml(f_dictObjValue, item);
                                     break;
                                 case "Office365Control":
-                                    f_TempExportType = item;
-                                    SaveO365ControlValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveO365ControlValueToXml(f_dictObjValue, item);
                                     break;
                                 case "VCARDAdvance":
-                                    f_TempExportType = item;
-                                    SaveVcardVersionControlValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveVcardVersionControlValueToXml(f_dictObjValue, item);
                                     break;
                                 default:
                                     break;

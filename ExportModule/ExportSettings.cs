@@ -217,64 +217,62 @@ namespace ExportModule
                                         tabSettings.ForeColor = objColor;
                                         if (objXmlChild.HasChildNodes)
                                         {
-                                            foreach (XmlNode item3 in objXmlChild.ChildNodes)
+                                            foreach (XmlNode objXmlControl in objXmlChild.ChildNodes)
                                             {
                                                 try
                                                 {
-                                                    string switchOn = item3.Attributes[Settings.XMLDoc.m_strAttribName].Value;
-
-                                                    switch (switchOn)
+                                                    switch (objXmlControl.Attributes[Settings.XMLDoc.m_strAttribName].Value)
                                                     {
                                                         case "PageSettings":
-                                                            AddPageSettingsControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddPageSettingsControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("PageSettings");
                                                             break;
                                                         case "PaperMargin":
-                                                            AddMargineControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddMargineControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("Margine");
                                                             break;
                                                         case "NamingConvention":
-                                                            AddNamingConventionControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddNamingConventionControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("NamingConvention");
                                                             break;
                                                         case "SplitPSTControl":
-                                                            AddSplitPSTControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddSplitPSTControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("SplitPSTControl");
                                                             break;
                                                         case "DateFilterControl":
-                                                            AddDateFilterControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddDateFilterControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("DateFilterControl");
                                                             break;
                                                         case "CategoriesFilterControl":
-                                                            AddCategoriesFilterControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddCategoriesFilterControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("CategoriesFilterControl");
                                                             break;
                                                         case "LiveExchangeControl":
-                                                            AddLiveExchangeControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddLiveExchangeControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("LiveExchangeControl");
                                                             break;
                                                         case "PDFAdvance":
-                                                            AddPDFExportControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddPDFExportControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("PDFExportControl");
                                                             break;
                                                         case "PRINTAdvance":
-                                                            AddPDFExportControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddPDFExportControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("PDFExportControl");
                                                             break;
                                                         case "UserImpersonationControl":
-                                                            AddUserImpersonationControlOnTAb(ref sysTblPnl, item3, ref controlList);
+                                                            AddUserImpersonationControlOnTAb(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("UserImpersonationControl");
                                                             break;
                                                         case "LiveExchangeAdvance":
-                                                            AddLiveExchangeExportControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddLiveExchangeExportControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("LiveExchangeControl");
                                                             break;
                                                         case "Office365":
-                                                            AddLiveExchangeExportControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddLiveExchangeExportControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("Office365");
                                                             break;
                                                         case "VCARDAdvance":
-                                                            AddVcardControlOnTab(ref sysTblPnl, item3, ref controlList);
+                                                            AddVcardControlOnTab(ref sysTblPnl, objXmlControl, ref controlList);
                                                             m_lstControl.Add("VCARDAdvance");
                                                             break;
                                                         default:
@@ -360,16 +358,16 @@ namespace ExportModule
                 sysPNL = new SysFramework.Tools.SysPanel.SysPanel();
                 sysPNL.Dock = DockStyle.Fill;
 
-                PDFExportControl f_SplitPST = new PDFExportControl(xml, ref controlList);
-                f_SplitPST.Dock = DockStyle.Fill;
+                PDFExportControl f_PDFExportControl = new PDFExportControl(xml, ref controlList);
+                f_PDFExportControl.Dock = DockStyle.Fill;
 
                 sysTblPnl.RowCount++;
 
                 int f_styleCount = sysTblPnl.RowStyles.Add(new RowStyle(SizeType.Absolute));
                 sysTblPnl.RowStyles[f_styleCount].SizeType = SizeType.Absolute;
-                sysTblPnl.RowStyles[f_styleCount].Height = f_SplitPST.Height;
+                sysTblPnl.RowStyles[f_styleCount].Height = f_PDFExportControl.Height;
 
-                sysPNL.Controls.Add(f_SplitPST);
+                sysPNL.Controls.Add(f_PDFExportControl);
                 sysTblPnl.Controls.Add(sysPNL, 0, sysTblPnl.RowCount - 1);
             }
             catch (Exception)
@@ -445,19 +443,19 @@ namespace ExportModule
                 sysPNL = new SysFramework.Tools.SysPanel.SysPanel();
                 sysPNL.Dock = DockStyle.Fill;
 
-                LiveExchange f_SplitPST = new LiveExchange(xml);
-                f_SplitPST.Visible = true;
-                f_SplitPST.Dock = DockStyle.Top;
+                LiveExchange f_LiveExchange = new LiveExchange(xml);
+                f_LiveExchange.Visible = true;
+                f_LiveExchange.Dock = DockStyle.Top;
 
                 sysTblPnl.RowCount++;
 
                 int f_styleCount = sysTblPnl.RowStyles.Add(new RowStyle(SizeType.Absolute));
                 sysTblPnl.RowStyles[f_styleCount].SizeType = SizeType.Absolute;
-                sysTblPnl.RowStyles[f_styleCount].Height = f_SplitPST.Height;
+                sysTblPnl.RowStyles[f_styleCount].Height = f_LiveExchange.Height;
 
-                sysPNL.Controls.Add(f_SplitPST);
+                sysPNL.Controls.Add(f_LiveExchange);
                 sysTblPnl.Controls.Add(sysPNL, 0, sysTblPnl.RowCount - 1);
-                pControlList.Add("LiveExchangeControl", f_SplitPST);
+                pControlList.Add("LiveExchangeControl", f_LiveExchange);
             }
             catch (Exception ex)
             {
@@ -754,18 +752,14 @@ namespace ExportModule
                         {
                             string f_Path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + System.IO.Path.DirectorySeparatorChar +
                                                  item.Attributes["Background"].Value.ToString();
-                            Image f_Background = Image.FromFile(f_Path);
-                            sysPanel_Title.BackgroundImage = f_Background;
+                            sysPanel_Title.BackgroundImage = Image.FromFile(f_Path);
 
                             f_Path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + System.IO.Path.DirectorySeparatorChar +
                                                  item.Attributes["Icon"].Value.ToString();
 
-                            var f_MyIcon = Image.FromFile(f_Path);
-                            sysTitleIcon.BackgroundImage = f_MyIcon;
+                            sysTitleIcon.BackgroundImage = Image.FromFile(f_Path);
                             sysTitleIcon.Size = new Size(15, 15);
-                            string f_strImageStyle = item.Attributes["ImageStyle"].Value.ToString();
-
-                            switch (f_strImageStyle.ToLower())
+                            switch (item.Attributes["ImageStyle"].Value.ToString().ToLower())
                             {
                                 case "stretch":
                                     sysPanel_Title.BackgroundImageLayout = ImageLayout.Stretch;
@@ -792,10 +786,7 @@ namespace ExportModule
 
                             sysLblTitle.Text = "PrinoVex  " + Settings.Constant.m_Product;
                             sysLblTitle.Font = new System.Drawing.Font(item.Attributes["Font"].Value.ToString(), 9F, System.Drawing.FontStyle.Bold);
-                            System.Drawing.Color forecolour = System.Drawing.Color.FromName(item.Attributes["ForeColor"].Value.ToString());
-                            sysLblTitle.ForeColor = forecolour;
-
-                            string[] f_arrPosition = item.Attributes["Location"].Value.ToString().Split(',');
+                            sysLblTitle.ForeColor = System.Drawing.Color.FromName(item.Attributes["ForeColor"].Value.ToString());
                         }
                         catch (Exception f_Ex)
                         {
@@ -824,13 +815,10 @@ namespace ExportModule
                         {
                             string f_Path = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + System.IO.Path.DirectorySeparatorChar +
                                      item.ChildNodes[0].Attributes["Background"].Value.ToString();
-                            Image f_Background = Image.FromFile(f_Path);
-                            sysPanel_Bottom.BackgroundImage = f_Background;
+                            sysPanel_Bottom.BackgroundImage = Image.FromFile(f_Path);
 
 
-                            string f_strImageStyle = item.ChildNodes[0].Attributes["ImageStyle"].Value.ToString();
-
-                            switch (f_strImageStyle.ToLower())
+                            switch (item.ChildNodes[0].Attributes["ImageStyle"].Value.ToString().ToLower())
                             {
                                 case "stretch":
                                     sysPanel_Bottom.BackgroundImageLayout = ImageLayout.Stretch;
@@ -1404,7 +1392,6 @@ namespace ExportModule
             {
                 foreach (string item in objExportTypes)
                 {
-                    string f_TempExportType = string.Empty;
                     _TabWiseControlList.TryGetValue(item, out f_dictObjValue);
                     if (f_dictObjValue.Count > 0)
                     {
@@ -1413,33 +1400,27 @@ namespace ExportModule
                             switch (type)
                             {
                                 case "PaperPreference":
-                                    f_TempExportType = item;
-                                    SavePaperPreferenceValueToXml(f_dictObjValue, f_TempExportType);
+                                    SavePaperPreferenceValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "PaperMargin":
-                                    f_TempExportType = item;
-                                    SavePaperMarginControlValueToXml(f_dictObjValue, f_TempExportType);
+                                    SavePaperMarginControlValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "NamingConvention":
-                                    f_TempExportType = item;
-                                    SaveNamingConventionValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveNamingConventionValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "SplitPSTControl":
-                                    f_TempExportType = item;
-                                    SaveSplitPSTControlValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveSplitPSTControlValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "DateFilterControl":
-                                    f_TempExportType = item;
-                                    SaveDateFilterControlValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveDateFilterControlValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "CategoriesFilterControl":
-                                    f_TempExportType = item;
-                                    SaveCategoryControlValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveCategoryControlValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "LiveExchangeControl":
@@ -1447,8 +1428,7 @@ namespace ExportModule
                                     {
                                         break;
                                     }
-                                    f_TempExportType = item;
-                                    SaveLiveExchangeControlValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveLiveExchangeControlValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "UserValidationControl":
@@ -1456,31 +1436,25 @@ namespace ExportModule
                                     break;
 
                                 case "BatesNumberFormat":
-                                    f_TempExportType = item;
-                                    SaveBatesNumberValueToXml(f_dictObjValue, f_TempExportType);
-                                    SaveDateStampValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveBatesNumberValueToXml(f_dictObjValue, item);
+                                    SaveDateStampValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "DateStamp":
-                                    f_TempExportType = item;
-                                    SaveDateStampValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveDateStampValueToXml(f_dictObjValue, item);
                                     break;
 
                                 case "InternetMessageHeader":
-                                    f_TempExportType = item;
-                                    SaveInternetMessageHeaderValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveInternetMessageHeaderValueToXml(f_dictObjValue, item);
                                     break;
                                 case "UserImpersonationControl":
-                                    f_TempExportType = item;
-                                    SaveUserImpersonationValuestoXml(f_dictObjValue, f_TempExportType);
+                                    SaveUserImpersonationValuestoXml(f_dictObjValue, item);
                                     break;
                                 case "Office365Control":
-                                    f_TempExportType = item;
-                                    SaveO365ControlValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveO365ControlValueToXml(f_dictObjValue, item);
                                     break;
                                 case "VCARDAdvance":
-                                    f_TempExportType = item;
-                                    SaveVcardVersionControlValueToXml(f_dictObjValue, f_TempExportType);
+                                    SaveVcardVersionControlValueToXml(f_dictObjValue, item);
                                     break;
                                 default:
                                     break;
@@ -1524,8 +1498,7 @@ namespace ExportModule
                                     }
                                     else
                                     {
-                                        string encryptedText = f_files.EnryptTextWithKey(m_objO365Control.sysTxtAdminPass.Text); 
-                                        cItem.Attributes[Settings.XMLDoc.m_strAttribValue].Value = encryptedText;
+                                        cItem.Attributes[Settings.XMLDoc.m_strAttribValue].Value = f_files.EnryptTextWithKey(m_objO365Control.sysTxtAdminPass.Text);
                                     }
                                    
                                 }
@@ -1718,9 +1691,7 @@ namespace ExportModule
                             {
                                 foreach (XmlNode cItem in item.ChildNodes)
                                 {
-                                    string switchOn = cItem.Attributes[Settings.XMLDoc.m_strAttribName].Value;
-
-                                    switch (switchOn)
+                                    switch (cItem.Attributes[Settings.XMLDoc.m_strAttribName].Value)
                                     {
 
                                         case "Admin SMTP":
@@ -1728,8 +1699,7 @@ namespace ExportModule
                                             break;
 
                                         case "Admin Password":
-                                            string encryptedText = f_files.EnryptTextWithKey(m_objLiveExchange.sysTxtBxAdminPass.Text);
-                                            cItem.Attributes[Settings.XMLDoc.m_strAttribValue].Value = encryptedText;
+                                            cItem.Attributes[Settings.XMLDoc.m_strAttribValue].Value = f_files.EnryptTextWithKey(m_objLiveExchange.sysTxtBxAdminPass.Text);
                                             break;
 
                                         case "Server IP":
@@ -1847,9 +1817,7 @@ namespace ExportModule
                             {
                                 foreach (XmlNode cItem in item.ChildNodes)
                                 {
-                                    string switchOn = cItem.Attributes[Settings.XMLDoc.m_strAttribName].Value;
-
-                                    switch (switchOn)
+                                    switch (cItem.Attributes[Settings.XMLDoc.m_strAttribName].Value)
                                     {
 
                                         case "Admin SMTP":
@@ -1857,8 +1825,7 @@ namespace ExportModule
                                             break;
 
                                         case "Admin Password":
-                                            string encryptedText = f_files.EnryptTextWithKey(m_objO365Control.sysTxtAdminPass.Text);
-                                            cItem.Attributes[Settings.XMLDoc.m_strAttribValue].Value = encryptedText;
+                                            cItem.Attributes[Settings.XMLDoc.m_strAttribValue].Value = f_files.EnryptTextWithKey(m_objO365Control.sysTxtAdminPass.Text);
                                             break;
                                     }
                                 }
@@ -2648,10 +2615,9 @@ namespace ExportModule
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void GetPaperMarginSettings(XmlNode chldNode)
         {
-            XmlNode currentNode = chldNode;
             try
             {
-                foreach (XmlNode item in currentNode.ChildNodes)
+                foreach (XmlNode item in chldNode.ChildNodes)
                 {
                     if (item.Attributes[Settings.XMLDoc.m_strAttribName].Value.ToString() == "Top")
                     {
@@ -2694,11 +2660,10 @@ namespace ExportModule
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void GetPageSettings(XmlNode chldNode)
         {
-            XmlNode currentNode = chldNode;
             try
             {
-                Settings.DefalutPDFSettings.PaperSize = currentNode.Attributes[Settings.XMLDoc.m_strAttribValue].Value.ToString();
-                if (Boolean.Parse(currentNode.ChildNodes[0].Attributes[Settings.XMLDoc.m_strAttribValue].Value.ToString()))
+                Settings.DefalutPDFSettings.PaperSize = chldNode.Attributes[Settings.XMLDoc.m_strAttribValue].Value.ToString();
+                if (Boolean.Parse(chldNode.ChildNodes[0].Attributes[Settings.XMLDoc.m_strAttribValue].Value.ToString()))
                 {
                     Settings.DefalutPDFSettings.PaperOrientation = "Landscape";
                 }

@@ -787,6 +787,8 @@ namespace ExportModule
                             sysLblTitle.Text = "PrinoVex  " + Settings.Constant.m_Product;
                             sysLblTitle.Font = new System.Drawing.Font(item.Attributes["Font"].Value.ToString(), 9F, System.Drawing.FontStyle.Bold);
                             sysLblTitle.ForeColor = System.Drawing.Color.FromName(item.Attributes["ForeColor"].Value.ToString());
+
+                            string[] f_arrPosition = item.Attributes["Location"].Value.ToString().Split(',');
                         }
                         catch (Exception f_Ex)
                         {

@@ -14,7 +14,7 @@ using Xunit;
 namespace Examiner.Tests
 {
     /// <summary>
-    /// Part 001 (the Export Settings dialog): its tabs built from the shipped settings XML, Save, and the settings read back for the export.
+    /// The Export Settings dialog (ExportModule): its tabs built from the shipped settings XML, Save, and the settings read back for the export.
     /// </summary>
     public class ExportSettingsTests : IDisposable
     {

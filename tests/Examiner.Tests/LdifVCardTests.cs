@@ -16,7 +16,7 @@ using Xunit;
 namespace Examiner.Tests
 {
     /// <summary>
-    /// Part 003 (LDIF reader) and part 005 (vCard writer), through their factories and the Examiner's export.
+    /// The LDIF reader and the vCard writer, through their factories and the Examiner's export.
     /// </summary>
     public class LdifVCardTests : IDisposable
     {

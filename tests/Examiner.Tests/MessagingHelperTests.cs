@@ -12,7 +12,7 @@ using MsgMessage = MsgReader.Outlook.Storage.Message;
 namespace Examiner.Tests
 {
     /// <summary>
-    /// Part 002 (MessagingHelper): mail items to .eml and .msg through the Examiner's export, hashes, recurrence text.
+    /// MessagingHelper: mail items to .eml and .msg through the Examiner's export, hashes, recurrence text.
     /// </summary>
     public class MessagingHelperTests : IDisposable
     {
